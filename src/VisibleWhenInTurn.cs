@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour; it only marks objects it is attached to.
+/// </summary>
+public class VisibleWhenInTurn : MonoBehaviour {
+
+
+}
