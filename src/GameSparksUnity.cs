@@ -1,6 +1,5 @@
 using GameSparks;
 using GameSparks.Core;
-using GameSparks.RT;
 using GameSparks.Api;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;

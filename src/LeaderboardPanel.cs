@@ -1,5 +1,4 @@
 using BradaVik;
-using BradaVik.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

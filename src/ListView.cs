@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZALRADEXGame;
 
-using AnimationOrTween;
 
 [ExecuteInEditMode]
 public class ListView : GUIControl

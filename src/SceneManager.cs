@@ -1,9 +1,7 @@
 using UnityEngine;
 using BradaVik;
-using ZALRADEXMessageBox;
 using System;
 using ValviTix.ApplicationModel;
-using BradaVik.Utility;
 
 /// <summary>
 /// Singleton that checks every UpdateLoopInterval seconds. It opens a requested start scene, or

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using BradaVik;
-using ValviTix.Bingo.BingoActivity;
 using ValviTix.Bingo.BingoData;
-using ValviTix.Bingo.BingoDownloader;
-using ValviTix.Messaging;
 using ValviTix.Services;
-using DG.Tweening;
-using SimpleJSON;
 
 using UnityEngine.UI;
-using Boomlagoon.JSON;
 
 using UnityEngine;
-using ValviTix.CrosswordHelper;
 
 /// <summary>
 /// Controller for the settings scene. Callers set the static Page and NavigateBackTarget before

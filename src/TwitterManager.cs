@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 
 #if UNITY_WP8
 using Windows.Storage;

@@ -1,5 +1,4 @@
 using System;
-using ZALRADEXMessageBox;
 using UnityEngine;
 
 namespace ValviTix

@@ -5,7 +5,6 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using ValviTix.Leaderboard;
-using BradaVik.Utility;
 using ValviTix.Web;
 using System.Runtime.Serialization;
 using System.Globalization;

@@ -6,7 +6,6 @@ using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using ValviTix.ApplicationModel;
 using ValviTix.Web;
-using BradaVik.Utility;
 using System.Globalization;
 using Newtonsoft.Json;
 using System.IO;

@@ -1,0 +1,129 @@
+// Stand-in for the Unity engine (no engine here): Resources read from the Resources folder beside the program,
+// and the text the screen command prints.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(Font), typeof(GUISkin) };
+
+        static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        internal static void Clear() { loaded.Clear(); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        /// <summary>A settings asset from path.json, a TextAsset from the file, a prefab from path.prefab, a blank placeholder for art; else null.</summary>
+        public static Object Load(string path, Type type)
+        {
+            var key = path + "|" + type.FullName;
+            if (loaded.TryGetValue(key, out var cached) && cached)
+                return cached;
+            var file = Path.Combine(Folder, path);
+            Object result = null;
+            if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
+                result = Prefab(path, File.ReadAllLines(file + ".prefab"));
+            else if (File.Exists(file + ".json") && SettingsType(path, type) is Type settings)
+            {
+                result = ScriptableObject.CreateInstance(settings);
+                JsonConvert.PopulateObject(File.ReadAllText(file + ".json"), result);
+            }
+            else if (type.IsAssignableFrom(typeof(TextAsset)) && TextFile(file) is string text)
+                result = new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
+            else if (art.Any(a => type.IsAssignableFrom(a) && type != typeof(Object)) && !type.IsAbstract)
+            {
+                result = (Object)Activator.CreateInstance(type);
+                result.name = path;
+            }
+            if (result != null)
+                loaded[key] = result;
+            return result;
+        }
+
+        static Type SettingsType(string path, Type type)
+        {
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+                return type;
+            if (type != typeof(Object))
+                return null;
+            var found = Player.FindType(Path.GetFileName(path));
+            return found != null && typeof(ScriptableObject).IsAssignableFrom(found) ? found : null;
+        }
+
+        static string TextFile(string file)
+        {
+            if (File.Exists(file))
+                return file;
+            return new[] { ".txt", ".json", ".bytes", ".xml" }.Select(e => file + e).FirstOrDefault(File.Exists);
+        }
+
+        /// <summary>A prefab: its components one a line, and Component.field = value lines.</summary>
+        static GameObject Prefab(string path, string[] lines)
+        {
+            var go = new GameObject(Path.GetFileName(path), true) { isSceneObject = true };
+            var settings = new List<string>();
+            foreach (var raw in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+            {
+                if (raw.Contains("="))
+                    settings.Add(raw);
+                else if (Player.FindType(raw) is Type t)
+                    go.AddComponent(t);
+                else
+                    Debug.LogError("Prefab " + path + ": no component " + raw);
+            }
+            foreach (var s in settings)
+                Player.Apply(s, go.components);
+            return go;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+    }
+
+    /// <summary>What the screen command prints: the open scene's active objects with the texts they show.</summary>
+    internal static class ScreenDump
+    {
+        internal static string Describe()
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine("== " + Player.SceneName + " ==");
+            foreach (var go in Player.AllObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                int depth = 0;
+                for (var t = go.transform.parent; t != null; t = t.parent)
+                    depth++;
+                var texts = go.components.Select(Shown).Where(s => !string.IsNullOrEmpty(s)).ToList();
+                sb.Append(new string(' ', depth * 2)).Append(go.name);
+                if (texts.Count > 0)
+                    sb.Append(": ").Append(string.Join(" | ", texts.Select(s => "\"" + s.Replace("\n", "\\n") + "\"")));
+                sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+
+        static string Shown(Component c)
+        {
+            switch (c)
+            {
+                case UI.Text t when t.enabled:
+                    return t.text;
+                case UI.InputField f:
+                    return f.text;
+                case TextMesh m:
+                    return m.text;
+                default:
+                    return null;
+            }
+        }
+    }
+}

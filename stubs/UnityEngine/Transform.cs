@@ -1,0 +1,121 @@
+// Stand-in for the Unity engine (no engine here): Transform and RectTransform (position, scale and parent; rotation is kept but not applied).
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTransform;
+
+        public Vector3 localPosition { get; set; }
+        public Vector3 localScale { get; set; } = Vector3.one;
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+        public Transform parent
+        {
+            get { return parentTransform; }
+            set { SetParent(value, true); }
+        }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            var world = position;
+            var before = Player.ActiveStates(gameObject);
+            if (parentTransform != null)
+                parentTransform.children.Remove(this);
+            else
+                Player.RemoveRoot(gameObject);
+            parentTransform = p;
+            if (p != null)
+                p.children.Add(this);
+            else if (!gameObject.isAsset)
+                Player.AddRoot(gameObject);
+            if (worldPositionStays)
+                position = world;
+            Player.ActiveChanged(before);
+        }
+
+        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null)
+                return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
+        }
+
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public Transform Find(string path)
+        {
+            var t = this;
+            foreach (var part in path.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => c.name == part);
+                if (t == null)
+                    return null;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string path) { return Find(path); }
+
+        public Vector3 lossyScale
+        {
+            get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
+        }
+
+        public Vector3 position
+        {
+            get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = value; }
+        }
+
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 forward { get { return Vector3.forward; } }
+        public Vector3 up { get { return Vector3.up; } }
+        public Vector3 right { get { return Vector3.right; } }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var s = lossyScale;
+            var d = p - position;
+            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+        }
+
+        public void Translate(Vector3 translation) { localPosition += translation; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void LookAt(Transform target) { }
+        public void LookAt(Vector3 worldPosition) { }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+    }
+}

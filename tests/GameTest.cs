@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test gets a fresh player and its own data folder.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "bingo-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("BINGO_DATA_PATH", DataPath);
+        Player.Reset();
+        Player.Start();
+    }
+
+    public void Dispose()
+    {
+        Player.Reset();
+        Directory.Delete(DataPath, true);
+    }
+}
