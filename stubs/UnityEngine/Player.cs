@@ -104,11 +104,13 @@ namespace UnityEngine
             pendingScene = null;
             quitting = false;
             SceneName = "";
-            Touched = null;
             Time.Reset();
             Input.Clear();
             PlayerPrefs.Reload();
             Resources.Clear();
+            PhotonNetwork.Reset();
+            Unibill.Unibiller.Reset();
+            GameSparks.Core.GS.Available = false;
         }
 
         public static void Execute(string line)
