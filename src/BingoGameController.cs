@@ -175,7 +175,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 
 					var coinEarned = RoundData.Players[0].Earning.ContainsKey(Currency.Coin) ? RoundData.Players[0].Earning[Currency.Coin] : 0;
 
-	        		ReviewManager.IncrementEventOccuranceCount(ReviewManager.CommonEvents.SessionEnd, triggerReviewRequest: true);
+	        		ReviewManager.IncrementEventOccuranceCount(ReviewManager.CommonEvents.SessionEnd, saveImmediately: true);
 
 					// Show winner panel
 					if (GameOverPanel != null)
@@ -381,13 +381,13 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 
 			if (mainPlayer != null)
 			{
-				mainPlayer.UpdateCardPosition(tween: true);
+				mainPlayer.UpdateCardPosition(true, 0.5f);
 			}
 		}
 
 		if (RackUI != null)
 		{
-			RackUI.UpdateRackPosition(tween: true);
+			RackUI.UpdateRackPosition(true, 0.5f);
 		}
 	}
 
@@ -410,13 +410,13 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 
 			if (mainPlayer != null)
 			{
-				mainPlayer.UpdateCardPosition(tween: true);
+				mainPlayer.UpdateCardPosition(true, 0.5f);
 			}
 		}
 
 		if (RackUI != null)
 		{
-			RackUI.UpdateRackPosition(tween: true);
+			RackUI.UpdateRackPosition(true, 0.5f);
 		}
 
 	}

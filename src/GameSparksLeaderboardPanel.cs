@@ -14,7 +14,10 @@ public enum LeaderboardEngineState
 {
     Initializing,
     Updating,
-    Idle
+    Idle,
+    FetchOnlineData,
+    ProcessingOnlineData,
+    ProcessingLocalCache
 }
 
 public partial class GameSparksLeaderboardPanel : MonoBehaviour
@@ -94,8 +97,8 @@ public partial class GameSparksLeaderboardPanel : MonoBehaviour
         }
 
         TimeSpan diff = (DateTime.UtcNow - LastUpdateRetryTime);
-        // Nothing in this class sets IsLocalCacheLoaded. Until it becomes true, ticks only try the
-        // local cache and never fetch online.
+        // The first tick tries the local cache (LoadCachedData then sets IsLocalCacheLoaded);
+        // later ticks fetch online.
         if (IsLocalCacheLoaded == false)
         {
             string cachedData;

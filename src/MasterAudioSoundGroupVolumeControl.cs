@@ -65,7 +65,7 @@ public class MasterAudioSoundGroupVolumeControl : MonoBehaviour
 	}
 
     // other class can uses this method to load group volume
-    public static float GetSoundGroupVolume(string groupName, float defaultValue)
+    public static float GetSoundGroupVolume(string groupName, float defaultValue = 1f)
     {
         return PlayerPrefs.GetFloat("masteraudio-group-volume-" + groupName, defaultValue);
     }

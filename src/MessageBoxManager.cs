@@ -83,14 +83,14 @@ public class MessageBoxManager : ZALRADEXSingleton<MessageBoxManager>
     }
     #endregion
 
-    public static  void ShowMessageBox(string title, string line1, string line2, string line3,
-        Action<Button, ZALRADEXMessageBoxResult> completed)
+    public static  void ShowMessageBox(string title, string line1, string line2 = "", string line3 = "",
+        Action<Button, ZALRADEXMessageBoxResult> completed = null)
     {
         ShowMessageBox(title, line1, line2, line3, ZALRADEXMessageBoxButtons.OkCancel, completed);
     }
 
     public static void ShowMessageBox(string title, string line1, string line2, string line3, ZALRADEXMessageBoxButtons buttons,
-        Action<Button, ZALRADEXMessageBoxResult> completed)
+        Action<Button, ZALRADEXMessageBoxResult> completed = null)
     {
         if (Instance.messageBox == null)
         {

@@ -138,7 +138,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
                 settingParams["LiveTileImagesList"] = imageList;
 
                 Utility.WriteSettings(settingParams);
-                PuzzleBank.UpdateCommonLiveTile();
+                PuzzleBank.UpdateCommonLiveTile(string.Empty);
                 break;
             case ListType.MostDownloads:
                 titlePopularLevels.gameObject.SetActive(true);

@@ -187,7 +187,7 @@ public class OnlineLevelButton : MonoBehaviour {
             ShareScene.NavigateBackTarget = Application.loadedLevelName;
             ShareScene.PuzzleThumbnail = this.thumbnailTexture;
             // Sharing uses the thumbnail loaded here, which may be null if the download failed.
-            ShareScene.ShareLevel(_currentDataContext, saveBeforeSharing: false);
+            ShareScene.ShareLevel(_currentDataContext, false);
         }
         else
         {

@@ -112,7 +112,7 @@ public class PromoCodeUI : MonoBehaviour {
                                                                                                     // This is checked for every item, independently of
                                                                                                     // the Coins branch.
                                                                                                     if (item.Name == "RemoveAds") {
-                                                                                                        Utility.IsAdsEnabled = false;
+                                                                                                        SettingsManager.IsAdsEnabled = false;
                                                                                                     }
                                                                                                 }
                                                                                             }

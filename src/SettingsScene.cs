@@ -500,7 +500,7 @@ public class SettingsScene : MonoBehaviour
 
         if (checkBox.IsChecked)
         {
-            PuzzleBank.ShowCommonLiveTile();
+            PuzzleBank.ShowCommonLiveTile(string.Empty);
         }
         else
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Unibill;
 
 /// <summary>
 /// Store screen whose inspector switches act once, then reset themselves in the next update.

@@ -14,6 +14,11 @@ public static class MasterAudio
             delaySoundTime > 0 ? string.Format(CultureInfo.InvariantCulture, " after {0:0.##} s", delaySoundTime) : ""));
     }
 
+    public static void TriggerPlaylistClip(string clipName)
+    {
+        Console.WriteLine("MasterAudio: music " + clipName + (PlaylistsMuted ? " (muted)" : ""));
+    }
+
     public static void PauseAllPlaylists()
     {
         Console.WriteLine("MasterAudio: playlists paused");

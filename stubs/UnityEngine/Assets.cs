@@ -32,11 +32,23 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
+    /// <summary>Keeps the image bytes it is given; encoding gives them back.</summary>
     public class Texture2D : Texture
     {
+        byte[] data = new byte[0];
+
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public bool LoadImage(byte[] data) { return data != null; }
+
+        public bool LoadImage(byte[] bytes)
+        {
+            if (bytes == null)
+                return false;
+            data = bytes;
+            return true;
+        }
+
+        public byte[] EncodeToJPG() { return data; }
     }
 
     public class Sprite : Object
@@ -44,7 +56,7 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             return new Sprite { texture = texture, rect = rect, name = texture?.name };
         }
@@ -130,13 +142,15 @@ namespace UnityEngine
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
+    public class MeshRenderer : Renderer { }
+
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
-    /// <summary>A text in the world; the screen command prints it.</summary>
+    /// <summary>A text in the world (with the MeshRenderer Unity requires beside it); the screen command prints it.</summary>
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
@@ -155,6 +169,7 @@ namespace UnityEngine
 
     public class Projector : Behaviour
     {
+        public float orthographicSize { get; set; } = 10f;
         public Material material { get; set; } = new Material();
     }
 
@@ -275,7 +290,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         /// <summary>The first enabled collider on an active object that holds the ray's origin point.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
             var hit = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.enabled && c.Contains(origin));
             return new RaycastHit2D { collider = hit, point = origin };

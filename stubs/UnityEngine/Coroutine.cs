@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (no engine here): coroutines and what they can wait for.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -102,16 +103,33 @@ namespace UnityEngine
         readonly Task task;
         byte[] data;
 
-        public WWW(string url)
+        public WWW(string url) : this(url, null, null) { }
+
+        /// <summary>A POST when there is data to send, else a GET; with those request headers.</summary>
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
             task = Task.Run(async () =>
             {
                 try
                 {
-                    data = url.StartsWith("file://", StringComparison.Ordinal)
-                        ? File.ReadAllBytes(new Uri(url).LocalPath)
-                        : await client.GetByteArrayAsync(url);
+                    if (url.StartsWith("file://", StringComparison.Ordinal))
+                    {
+                        data = File.ReadAllBytes(new Uri(url).LocalPath);
+                        return;
+                    }
+                    var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                    if (postData != null)
+                        request.Content = new ByteArrayContent(postData);
+                    foreach (var header in headers ?? new Dictionary<string, string>())
+                        if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value))
+                            request.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                    using (var response = await client.SendAsync(request))
+                    {
+                        data = await response.Content.ReadAsByteArrayAsync();
+                        if (!response.IsSuccessStatusCode)
+                            error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    }
                 }
                 catch (Exception e)
                 {

@@ -79,6 +79,8 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
+            if (c is TextMesh && !components.Any(x => x is Renderer))
+                Attach(new MeshRenderer());
             if (isSceneObject)
                 Filler.FillComponent(c);
             if (activeInHierarchy && !Player.Building)

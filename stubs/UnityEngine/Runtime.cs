@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
@@ -197,6 +197,12 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         }
+    }
+
+    /// <summary>The device's on-screen keyboard: there is none here.</summary>
+    public static class TouchScreenKeyboard
+    {
+        public static bool isSupported { get { return false; } }
     }
 
     public enum DeviceType { Unknown, Handheld, Console, Desktop }

@@ -93,6 +93,7 @@ namespace UnityEngine
         public Vector3 right { get { return Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -102,9 +103,13 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) { localPosition += translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        /// <summary>Moves by a translation given in the space of relativeTo (scale only).</summary>
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo == null ? translation : Vector3.Scale(relativeTo.lossyScale, translation);
+        }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
         public void LookAt(Transform target) { }
         public void LookAt(Vector3 worldPosition) { }
     }
