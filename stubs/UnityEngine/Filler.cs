@@ -72,6 +72,9 @@ namespace UnityEngine
                     list.Add(e.IsValueType ? Activator.CreateInstance(e) : Make(e, name + i, owner, depth));
                 return list;
             }
+            var named = Named(owner, name);
+            if (named != null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
+                return t == typeof(GameObject) ? (object)named : named.GetComponent(t);
             if (t == typeof(GameObject))
                 return depth < MaxDepth ? Child(owner, name, null, depth) : null;
             if (typeof(Component).IsAssignableFrom(t))
@@ -79,7 +82,8 @@ namespace UnityEngine
                 if (t.IsAbstract)
                     return null;
                 var root = owner.transform.root.gameObject;
-                var existing = owner.isAsset ? root.components.FirstOrDefault(t.IsInstanceOfType) : Player.RootComponent(t);
+                var existing = typeof(Transform).IsAssignableFrom(t) ? null
+                    : owner.isAsset ? root.components.FirstOrDefault(t.IsInstanceOfType) : Player.RootComponent(t);
                 if (existing != null)
                     return existing;
                 return depth < MaxDepth ? Child(owner, name, t, depth).GetComponent(t) : null;
@@ -100,6 +104,13 @@ namespace UnityEngine
                 return value;
             }
             return null;
+        }
+
+        /// <summary>An object already under the owner (put there by a prefab file) named after the field.</summary>
+        static GameObject Named(GameObject owner, string name)
+        {
+            return owner.GetComponentsInChildren(typeof(Transform), true).Select(c => c.gameObject)
+                .FirstOrDefault(g => g != owner && g.name == name);
         }
 
         static GameObject Child(GameObject owner, string name, Type component, int depth)

@@ -111,7 +111,11 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+        /// <summary>On a scene object that has none in its tree, the component is added to the object itself.</summary>
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentsInChildren(type, false).FirstOrDefault() ?? (isSceneObject ? GetComponent(type) : null);
+        }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 

@@ -458,8 +458,9 @@ namespace UnityEngine
                     new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
                 foreach (var c in created)
                     Filler.FillComponent(c);
+                var all = created.SelectMany(c => c.gameObject.GetComponentsInChildren(typeof(Component), true)).Distinct().ToList();
                 foreach (var setting in scene.Settings)
-                    Apply(setting, created);
+                    Apply(setting, all);
             }
             finally
             {
@@ -476,7 +477,9 @@ namespace UnityEngine
             loads.Clear();
         }
 
-        /// <summary>One "Component.field = value" line: sets that serialized field on the component.</summary>
+        /// <summary>One "Component.field = value" line: sets that serialized field on the first such component
+        /// (a GameObject or component field takes the Resources prefab of that name, or null, in place of the
+        /// child the fill gave it).</summary>
         internal static void Apply(string setting, IEnumerable<Component> candidates)
         {
             int eq = setting.IndexOf('=');
@@ -491,7 +494,17 @@ namespace UnityEngine
                 Debug.LogError("Cannot set " + left);
                 return;
             }
-            field.SetValue(target, Messages.Convert(value, field.FieldType));
+            if (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType))
+            {
+                var placeholder = field.GetValue(target) as Object;
+                var placeholderObject = placeholder as GameObject ?? (placeholder as Component)?.gameObject;
+                if (placeholderObject != null && placeholderObject.transform.parent == ((Component)target).transform)
+                    DestroyNow(placeholderObject);
+                var prefab = value == "null" ? null : Resources.Load<GameObject>(value);
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)prefab : prefab?.GetComponent(field.FieldType));
+            }
+            else
+                field.SetValue(target, Messages.Convert(value, field.FieldType));
         }
 
         /// <summary>A type by its name in the game or the stand-ins.</summary>

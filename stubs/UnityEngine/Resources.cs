@@ -66,23 +66,52 @@ namespace UnityEngine
             return new[] { ".txt", ".json", ".bytes", ".xml" }.Select(e => file + e).FirstOrDefault(File.Exists);
         }
 
-        /// <summary>A prefab: its components one a line, and Component.field = value lines.</summary>
+        /// <summary>A prefab: its components one a line, "child/path: Component, ..." lines for the objects under it,
+        /// and Component.field = value lines.</summary>
         static GameObject Prefab(string path, string[] lines)
         {
-            var go = new GameObject(Path.GetFileName(path), true) { isSceneObject = true };
+            var go = new GameObject(Path.GetFileName(path), true);
             var settings = new List<string>();
             foreach (var raw in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
+                int colon = raw.IndexOf(':');
                 if (raw.Contains("="))
                     settings.Add(raw);
-                else if (Player.FindType(raw) is Type t)
-                    go.AddComponent(t);
+                else if (colon >= 0)
+                {
+                    var child = go;
+                    foreach (var part in raw.Substring(0, colon).Trim().Split('/'))
+                    {
+                        var next = child.transform.children.FirstOrDefault(c => c.name == part)?.gameObject;
+                        if (next == null)
+                        {
+                            next = new GameObject(part, true);
+                            next.transform.SetParent(child.transform, false);
+                        }
+                        child = next;
+                    }
+                    foreach (var name in raw.Substring(colon + 1).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0))
+                        AddNamed(child, name, path);
+                }
                 else
-                    Debug.LogError("Prefab " + path + ": no component " + raw);
+                    AddNamed(go, raw, path);
             }
+            var tree = go.GetComponentsInChildren(typeof(Component), true).ToList();
+            foreach (var c in tree)
+                c.gameObject.isSceneObject = true;
+            foreach (var c in tree)
+                Filler.FillComponent(c);
             foreach (var s in settings)
-                Player.Apply(s, go.components);
+                Player.Apply(s, go.GetComponentsInChildren(typeof(Component), true));
             return go;
+        }
+
+        static void AddNamed(GameObject go, string component, string path)
+        {
+            if (Player.FindType(component) is Type t)
+                go.AddComponent(t);
+            else
+                Debug.LogError("Prefab " + path + ": no component " + component);
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }

@@ -55,14 +55,22 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
+        /// <summary>The child at that path. Under a scene object a missing child is made, as the scene's author would have put it there.</summary>
         public Transform Find(string path)
         {
             var t = this;
             foreach (var part in path.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null)
+                var child = t.children.FirstOrDefault(c => c.name == part);
+                if (child == null && t.gameObject.isSceneObject && !t.gameObject.destroyed)
+                {
+                    var go = new GameObject(part, t.gameObject.isAsset) { isSceneObject = true };
+                    go.transform.SetParent(t, false);
+                    child = go.transform;
+                }
+                if (child == null)
                     return null;
+                t = child;
             }
             return t;
         }
