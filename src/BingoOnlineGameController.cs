@@ -80,7 +80,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         BingoCardDataCollection.Clear();
     }
 
-    void Destroy() 
+    void OnDestroy() 
     {
         if (BingoGameManager.CurrentBingoGameController == this)
             BingoGameManager.CurrentBingoGameController = null;

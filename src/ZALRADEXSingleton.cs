@@ -64,11 +64,7 @@ public abstract class ZALRADEXSingleton<T>: MonoBehaviour
         OnUpdateOverride();      
     }
 
-    /// <summary>
-    /// Unity does not call a method named Destroy as a message, so this runs only when called
-    /// directly.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         OnDestroyOverride();
         m_Instance = null;

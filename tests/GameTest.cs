@@ -17,6 +17,13 @@ public abstract class GameTest : IDisposable
         Player.Start();
     }
 
+    /// <summary>Starts the game as the player does and waits on the main menu.</summary>
+    protected static void StartAtMainMenu()
+    {
+        Player.LoadScene("Loading");
+        Player.RunSeconds(2);
+    }
+
     public void Dispose()
     {
         Player.Reset();

@@ -149,9 +149,9 @@ namespace ValviTix
 			int reviewCount = GetEventOccuranceCount(CommonEvents.CurrentBundleReview);
 
 			Debug.Log("ReviewManager - reviews count:"+reviewCount+" max:"+maxReviews);
-			// The reward is paid while the count is at most maxReviews. With maxReviews 0, the
-			// first call pays and the second only opens the store.
-			if(reviewCount > maxReviews) {
+			// The reward is paid while fewer than maxReviews reviews of this version are counted.
+			// With maxReviews 1, the first call pays and later ones only open the store.
+			if(reviewCount >= maxReviews) {
 				
 				MessageBoxManager.ShowMessageBox("Thank you", 
 					"Looks like you've already reviewed this version.",
