@@ -11,14 +11,14 @@ public class BingoGameSettings : MonoBehaviour
 		if (announcerVolumeSlider != null)
 		{
 			// Default of 1 means full announcer volume until the slider is first moved.
-			var v = PlayerPrefs.GetFloat("bingo-announcer-volume", 1f);
+			var v = PlayerPrefs.GetFloat("masteraudio-group-volume-BingoAnnouncer", 1f);
 			announcerVolumeSlider.value = v;
 		}
 	}
 
 	public void OnAnnouncerVoiceVolumeSliderValueChanged(float value)
 	{
-		PlayerPrefs.SetFloat("bingo-announcer-volume", value);
+		PlayerPrefs.SetFloat("masteraudio-group-volume-BingoAnnouncer", value);
 		// Saved on every slider change so the value persists even if the app is killed.
 		PlayerPrefs.Save();
         Debug.Log(string.Format("Announcer volume changed to {0}", value));

@@ -396,9 +396,6 @@ public class BingoLocalAIGameSetup : SceneBase
 				MaxPlayers = 5,
 				MaxBingosPerCard = 2
 			};
-			// The penalty time is set from the starting speed of 4, before opponents lower
-			// BallCallSpeed, so it is always 8.
-			roundSettings.PenaltyTime = roundSettings.BallCallSpeed * 2;
 
 			var totalBots = 0;
 			roundSettings.PlayerCardsCount = cardsCount;
@@ -430,6 +427,9 @@ public class BingoLocalAIGameSetup : SceneBase
 						break;
 				}
 			}
+
+			// The penalty is two ball calls, at the speed the opponents set.
+			roundSettings.PenaltyTime = roundSettings.BallCallSpeed * 2;
 
 			var totalPrize = cardsCount * entryFeePerCards * ticketCost * 2;
 			roundSettings.MaxBingos = totalNumberOfCardsOnTable / 2;

@@ -21,7 +21,10 @@ public class BingoLocalGameScene : SceneBase {
 
 	protected override void OnStartOverride() {
 		base.OnStartOverride();
+		// The game controller kept from an earlier visit runs the round, so everything that asks
+		// BingoGameManager for the current controller gets that one.
 		controller = BingoGameController.SharedInstance;
+		BingoGameManager.CurrentBingoGameController = controller;
 		if (RoundData != null) {
 			ResumeRound(RoundData);
 		} else {
@@ -92,6 +95,10 @@ public class BingoLocalGameScene : SceneBase {
 	/// the human's own, and an AI controller for each opponent.
 	/// </summary>
 	void InitControllers(BingoRoundData roundData) {
+		// Reset destroys the UI the controller holds, so this scene's own UI is detached first.
+		if (controller.RackUI == RackUI) controller.RackUI = null;
+		if (controller.AllDrawnNumberUI == AllDrawnNumberUI) controller.AllDrawnNumberUI = null;
+		if (controller.GameOverPanel == gameOverPanel) controller.GameOverPanel = null;
 		controller.Reset();
 		controller.RackUI = RackUI;
 		controller.AllDrawnNumberUI = AllDrawnNumberUI;

@@ -14,10 +14,10 @@ public class RoundCountDownText : MonoBehaviour {
 	void Update () {
 		if (controller != null && controller.RoundData != null) {
 			// Same sign rule as the online panel: for example -0.4 gives 1, and 0 or above hides
-			// the panel.
+			// the text.
 			int currentSeconds = Mathf.CeilToInt((float)-controller.RoundData.ElapsedTime);
 			if (currentSeconds <= 0) { // Round starts
-				gameObject.SetActive(false);
+				text.gameObject.SetActive(false);
 			} else if (currentSeconds != seconds) {
 				string displayText = string.Format(System.Globalization.CultureInfo.InvariantCulture, "Round starts in {0}", currentSeconds);
 				seconds = currentSeconds;

@@ -12,9 +12,20 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Directory.CreateDirectory(DataPath);
         Environment.SetEnvironmentVariable("BINGO_DATA_PATH", DataPath);
         Player.Reset();
         Player.Start();
+        ForgetLastRun();
+    }
+
+    /// <summary>What the game keeps in memory for the rest of a run: the settings cache, the local player, the back target.</summary>
+    static void ForgetLastRun()
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        ((System.Collections.IDictionary)typeof(ValviTix.ApplicationModel.GameManager).GetField("SettingCache", flags).GetValue(null)).Clear();
+        typeof(ValviTix.Services.ZALRADEXPlayer).GetField("sharedInstance", flags).SetValue(null, null);
+        SceneBase.NavigateBackTarget = null;
     }
 
     /// <summary>Starts the game as the player does and waits on the main menu.</summary>

@@ -11,7 +11,7 @@ namespace UnityEngine
     internal static class Filler
     {
         /// <summary>Entries given to a serialized array or list.</summary>
-        internal const int ArrayLength = 5;
+        internal const int ArrayLength = 6;
         const int MaxDepth = 3;
         static readonly Dictionary<Component, int> depths = new Dictionary<Component, int>();
 

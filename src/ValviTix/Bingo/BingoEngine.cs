@@ -80,9 +80,7 @@ namespace ValviTix.Bingo
 
 				for (int row = 0; row < rows; row++)
 				{
-					// The exclusive upper bound is Count - 1, so the last remaining number in a
-					// column is never picked.
-					int index = rnd.Next(0, numbers.Count - 1);
+					int index = rnd.Next(0, numbers.Count);
 					cellNumbers.Add(numbers[index]);
 					numbers.RemoveAt(index);
 				}

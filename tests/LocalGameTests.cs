@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using ValviTix.Bingo.BingoData;
+using Xunit;
+
+public class LocalGameTests : GameTest
+{
+    static BingoRoundData Round { get { return BingoGameController.SharedInstance.RoundData; } }
+
+    static void StartLocalRound(int coins)
+    {
+        StartAtMainMenu();
+        IAPManager.SharedInstance.CreditBalance("coin", coins);
+        Player.Tap("MainMenuScene.OnPlayButtonClicked");
+        Player.Frame();
+        Player.Tap("BingoLocalAIGameSetup.OnPlayButtonClicked");
+        Player.Frame();
+    }
+
+    [Fact]
+    public void ARoundTakesItsFeeCallsBallsTakesDaubsAndEndsWithTheGameOverPanel()
+    {
+        StartLocalRound(50);
+        Assert.Equal("LocalGameScene", Player.SceneName);
+        Assert.Equal(45, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
+        Player.Frame();
+        Assert.StartsWith("Round starts in", Object.FindObjectOfType<RoundCountDownText>().text.text);
+
+        Player.RunSeconds(5.1f);
+        Assert.Equal(BingoGameState.InProgress, Round.State);
+        var card = Round.Players[0].GetCard(0);
+        var index = card.Cells.FindIndex(c => c.Number == Round.Balls[0]);
+        if (index < 0 || index == 12)
+            index = 0;
+        Player.Touch("BingoCard(Clone)", index / 5, -(index % 5));
+        Assert.True(card.Cells[index].State.IsDaubedByPlayer());
+
+        Player.RunSeconds(300);
+        Assert.Equal(BingoGameState.Finished, Round.State);
+        Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.GamesPlayed));
+        Assert.Equal(Round.Players[0].Wins.Count.ToString(), Object.FindObjectOfType<BingoGameOverPanel>().bingosText.text);
+    }
+
+    [Fact]
+    public void AnUnfinishedRoundIsSavedAndResumedWhereItStopped()
+    {
+        StartLocalRound(50);
+        Player.RunSeconds(12);
+        int drawn = Round.NextBallIndex;
+        Player.Tap("BingoLocalGameScene.NavigateBack");
+        Player.Frame();
+        Assert.Equal("MainMenu", Player.SceneName);
+
+        Player.LoadScene("LocalGameSetupScene");
+        Player.Frame();
+        Player.Tap("BingoLocalAIGameSetup.OnResumeButtonClicked");
+        Player.Frame();
+        Player.Frame();
+        Assert.Equal("LocalGameScene", Player.SceneName);
+        Assert.Equal(drawn, Round.NextBallIndex);
+        Assert.Equal(drawn, Object.FindObjectOfType<BingoLocalGameScene>().AllDrawnNumberUI.Container.transform.childCount);
+        Assert.Equal(50 - 5, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
+    }
+
+    [Fact]
+    public void PlayAgainTakesTheFeeAndCountsDownAgain()
+    {
+        StartLocalRound(50);
+        Player.RunSeconds(300);
+        Assert.Equal(BingoGameState.Finished, Round.State);
+
+        Player.Tap("BingoGameOverPanel.OnPlayAgainButtonClicked");
+        Player.Frame();
+        Assert.Equal(40, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
+        Assert.Equal(BingoGameState.WaitForMorePlayers, Round.State);
+        var countdown = Object.FindObjectOfType<RoundCountDownText>();
+        Assert.True(countdown.text.gameObject.activeInHierarchy);
+        Assert.StartsWith("Round starts in", countdown.text.text);
+    }
+
+    [Fact]
+    public void SetupChargesForTheCardsAndLetsTheFastestOpponentSetThePace()
+    {
+        StartAtMainMenu();
+        Player.Tap("MainMenuScene.OnPlayButtonClicked");
+        Player.Frame();
+        Player.Tap("BingoLocalAIGameSetup.OnPlayButtonClicked");
+        Player.Frame();
+        Assert.Equal("Not Enough Coins", Object.FindObjectOfType<UGUIMessageBox>().titleText.text);
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Player.Frame();
+        Assert.Equal("Store", Player.SceneName);
+
+        IAPManager.SharedInstance.CreditBalance("coin", 10);
+        Player.LoadScene("LocalGameSetupScene");
+        Player.Frame();
+        Player.Tap("BingoLocalAIGameSetup.OnOpponent1ButtonClicked");
+        Player.Tap("BingoLocalAIGameSetup.OnOpponent1ButtonClicked");
+        Player.Tap("BingoLocalAIGameSetup.OnBuyCardsButtonClicked");
+        Player.Tap("BingoLocalAIGameSetup.OnPlayButtonClicked");
+        Assert.Equal(0, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
+        Assert.Equal(BingoPlayerMode.AIExpert, BingoLocalGameScene.RoundSettings.LocalOpponentModes[1]);
+        Assert.Equal(2f, BingoLocalGameScene.RoundSettings.BallCallSpeed);
+        Assert.Equal(4f, BingoLocalGameScene.RoundSettings.PenaltyTime);
+    }
+
+    [Fact]
+    public void BingoSettingsSetTheBallCallersVolumeAndResetTheStatistics()
+    {
+        StartAtMainMenu();
+        BingoPlayerStatistics.SharedInstance.Add(PlayerStat.GamesPlayed, 3);
+        Player.LoadScene("SettingsGUI");
+        Player.Frame();
+        Assert.Equal("3", Object.FindObjectOfType<PlayerStatsPanel>().totalGamesText.text);
+
+        Player.Tap("BingoGameSettings.OnAnnouncerVoiceVolumeSliderValueChanged", "0.25");
+        Assert.Equal(0.25f, new GameObject().AddComponent<BingoGameController>().GetAnnouncerVolume());
+
+        Player.Tap("BingoGameSettings.OnResetStatisticsButtonClicked");
+        Player.Frame();
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Assert.Equal(0, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.GamesPlayed));
+    }
+}
