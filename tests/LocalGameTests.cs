@@ -42,6 +42,24 @@ public class LocalGameTests : GameTest
     }
 
     [Fact]
+    public void TheBingoButtonChecksTheCardAndPenalisesAWrongCall()
+    {
+        StartLocalRound(50);
+        Player.RunSeconds(5.1f);
+        Player.Tap("UIBingoCard.OnBingoButtonClicked");
+        Player.Frame();
+        var card = Object.FindObjectOfType<UIBingoCard>();
+        Assert.Equal("WRONG BINGO CALL\nwait 8 seconds", card.wrongBingoText.Text);
+        Assert.False(card.BingoButton.activeSelf);
+
+        foreach (var i in new[] { 0, 1, 2, 3, 4 })
+            card.CardData.Cells[i].State |= CellState.NumberCalled | CellState.DaubedByPlayer;
+        Player.RunSeconds(8);
+        Player.Tap("UIBingoCard.OnBingoButtonClicked");
+        Assert.Equal(WinningPattern.Column0, Assert.Single(Round.Players[0].Wins).Pattern);
+    }
+
+    [Fact]
     public void AnUnfinishedRoundIsSavedAndResumedWhereItStopped()
     {
         StartLocalRound(50);
