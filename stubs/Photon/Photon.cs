@@ -221,6 +221,7 @@ public static class PhotonNetwork
         rooms.Clear();
         instantiated.Clear();
         room = null;
+        playerName = "";
         peer = PeerState.PeerCreated;
     }
 }

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ValviTix.Bingo.BingoData;
+using Xunit;
+
+public class OnlineGameTests : GameTest
+{
+    static readonly Dictionary<string, string> rightAnswers = new Dictionary<string, string>
+    {
+        { "Really?", "OnButton0Clicked" }, { "Let's Be Safe...", "OnButton1Clicked" }, { "Prove It!", "OnButton2Clicked" },
+    };
+
+    static UGUIMessageBox Box { get { return Object.FindObjectOfType<UGUIMessageBox>(); } }
+
+    static void AnswerTheAgeQuestion(bool right)
+    {
+        Player.Tap("Toggle.set_isOn", "true");
+        Player.Tap("UIOnlineGameModePanel.OnOnlineAgeToggleClicked");
+        Player.Frame();
+        var answer = rightAnswers[Box.titleText.text];
+        Player.Tap("UGUIMessageBox." + (right ? answer : answer == "OnButton0Clicked" ? "OnButton1Clicked" : "OnButton0Clicked"));
+        Player.Frame();
+    }
+
+    static BingoOnlineGameController EnterARoom(int coins, bool allowPlayAlone)
+    {
+        StartAtMainMenu();
+        BingoPlayerWallet.SharedInstance.Add(Currency.Coin, coins);
+        PlayerPrefs.SetInt(UIOnlineGameModePanel.OnlineAgeVerifiedKey, 1);
+        Player.LoadScene("OnlineLobbyScene");
+        Player.RunSeconds(0.5f);
+        Object.FindObjectOfType<BingoOnlineRoomButton>().roomSettings.allowPlayAlone = allowPlayAlone;
+        Player.Tap("BingoOnlineRoomButton.OnButtonClicked");
+        Player.RunSeconds(0.5f);
+        return Object.FindObjectOfType<BingoOnlineGameController>();
+    }
+
+    [Fact]
+    public void TheAgeGateRemembersARightAnswerAndRefusesAWrongOne()
+    {
+        StartAtMainMenu();
+        Player.Tap("MainMenuScene.OnPlayOnlineGameButtonClicked");
+        Player.Frame();
+        Player.Tap("UIOnlineGameModePanel.OnPlayButtonClicked");
+        Player.Frame();
+        Assert.Equal("Age Verification Required", Box.titleText.text);
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+
+        AnswerTheAgeQuestion(false);
+        Assert.Equal(0, PlayerPrefs.GetInt(UIOnlineGameModePanel.OnlineAgeVerifiedKey));
+        AnswerTheAgeQuestion(true);
+        Assert.Equal(1, PlayerPrefs.GetInt(UIOnlineGameModePanel.OnlineAgeVerifiedKey));
+
+        Player.Tap("UIOnlineGameModePanel.OnPlayButtonClicked");
+        Player.RunSeconds(0.5f);
+        Assert.Equal("OnlineLobbyScene", Player.SceneName);
+        Assert.Matches(@"Connected as 'Guest\d+' \(1 players online\.\)", Object.FindObjectOfType<BingoLobby>().photonConnectStatusText.text);
+    }
+
+    [Fact]
+    public void ARoomNeedsTheFeeForOneCard()
+    {
+        EnterARoom(0, false);
+        Assert.Equal("OnlineLobbyScene", Player.SceneName);
+        Assert.Equal("Not Enough Coins", Box.titleText.text);
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Player.Frame();
+        Assert.Equal("Store", Player.SceneName);
+    }
+
+    [Fact]
+    public void BoughtCardsAreDealtAndPaidForAndAPlayerAloneRunsTheRoundToItsEnd()
+    {
+        var controller = EnterARoom(20, true);
+        Assert.Equal("OnlineGameScene", Player.SceneName);
+        Assert.True(PhotonNetwork.isMasterClient);
+        Player.Tap("BuyCardPanel.OnMoreCardsButtonClicked");
+        Player.Tap("BuyCardPanel.OnBuyButtonClicked");
+        Player.RunSeconds(0.5f);
+        Assert.Equal(2, controller.myPlayerData.CardsCount);
+        Assert.Equal(10, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
+
+        Player.RunSeconds(20);
+        Assert.Equal(BingoGameState.InProgress, controller.RoundData.State);
+        Assert.Equal(2, Object.FindObjectsOfType<UIBingoCard>().Length);
+        Player.RunSeconds(310);
+        Assert.Equal(BingoGameState.Finished, controller.RoundData.State);
+        Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.OnlineGamesPlayed));
+    }
+
+    [Fact]
+    public void TheMasterJudgesClaimsUpToTheRoomsMaximum()
+    {
+        var controller = EnterARoom(20, true);
+        for (int i = 0; i < 3; i++)
+            Player.Tap("BuyCardPanel.OnMoreCardsButtonClicked");
+        Player.Tap("BuyCardPanel.OnBuyButtonClicked");
+        Player.RunSeconds(20);
+        var me = controller.myPlayerData;
+        var row0 = ValviTix.Bingo.BingoEngine.AllStandard5x5BingoPatterns[0];
+        var codes = new List<BingoResultCode>();
+        foreach (var card in new[] { 0, 0, 1, 2 })
+        {
+            controller.PlayerCallsBingo(me, me.GetCard(card), row0, result => codes.Add(result.Code));
+            Player.Frame();
+        }
+
+        Assert.Equal(new[] { BingoResultCode.Valid, BingoResultCode.ErrorCalledBingoOnSamePattern, BingoResultCode.Valid, BingoResultCode.MaximumBingoOver }, codes);
+        Assert.Equal(BingoGameState.Finished, controller.RoundData.State);
+        Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.OnlineSecondPlaceFinished));
+    }
+
+    [Fact]
+    public void APlayerWhoBoughtNothingGetsACardAtTheStart()
+    {
+        var controller = EnterARoom(20, true);
+        Player.RunSeconds(20);
+        Assert.Equal(BingoGameState.InProgress, controller.RoundData.State);
+        Assert.Equal(1, controller.myPlayerData.CardsCount);
+        Assert.Equal(15, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
+    }
+
+    [Fact]
+    public void AloneInARoomTheQuitRefundsTheFee()
+    {
+        EnterARoom(20, false);
+        Player.Tap("BuyCardPanel.OnBuyButtonClicked");
+        Player.RunSeconds(16);
+        Assert.Equal("No Opponents", Box.titleText.text);
+        Assert.Equal(15, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
+        Player.Tap("UGUIMessageBox.OnButton1Clicked");
+        Player.RunSeconds(1);
+        Assert.Equal(20, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
+        Assert.NotEqual("OnlineGameScene", Player.SceneName);
+    }
+}
