@@ -154,18 +154,22 @@ namespace UnityEngine
                 Frame();
         }
 
-        /// <summary>Calls a method on the active component of that type, as a button wired in a scene does.</summary>
+        /// <summary>Calls a method on the active component of that type (or on the active object of that name), as a
+        /// button wired in a scene does.</summary>
         public static object Tap(string target, params string[] args)
         {
             int dot = target.LastIndexOf('.');
             var type = FindType(target.Substring(0, dot));
-            var component = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault();
+            var method = target.Substring(dot + 1);
+            var component = type == null
+                ? GameObject.Find(target.Substring(0, dot))?.components.FirstOrDefault(c => Messages.Find(c.GetType(), method).Length > 0)
+                : Object.FindObjectsOfType(type).FirstOrDefault();
             if (component == null)
             {
                 Console.WriteLine("No active " + target.Substring(0, dot));
                 return null;
             }
-            return Messages.Call((Component)component, target.Substring(dot + 1), args);
+            return Messages.Call((Component)component, method, args);
         }
 
         /// <summary>Puts a finger on the active object of that name at its local point (x, y) for one frame.</summary>
@@ -425,7 +429,8 @@ namespace UnityEngine
             return scenes.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>Swaps the open scene now: the objects not kept on load go, the scene's components come.</summary>
+        /// <summary>Swaps the open scene now: the objects not kept on load go, the scene's components come
+        /// (from the Resources prefab of that name when there is one; a listed name may be a prefab alone).</summary>
         public static void LoadScene(string name)
         {
             var scene = FindScene(name);
@@ -439,12 +444,22 @@ namespace UnityEngine
             SceneName = scene.Name;
             SceneIndex = scenes.IndexOf(scene);
             var created = new List<Component>();
+            var fromPrefab = new HashSet<Component>();
             Building = true;
             try
             {
                 foreach (var typeName in scene.Components)
                 {
                     var type = FindType(typeName);
+                    if (Resources.Load<GameObject>(typeName) is GameObject prefab)
+                    {
+                        var copy = Cloner.Clone(prefab, null);
+                        copy.name = typeName;
+                        var main = type == null ? copy.components[1] : copy.GetComponent(type);
+                        fromPrefab.Add(main);
+                        created.Add(main);
+                        continue;
+                    }
                     if (type == null)
                     {
                         Debug.LogError("Scene " + scene.Name + ": no component " + typeName);
@@ -456,7 +471,7 @@ namespace UnityEngine
                 }
                 if (!created.OfType<Camera>().Any())
                     new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-                foreach (var c in created)
+                foreach (var c in created.Where(c => !fromPrefab.Contains(c)))
                     Filler.FillComponent(c);
                 var all = created.SelectMany(c => c.gameObject.GetComponentsInChildren(typeof(Component), true)).Distinct().ToList();
                 foreach (var setting in scene.Settings)

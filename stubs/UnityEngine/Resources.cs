@@ -66,8 +66,8 @@ namespace UnityEngine
             return new[] { ".txt", ".json", ".bytes", ".xml" }.Select(e => file + e).FirstOrDefault(File.Exists);
         }
 
-        /// <summary>A prefab: its components one a line, "child/path: Component, ..." lines for the objects under it,
-        /// and Component.field = value lines.</summary>
+        /// <summary>A prefab: its components one a line, "child/path: Component, ..." lines for the objects under it
+        /// ("child/path (inactive): ..." for one that starts inactive), and Component.field = value lines.</summary>
         static GameObject Prefab(string path, string[] lines)
         {
             var go = new GameObject(Path.GetFileName(path), true);
@@ -80,7 +80,10 @@ namespace UnityEngine
                 else if (colon >= 0)
                 {
                     var child = go;
-                    foreach (var part in raw.Substring(0, colon).Trim().Split('/'))
+                    var objectPath = raw.Substring(0, colon).Trim();
+                    bool inactive = objectPath.EndsWith("(inactive)");
+                    objectPath = objectPath.Replace("(inactive)", "").Trim();
+                    foreach (var part in objectPath.Split('/'))
                     {
                         var next = child.transform.children.FirstOrDefault(c => c.name == part)?.gameObject;
                         if (next == null)
@@ -92,6 +95,7 @@ namespace UnityEngine
                     }
                     foreach (var name in raw.Substring(colon + 1).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0))
                         AddNamed(child, name, path);
+                    child.activeSelfFlag = !inactive;
                 }
                 else
                     AddNamed(go, raw, path);
