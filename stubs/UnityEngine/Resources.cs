@@ -32,10 +32,10 @@ namespace UnityEngine
             Object result = null;
             if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
                 result = Prefab(path, File.ReadAllLines(file + ".prefab"));
-            else if (File.Exists(file + ".json") && SettingsType(path, type) is Type settings)
+            else if (File.Exists(file + ".json") && SettingsType(path, type, File.ReadAllText(file + ".json")) is Type settings)
             {
                 result = ScriptableObject.CreateInstance(settings);
-                JsonConvert.PopulateObject(File.ReadAllText(file + ".json"), result);
+                JsonConvert.PopulateObject(File.ReadAllText(file + ".json"), result, new JsonSerializerSettings { ContractResolver = new SerializedFields() });
             }
             else if (type.IsAssignableFrom(typeof(TextAsset)) && TextFile(file) is string text)
                 result = new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
@@ -49,14 +49,32 @@ namespace UnityEngine
             return result;
         }
 
-        static Type SettingsType(string path, Type type)
+        /// <summary>The asset's type: the one asked for, else the one its "m_Script" names, else the one named like the file.</summary>
+        static Type SettingsType(string path, Type type, string json)
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
                 return type;
             if (type != typeof(Object))
                 return null;
-            var found = Player.FindType(Path.GetFileName(path));
+            var script = Newtonsoft.Json.Linq.JObject.Parse(json).Value<string>("m_Script");
+            var found = Player.FindType(script ?? Path.GetFileName(path));
             return found != null && typeof(ScriptableObject).IsAssignableFrom(found) ? found : null;
+        }
+
+        /// <summary>What Unity serializes: public fields and [SerializeField] ones.</summary>
+        class SerializedFields : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            protected override List<System.Reflection.MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                return Filler.SerializedFields(objectType).Cast<System.Reflection.MemberInfo>().ToList();
+            }
+
+            protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                property.Writable = true;
+                return property;
+            }
         }
 
         static string TextFile(string file)
