@@ -85,13 +85,13 @@ public class PromoCodePanelGUI : MonoBehaviour
 
                             if (coinCount > 0)
                             {
-                                // Coins are always credited to the "Hint coin" currency, the same
-                                // unit whose balance is then shown.
-                                IAPManager.SharedInstance.CreditBalance("Hint coin", coinCount);
+                                // Coins are credited to the game's "coin" currency, the same unit
+                                // whose balance is then shown.
+                                IAPManager.SharedInstance.CreditBalance("coin", coinCount);
 
                                 MessageBoxManager.ShowMessageBox("You've Got Coins!",
                                         string.Format("Congratulations! You've received {0} coins.", coinCount),
-                                        string.Format("You now have {0} coins.", IAPManager.SharedInstance.GetCurrencyBalance("Hint coin")),
+                                        string.Format("You now have {0} coins.", IAPManager.SharedInstance.GetCurrencyBalance("coin")),
                                         "Enjoy!", ZALRADEXMessageBoxButtons.Ok, null);
 
                                 gotWhatYouAskedFor = true;

@@ -52,10 +52,8 @@ public class PromoCodeUI : MonoBehaviour {
                                                                                 switch (promoData.CodeStatus) {
                                                                                     case PromoCodeStatus.OK:
                                                                                         {
-                                                                                            // This is set to true only by a role update or a
-                                                                                            // coin credit above zero. RemoveAds alone does not
-                                                                                            // set it, so an ads-only code still shows the
-                                                                                            // "doesn't give you anything" message.
+                                                                                            // This is set to true by a role update, a coin
+                                                                                            // credit above zero or turning the ads off.
                                                                                             bool didCreditProperly = false;
 
                                                                                             if (promoData.FeaturesUnlock != null) {
@@ -113,6 +111,7 @@ public class PromoCodeUI : MonoBehaviour {
                                                                                                     // the Coins branch.
                                                                                                     if (item.Name == "RemoveAds") {
                                                                                                         SettingsManager.IsAdsEnabled = false;
+                                                                                                        didCreditProperly = true;
                                                                                                     }
                                                                                                 }
                                                                                             }

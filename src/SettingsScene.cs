@@ -357,10 +357,10 @@ public class SettingsScene : MonoBehaviour
                                             {
                                                 // The balance in the message is read after
                                                 // crediting, so it already includes these coins.
-                                                IAPManager.SharedInstance.CreditBalance("Hint coin", intValue);
+                                                IAPManager.SharedInstance.CreditBalance("coin", intValue);
                                                 MessageBoxManager.ShowMessageBox("You've Got Coins!",
                                                     string.Format("Congratulations! You've received {0} coins.", intValue),
-                                                    string.Format("You now have {0} coins.", IAPManager.SharedInstance.GetCurrencyBalance("Hint coin")),
+                                                    string.Format("You now have {0} coins.", IAPManager.SharedInstance.GetCurrencyBalance("coin")),
                                                    "Enjoy!", 
                                                    ZALRADEXMessageBoxButtons.Ok, null);
                                                 promoCodeApplied = true;

@@ -35,7 +35,7 @@ public abstract class GameTest : IDisposable
         Player.RunSeconds(2);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Player.Reset();
         Directory.Delete(DataPath, true);

@@ -1,11 +1,13 @@
 // Stand-in for the Unity engine (no engine here): the player loop. Scenes from Scenes.txt, frames at a fixed
 // step, messages, Invoke, destruction at the end of the frame, and the typed commands that stand in for the screen.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -48,9 +50,23 @@ namespace UnityEngine
 
         public static bool Quitting { get { return quitting; } }
 
+        /// <summary>Continuations of async work posted back to the game's thread, run in the next frame, as Unity's own
+        /// synchronization context does.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) { posted.Enqueue(() => d(state)); }
+
+            public override SynchronizationContext CreateCopy() { return this; }
+        }
+
+        static readonly MainThreadContext mainThread = new MainThreadContext();
+
         /// <summary>Reads the scene list (Scenes.txt beside the program unless another file is given).</summary>
         public static void Start(string scenesFile = null)
         {
+            SynchronizationContext.SetSynchronizationContext(mainThread);
             scenesFile = scenesFile ?? Path.Combine(AppContext.BaseDirectory, "Scenes.txt");
             scenes = new List<Scene>();
             foreach (var raw in File.ReadAllLines(scenesFile))
@@ -191,7 +207,8 @@ namespace UnityEngine
             go.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
         }
 
-        /// <summary>One frame: Start, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, destruction, scene swap.</summary>
+        /// <summary>One frame: Start, Update, posted continuations, Invoke, coroutines, LateUpdate, OnGUI, end of frame,
+        /// destruction, scene swap.</summary>
         public static void Frame()
         {
             Time.Advance(Step);
@@ -204,6 +221,9 @@ namespace UnityEngine
             foreach (var b in Behaviours())
                 if (b.started && b.isActiveAndEnabled)
                     Messages.Send(b, "Update", null);
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            for (int n = mainThread.posted.Count; n > 0 && mainThread.posted.TryDequeue(out var posted); n--)
+                posted();
             RunTimers();
             StepCoroutines(false);
             foreach (var b in Behaviours())
