@@ -146,12 +146,15 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
 	    if (instance == null)
 	    {
 			instance = this;
-			// Survives scene loads. Later copies destroy themselves, so instance stays the first
-			// one.
+			// Survives scene loads. Later copies hand the first one their scene's camera and destroy
+			// themselves, so instance stays the first one.
 			DontDestroyOnLoad(gameObject);
 	    }
 		else
+		{
+			instance.UICamera = UICamera;
 			Destroy(gameObject);
+		}
 
         MasterAudio.ResumeAllPlaylists();
 	}
@@ -216,7 +219,8 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
 
     public void ToggleSound()
     {
-        // Applies the current mute state to the playlists. It does not flip isSoundAvailble.
+        // Flips the mute state and applies it to the playlists.
+        isSoundAvailble = !isSoundAvailble;
         if (isSoundAvailble)
             MasterAudio.ResumeAllPlaylists();
         else

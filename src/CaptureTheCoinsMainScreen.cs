@@ -18,7 +18,6 @@ public class CaptureTheCoinsMainScreen : SceneBase
 		if(instance == null)
 		{
 			instance = this;
-			DontDestroyOnLoad(gameObject);
 		}
 		else
 		{

@@ -106,10 +106,10 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>An object already under the owner (put there by a prefab file) named after the field.</summary>
+        /// <summary>An object of the owner's prefab or tree (put there by a prefab file) named after the field.</summary>
         static GameObject Named(GameObject owner, string name)
         {
-            return owner.GetComponentsInChildren(typeof(Transform), true).Select(c => c.gameObject)
+            return owner.transform.root.gameObject.GetComponentsInChildren(typeof(Transform), true).Select(c => c.gameObject)
                 .FirstOrDefault(g => g != owner && g.name == name);
         }
 

@@ -125,6 +125,8 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Resources.Clear();
             PhotonNetwork.Reset();
+            MasterAudio.PlaylistsMuted = false;
+            MasterAudio.PlaylistMasterVolume = 1f;
             Unibill.Unibiller.Reset();
             GameSparks.Core.GS.Available = false;
         }
