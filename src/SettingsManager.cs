@@ -240,6 +240,8 @@ public class SettingsManager : MonoBehaviour
     /// </summary>
     public static void DeleteAllGameProgress()
     {
+        ValviTix.ApplicationModel.GameManager.DeleteAllSavedGame();
+        BingoPlayerStatistics.SharedInstance.ResetAllStats();
     }
 
     /// <summary>

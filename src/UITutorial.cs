@@ -11,7 +11,7 @@ public class UITutorial : MonoBehaviour
 
     public string settingKey = string.Empty;
     public bool suppressed;
-    public bool suppressWhenTapped = true;
+    public bool suppressWhenTapped;
 
     public void ReadSetting()
     {

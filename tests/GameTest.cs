@@ -28,6 +28,14 @@ public abstract class GameTest : IDisposable
         SceneBase.NavigateBackTarget = null;
     }
 
+    /// <summary>What the game prints from now on (Debug.Log, the URLs it opens, the sounds it plays).</summary>
+    protected static StringWriter CaptureOutput()
+    {
+        var output = new StringWriter();
+        Console.SetOut(output);
+        return output;
+    }
+
     /// <summary>Starts the game as the player does and waits on the main menu.</summary>
     protected static void StartAtMainMenu()
     {
@@ -37,6 +45,7 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         Player.Reset();
         Directory.Delete(DataPath, true);
     }
