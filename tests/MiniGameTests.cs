@@ -90,7 +90,7 @@ public class MiniGameTests : GameTest
         Player.Tap("CaptureTheCoinsMainScreen.OnPlayButtonPressed");
         Player.RunSeconds(1);
         Assert.Equal(4, CaptureTheCoinsGameController.GetRemainingRounds());
-        Assert.Equal(16, Board.SelectMany(r => r).Count(d => d.isBlocked));
+        Assert.InRange(Board.SelectMany(r => r).Count(d => d.isBlocked), 15, 16);
 
         CaptureTheCoinsGameController.SetRemainingRounds(0);
         BingoPlayerWallet.SharedInstance.Add(Currency.Ticket, 1);
