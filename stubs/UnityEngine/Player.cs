@@ -34,6 +34,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Timer> timers = new List<Timer>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
+        static readonly List<Component> listed = new List<Component>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         static List<Scene> scenes;
         static string pendingScene;
@@ -117,6 +118,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             timers.Clear();
             loads.Clear();
+            listed.Clear();
             pendingScene = null;
             quitting = false;
             SceneName = "";
@@ -325,10 +327,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A component of that type on a root object of the open scene or one kept on load.</summary>
+        /// <summary>The component of that type that a scene listed (the open scene's, or one kept on load).</summary>
         internal static Component RootComponent(Type t)
         {
-            return roots.SelectMany(r => r.components).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+            listed.RemoveAll(c => c.destroyed);
+            return listed.FirstOrDefault(t.IsInstanceOfType) ?? listed.SelectMany(c => c.gameObject.components).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         }
 
         internal static void AddRoot(GameObject go)
@@ -492,7 +495,8 @@ namespace UnityEngine
                     go.isSceneObject = true;
                 }
                 if (!created.OfType<Camera>().Any())
-                    new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+                    created.Add(new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.GetComponent(typeof(Camera)));
+                listed.AddRange(created);
                 foreach (var c in created.Where(c => !fromPrefab.Contains(c)))
                     Filler.FillComponent(c);
                 var all = created.SelectMany(c => c.gameObject.GetComponentsInChildren(typeof(Component), true)).Distinct().ToList();

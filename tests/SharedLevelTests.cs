@@ -1,0 +1,121 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Newtonsoft.Json.Linq;
+using PuzzleBankServer;
+using UnityEngine;
+using ValviTix.Services;
+using Xunit;
+
+public class SharedLevelTests : GameTest
+{
+    readonly PuzzleBankService server;
+
+    public SharedLevelTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = PuzzleBankService.Start(port);
+        PlayerPrefs.SetInt("InitialCoinCredit", 1);
+        PuzzleBank.SharedInstance.ServiceEndPoint = server.Url;
+        StartAtMainMenu();
+    }
+
+    public override void Dispose()
+    {
+        server.Dispose();
+        base.Dispose();
+    }
+
+    static string BoxText { get { return Object.FindObjectOfType<UGUIMessageBox>().bodyText.text; } }
+
+    [Fact]
+    public void LevelListsComeFromTheServiceAndCountLikesAndDownloads()
+    {
+        MostDownloadLevelsScene.Open(MostDownloadLevelsScene.ListType.Daily);
+        Player.RunSeconds(1);
+        Assert.Equal("No level found.", BoxText);
+
+        var id = (string)server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"))["id"];
+        server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ben', Content: 'other level' }"));
+        Player.Tap("MostDownloadLevelsScene.OnRefreshButtonClicked");
+        Player.RunSeconds(1);
+        var buttons = Object.FindObjectsOfType<OnlineLevelButton>();
+        Assert.Equal(new[] { "Ann", "Ben" }, buttons.Select(b => b.authorText.Text).OrderBy(a => a));
+
+        var button = buttons.First(b => b.dataContext.Id == id);
+        button.SendMessage("LikeOnlineLevelButtonClicked", button.rateButton);
+        Player.Frame();
+        Assert.Equal("1", button.likesText.Text);
+        button.SendMessage("LikeOnlineLevelButtonClicked", button.rateButton);
+        Player.Frame();
+        Assert.Equal("You already liked this puzzle.", BoxText);
+
+        PuzzleBank.SharedInstance.IncrementDownloadCount(button.dataContext, ZALRADEXPlayer.SharedInstance.Id, r => { });
+        Player.Frame();
+        Assert.Equal(1, (int)server.Rows("PuzzleData").First(r => (string)r["id"] == id)["downloadcount"]);
+    }
+
+    [Fact]
+    public void ALevelIsSharedWithItsShortId()
+    {
+        var row = server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }")).ToObject<PuzzleData>();
+        ShareScene.ShareLevel(row, false);
+        Player.RunSeconds(1);
+        Assert.Equal("Share", Player.SceneName);
+        Assert.Contains("level=" + row.shortid, Object.FindObjectOfType<ShareLevelPanel>().textBox.text);
+    }
+
+    [Fact]
+    public void TheAccountPanelSignsInChangesTheTagAndRemovesTheDevice()
+    {
+        Player.LoadScene("Settings");
+        Player.Frame();
+        server.Insert("ZALRADEXPlayer", JObject.Parse("{ gamertag: 'Ann', Password: 'pw' }"));
+        Player.Tap("PuzzleBankAccountPanel/gamerTagInputField.set_text", "Ann");
+        Player.Tap("PuzzleBankAccountPanel/passwordInputField.set_text", "wrong");
+        Player.Tap("PuzzleBankAccountPanel.OnZALRADEXPlayerProfileSignInButtonClicked");
+        Player.RunSeconds(0.1f);
+        Assert.Equal("Invalid password.", BoxText);
+        Player.Tap("PuzzleBankAccountPanel/passwordInputField.set_text", "pw");
+        Player.Tap("PuzzleBankAccountPanel.OnZALRADEXPlayerProfileSignInButtonClicked");
+        Player.Frame();
+        Assert.StartsWith("Hi Ann!", BoxText);
+        Player.Frame();
+        Assert.Single(server.Rows("PlayerDevice"));
+
+        Player.Tap("PuzzleBankAccountPanel/gamerTagInputField.set_text", "Annie");
+        Player.Tap("PuzzleBankAccountPanel.OnZALRADEXPlayerProfileUpdateButtonClicked");
+        Player.Frame();
+        Assert.Equal("Your account is updated.", BoxText);
+        Assert.Equal("Annie", (string)Assert.Single(server.Rows("ZALRADEXPlayer"))["gamertag"]);
+
+        Player.Tap("PuzzleBankAccountPanel.OnZALRADEXPlayerProfileDeleteButtonClicked");
+        Player.Frame();
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Player.Frame();
+        Assert.Empty(server.Rows("PlayerDevice"));
+        Assert.Null(ZALRADEXPlayer.SharedInstance);
+    }
+
+    [Fact]
+    public void TheFriendsBoardAndTheOnScreenKeyboard()
+    {
+        Player.LoadScene("Leaderboard");
+        Player.RunSeconds(0.5f);
+        Player.Tap("LeaderboardPanel.OnFacebookButtonClicked");
+        Assert.False(BradaVik.Utility.Social.IsFacebookConnected);
+
+        Player.LoadScene("Settings");
+        Player.RunSeconds(0.5f);
+        var box = Object.FindObjectOfType<SettingsScene>().gamerTagTextBox;
+        box.SendMessage("OnMouseUpAsButton");
+        Assert.True(Keyboard.IsVisible);
+        box.Text = string.Empty;
+        foreach (var letter in new[] { "B", "O", "B", "DEL" })
+            GUIInputManager.KeyPressed(letter);
+        Assert.Equal("BO", box.Text);
+    }
+}
