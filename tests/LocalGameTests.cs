@@ -81,6 +81,31 @@ public class LocalGameTests : GameTest
     }
 
     [Fact]
+    public void ThreeCardsSwitchPlacesAndTheDrawnNumbersPanelOpensAndCloses()
+    {
+        StartAtMainMenu();
+        IAPManager.SharedInstance.CreditBalance("coin", 50);
+        Player.Tap("MainMenuScene.OnPlayButtonClicked");
+        Player.Frame();
+        Player.Tap("BingoLocalAIGameSetup.OnBuyCardsButtonClicked");
+        Player.Tap("BingoLocalAIGameSetup.OnBuyCardsButtonClicked");
+        Player.Tap("BingoLocalAIGameSetup.OnPlayButtonClicked");
+        Player.RunSeconds(6);
+        var cards = Object.FindObjectsOfType<UIBingoCard>();
+        Assert.Equal(new[] { false, false, true }, cards.Select(c => c.minimized));
+        var third = cards[2];
+
+        Player.Tap("BingoPlayerController.RotateCardUI", "true");
+        Assert.False(third.minimized);
+        Assert.True(cards[1].minimized);
+
+        Player.Tap("BingoGameController.ShowAllDrawnNumbersPanel");
+        Assert.True(Object.FindObjectOfType<BingoLocalGameScene>().AllDrawnNumberUI.gameObject.activeSelf);
+        Player.Tap("BingoGameController.HideAllDrawnNumbersPanel");
+        Assert.False(BingoGameController.SharedInstance.IsAllDrawnNumbersPanelVisibled);
+    }
+
+    [Fact]
     public void PlayAgainTakesTheFeeAndCountsDownAgain()
     {
         StartLocalRound(50);
