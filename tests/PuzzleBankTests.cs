@@ -1,32 +1,11 @@
-using System.Net;
-using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
-using PuzzleBankServer;
 using UnityEngine;
 using ValviTix.Services;
 using Xunit;
 
-public class PuzzleBankTests : GameTest
+public class PuzzleBankTests : ServiceTest
 {
-    readonly PuzzleBankService server = PuzzleBankService.Start(FreePort());
-
-    static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
     static string BoxTitle { get { return Object.FindObjectOfType<UGUIMessageBox>().titleText.text; } }
-
-    void StartWithTheService(string endPoint = null)
-    {
-        PlayerPrefs.SetInt("InitialCoinCredit", 1);
-        PuzzleBank.SharedInstance.ServiceEndPoint = endPoint ?? server.Url;
-        StartAtMainMenu();
-    }
 
     void Register(string gamerTag, string password)
     {
@@ -39,7 +18,7 @@ public class PuzzleBankTests : GameTest
     [Fact]
     public void AGamerTagIsRegisteredOnceAndTheDevicesProfileIsFoundAgain()
     {
-        StartWithTheService();
+        StartAtMainMenu();
         Register("Bobby", "1234");
         Assert.Equal("Welcome Bobby!", Object.FindObjectOfType<PlayerPanel>().playerWelcomeText.text);
         var id = ZALRADEXPlayer.SharedInstance.Id;
@@ -77,7 +56,7 @@ public class PuzzleBankTests : GameTest
         server.Insert("PromoCode", JObject.Parse("{ code: 'COINS', VirtualGoods: [ { Name: 'Coins', Value: 50 } ] }"));
         server.Insert("PromoCode", JObject.Parse("{ code: 'VIP', FeaturesUnlock: [ { Name: 'UpdateUserRole', Value: 'VIP' } ] }"));
         server.Insert("PromoCode", JObject.Parse("{ code: 'NOADS', VirtualGoods: [ { Name: 'RemoveAds', Value: true } ] }"));
-        StartWithTheService();
+        StartAtMainMenu();
         Register("Carol", "1");
         Player.Tap("MainMenuScene.OnStoreButtonClicked");
         Player.RunSeconds(0.5f);
@@ -103,11 +82,5 @@ public class PuzzleBankTests : GameTest
         server.Dispose();
         RedeemInTheStore("COINS");
         Assert.Equal("Oops!", BoxTitle);
-    }
-
-    public override void Dispose()
-    {
-        server.Dispose();
-        base.Dispose();
     }
 }

@@ -1,32 +1,14 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
-using PuzzleBankServer;
 using UnityEngine;
 using ValviTix.Services;
 using Xunit;
 
-public class SharedLevelTests : GameTest
+public class SharedLevelTests : ServiceTest
 {
-    readonly PuzzleBankService server;
-
     public SharedLevelTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server = PuzzleBankService.Start(port);
-        PlayerPrefs.SetInt("InitialCoinCredit", 1);
-        PuzzleBank.SharedInstance.ServiceEndPoint = server.Url;
         StartAtMainMenu();
-    }
-
-    public override void Dispose()
-    {
-        server.Dispose();
-        base.Dispose();
     }
 
     static string BoxText { get { return Object.FindObjectOfType<UGUIMessageBox>().bodyText.text; } }
