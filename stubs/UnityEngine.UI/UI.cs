@@ -11,14 +11,12 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
         public Font font { get; set; }
     }
 
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Shadow : Behaviour { }
@@ -37,8 +35,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
         public float value { get; set; }
     }
 

@@ -83,9 +83,8 @@ namespace UnityEngine
     public class GUIStyle
     {
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; }
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; }
         public int fontSize { get; set; }
-        public TextAnchor alignment { get; set; }
     }
 
     public class GUISkin : ScriptableObject
@@ -182,19 +181,11 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public void CrossFade(string animation) { isPlaying = true; }
-        public bool Play() { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
+        public void CrossFade(string animation) { }
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public void Play() { }
-        public void Stop() { }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
@@ -239,7 +230,6 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public float fieldOfView { get; set; } = 60f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect { get { return (float)Screen.width / Screen.height; } set { } }

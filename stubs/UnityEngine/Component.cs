@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }

@@ -93,7 +93,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>A web request done for real on a worker; the coroutine waits for it.</summary>

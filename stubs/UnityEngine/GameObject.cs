@@ -99,11 +99,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        }
-
         public Component[] GetComponents(Type type)
         {
             return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -54,7 +53,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
@@ -96,12 +94,7 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
-        public static Color green { get { return new Color(0, 1, 0, 1); } }
-        public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
@@ -138,7 +131,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
 
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
@@ -154,12 +146,8 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Atan(float f) { return (float)Math.Atan(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
@@ -183,7 +171,6 @@ namespace UnityEngine
     {
         static readonly System.Random rnd = new System.Random();
 
-        public static float value { get { return (float)rnd.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
         public static int RandomRange(int min, int max) { return Range(min, max); }

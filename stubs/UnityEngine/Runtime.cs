@@ -47,7 +47,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get { return Player.SceneName; } }
         public static int loadedLevel { get { return Player.SceneIndex; } }
-        public static string version { get { return "1.0"; } }
 
         /// <summary>The data folder: BINGO_DATA_PATH, else ~/.local/share/bingo.</summary>
         public static string persistentDataPath
@@ -85,10 +84,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>The keys and the finger that the typed commands put down, for one frame.</summary>
@@ -99,20 +96,15 @@ namespace UnityEngine
         static Vector2 point;
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return touching && button == 0; }
-        public static bool GetMouseButton(int button) { return touching && button == 0; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static Vector3 mousePosition { get { return point; } }
         public static int touchCount { get { return touching ? 1 : 0; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; }
 
         public static Touch GetTouch(int index)
         {
             if (!touching || index != 0)
                 throw new ArgumentException("Index out of bounds.");
-            return new Touch { position = point, phase = TouchPhase.Began, tapCount = 1 };
+            return new Touch { position = point, phase = TouchPhase.Began };
         }
 
         internal static void Press(KeyCode key) { down.Add(key); }

@@ -45,16 +45,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null)
-                return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
         /// <summary>The child at that path. Under a scene object a missing child is made, as the scene's author would have put it there.</summary>
         public Transform Find(string path)
         {
@@ -125,10 +115,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }
