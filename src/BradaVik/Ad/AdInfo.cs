@@ -1,18 +1,14 @@
 namespace BradaVik.Ad
 {
     /// <summary>
-    /// One ad area shown by AdManager: its ids, its layout and whether it is visible.
+    /// One ad area shown by AdManager: its layout and whether it is visible.
     /// </summary>
     public class AdInfo
     {
         public AdInfo(string appId, string unitId, string contentId, int minInterval, int maxInterval)
         {
-            AppId = appId;
-            UnitId = unitId;
         }
 
-        public string AppId { get; private set; }
-        public string UnitId { get; private set; }
         public AdType AdType { get; set; }
         public bool IsVisible { get; set; }
     }
