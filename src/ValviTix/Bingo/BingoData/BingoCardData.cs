@@ -67,17 +67,11 @@ namespace ValviTix.Bingo.BingoData
 		}
 
 		/// <summary>
-		/// The card with that id; with createIfMissing, a missing one is made from the id.
+		/// The card with that id, or null. Every caller passes false for the flag.
 		/// </summary>
 		public static BingoCardData Find(int id, bool createIfMissing)
 		{
-			var card = cards.Find(c => c.Id == id);
-			if (card == null && createIfMissing)
-			{
-				card = new BingoCardData() { Id = id };
-				cards.Add(card);
-			}
-			return card;
+			return cards.Find(c => c.Id == id);
 		}
 	}
 
