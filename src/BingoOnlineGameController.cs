@@ -690,30 +690,6 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         if (RoundData.Settings.MaxBingos <= RoundData.Winners.Count) {
             OnRoundFinished(RoundData.ElapsedTime, DateTime.UtcNow.Ticks);
         }
-
-        var time = DateTime.UtcNow;
-        if (playerData.Id == myPlayerData.Id) {
-            var stats = BingoPlayerStatistics.SharedInstance;
-            switch (info.FinishingPosition) {
-                case 0:
-                    stats.Add(PlayerStat.FirstPlaceFinished, 1);
-                    stats.Add(PlayerStat.OnlineFirstPlaceFinished, 1);
-                    break;
-                case 1:
-                    stats.Add(PlayerStat.SecondPlaceFinished, 1);
-                    stats.Add(PlayerStat.OnlineSecondPlaceFinished, 1);
-                    break;
-                case 2:
-                    stats.Add(PlayerStat.ThirdPlaceFinished, 1);
-                    stats.Add(PlayerStat.OnlineThirdPlaceFinished, 1);
-                    break;
-            }
-            stats.Add(PlayerStat.Bingoed, 1);
-            stats.Add(PlayerStat.OnlineBingoed, 1);
-            if (!stats.IsStatExists(PlayerStat.FirstBingoedDate))
-                stats.SetDate(PlayerStat.FirstBingoedDate, time);
-            stats.SetDate(PlayerStat.LastBingoedDate, time);
-        }
     }
 
     [RPC]
@@ -778,7 +754,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
 
         // This is the local request of a player claiming bingo. Here we should update local player data.
 
-        if (bingoClaimRequests.Count < requestIndex) {
+        if (bingoClaimRequests.Count <= requestIndex) {
             throw new InvalidOperationException("The bingo request response index doesn't match the request list.");
         }
 
@@ -829,15 +805,19 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
             switch (winningInfo.FinishingPosition) {
                 case 0:
                     stats.Add(PlayerStat.FirstPlaceFinished, 1);
+                    stats.Add(PlayerStat.OnlineFirstPlaceFinished, 1);
                     break;
                 case 1:
                     stats.Add(PlayerStat.SecondPlaceFinished, 1);
+                    stats.Add(PlayerStat.OnlineSecondPlaceFinished, 1);
                     break;
                 case 2:
                     stats.Add(PlayerStat.ThirdPlaceFinished, 1);
+                    stats.Add(PlayerStat.OnlineThirdPlaceFinished, 1);
                     break;
             }
             stats.Add(PlayerStat.Bingoed, 1);
+            stats.Add(PlayerStat.OnlineBingoed, 1);
             if (!stats.IsStatExists(PlayerStat.FirstBingoedDate))
                 stats.SetDate(PlayerStat.FirstBingoedDate, time);
             stats.SetDate(PlayerStat.LastBingoedDate, time);
@@ -935,10 +915,6 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
             }
 
             int xp = myPlayerData.Earning.ContainsKey(Currency.XP) ? myPlayerData.Earning[Currency.XP] : 0;
-            if (earnings.ContainsKey(Currency.XP))
-            {
-                xp += earnings[Currency.XP];
-            }
 
             string messages = string.Format("XP :{0}", xp);
             if (earnings.ContainsKey(Currency.Coin)) {

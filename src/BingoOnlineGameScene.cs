@@ -276,8 +276,8 @@ public class BingoOnlineGameScene : SceneBase {
 			throw new InvalidOperationException("RoundData is not initialized.");
 		}
 		foreach (var playerData in controller.RoundData.Players) {
-			// Players in Unknown or Off mode get no controller.
-			if (playerData.Mode == BingoPlayerMode.Unknown || playerData.Mode == BingoPlayerMode.Off) {
+			// Players in Unknown or Off mode get no controller; the human's own is added below.
+			if (playerData.Mode == BingoPlayerMode.Unknown || playerData.Mode == BingoPlayerMode.Off || playerData.Mode == BingoPlayerMode.Human) {
 				continue;
 			}
 	        {

@@ -11,6 +11,7 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 	public GameObject CardUIPrefab;
 
 	private BingoRoundData RoundData;
+	private BingoPlayerData PlayerData;
 
 	/// <summary>
 	/// Indexed by card count minus 1. Each vector's x and y give the local position and its z gives
@@ -35,6 +36,7 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 	public void SetRoundData(BingoRoundData roundData, BingoPlayerData playerData)
 	{
 		RoundData = roundData;
+		PlayerData = playerData;
 
 		for (int i = 0; i < _allCards.Count; i++) {
 			GameObject.Destroy(_allCards[i].gameObject);
@@ -141,9 +143,8 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 		bool isAllDrawnNumbersPanelExisted = BingoGameManager.CurrentBingoGameController.IsAllDrawnNumbersPanelVisibled;
 		List<List<Vector3>> _cardP = isAllDrawnNumbersPanelExisted ? CardsPositionWithAllBallsPanel : CardsPosition;
 
-		// Positions are read from player 0's card count, which has to match the number of cards in
-		// _allCards.
-		var settings = RoundData.Players [0];
+		// Positions are read from this player's own card count, the number of cards in _allCards.
+		var settings = PlayerData;
 		var _cardPInfo = _cardP [settings.CardsCount - 1];
 
 		for (int i = 0; i < settings.CardsCount; i++) {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using ValviTix.Bingo.BingoData;
 using Xunit;
@@ -83,6 +84,9 @@ public class OnlineGameTests : GameTest
         Player.RunSeconds(20);
         Assert.Equal(BingoGameState.InProgress, controller.RoundData.State);
         Assert.Equal(2, Object.FindObjectsOfType<UIBingoCard>().Length);
+        Assert.Empty(Object.FindObjectsOfType<AIBingoPlayerController>());
+        Player.RunSeconds(60);
+        Assert.DoesNotContain(controller.myPlayerData.GetCard(0).Cells, cell => cell.State.IsDaubedByPlayer());
         Player.RunSeconds(310);
         Assert.Equal(BingoGameState.Finished, controller.RoundData.State);
         Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.OnlineGamesPlayed));
@@ -107,7 +111,10 @@ public class OnlineGameTests : GameTest
 
         Assert.Equal(new[] { BingoResultCode.Valid, BingoResultCode.ErrorCalledBingoOnSamePattern, BingoResultCode.Valid, BingoResultCode.MaximumBingoOver }, codes);
         Assert.Equal(BingoGameState.Finished, controller.RoundData.State);
-        Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.OnlineSecondPlaceFinished));
+        var stats = BingoPlayerStatistics.SharedInstance;
+        Assert.Equal(new[] { 1, 1, 1, 1, 2, 2 }, new[] { PlayerStat.FirstPlaceFinished, PlayerStat.OnlineFirstPlaceFinished,
+            PlayerStat.SecondPlaceFinished, PlayerStat.OnlineSecondPlaceFinished, PlayerStat.Bingoed, PlayerStat.OnlineBingoed }.Select(stat => stats.GetStat(stat)));
+        Assert.Equal(me.Earning[Currency.XP].ToString(), controller.GameOverPanel.xpText.text);
     }
 
     [Fact]
