@@ -241,6 +241,7 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 			if (! GameBoard[row][col].isTargetDot) {
 				GameBoard [row] [col].isBlocked = true;
 				GameBoard [row] [col].dotSprite.color = BlockedDotColor;
+				GameBoard [row] [col].dotSprite.GetComponent<Collider2D> ().enabled = false;
 			}
 		}
 
@@ -439,6 +440,7 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 				PlayerPrefs.SetInt("BestCount", BestCount);
 				
 				txt_BestCount.text = "Best : " + BestCount.ToString().PadLeft(2, '0');
+				txt_BestCount.enabled = true;
 			}
 
 			GameOverScreen.SetActive(true);

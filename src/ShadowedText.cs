@@ -53,9 +53,6 @@ public class ShadowedText : MonoBehaviour
 		shadowText.transform.localPosition = shadowOffset;
 		shadowText.transform.localScale = Vector3.one;
 		shadowText.color = shadowColor;
-		// Translate moves by shadowOffset again after localPosition was set to it, doubling the
-		// offset until UpdateShadow resets it.
-		shadowText.transform.Translate(shadowOffset);
 	}
 	
 	void Start()

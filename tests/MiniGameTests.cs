@@ -107,6 +107,12 @@ public class MiniGameTests : GameTest
     public void ATouchBlocksADotAndTheCoinEscapesOrIsCaptured()
     {
         StartAGame();
+        var coin = Game.TargetDot;
+        Player.Touch(Board.SelectMany(r => r).First(d => d.isBlocked).dotSprite.name, 0, 0);
+        Player.RunSeconds(0.6f);
+        Assert.Equal(0, Game.MovesCount);
+        Assert.Same(coin, Game.TargetDot);
+
         var open = Board.SelectMany(r => r).First(d => !d.isBlocked && !d.isTargetDot);
         Player.Touch(open.dotSprite.name, 0, 0);
         Player.Frame();
@@ -139,6 +145,11 @@ public class MiniGameTests : GameTest
         Assert.Equal("CONGRATULATIONS!", Object.FindObjectOfType<CaptureTheCoinsGameOverPanel>().txt_Title.text);
         Assert.Equal(10, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
         Assert.Equal(1, PlayerPrefs.GetInt("BestCount"));
+        Player.RunSeconds(0.6f);
+        Player.Tap("CaptureTheCoinsGameOverPanel.OnTryAgainButtonPressed");
+        Player.RunSeconds(1);
+        Assert.True(Game.txt_BestCount.enabled);
+        Assert.Equal("Best : 01", Game.txt_BestCount.text);
     }
 
     [Fact]
