@@ -100,9 +100,9 @@ public class AccountTests : GameTest
         Player.LoadScene("Leaderboard");
         Player.RunSeconds(2);
         var rows = Object.FindObjectOfType<MostBingoLeaderboardPanel>().contentPanel.GetComponentsInChildren<GameSparksSimpleLeaderboardItem>();
-        Assert.Equal(new[] { "1 Bob 2", "2 Alice 1" }, rows.Select(r => r.rank + " " + r.username + " " + r.score));
+        Assert.Equal(new[] { "1 Bob 2", "2 Alice 1" }, rows.Select(r => r.rankText.text + " " + r.usernameText.text + " " + r.scoreText.text));
         var xp = Object.FindObjectOfType<MostXPLeaderboardPanel>().contentPanel.GetComponentsInChildren<GameSparksSimpleLeaderboardItem>();
-        Assert.Equal(new[] { "Bob 300", "Alice 100" }, xp.Select(r => r.username + " " + r.score));
+        Assert.Equal(new[] { "Bob 300", "Alice 100" }, xp.Select(r => r.usernameText.text + " " + r.scoreText.text));
     }
 
     [Fact]
