@@ -21,8 +21,9 @@ public class BingoLocalGameScene : SceneBase {
 
 	protected override void OnStartOverride() {
 		base.OnStartOverride();
-		// The game controller kept from an earlier visit runs the round, so everything that asks
-		// BingoGameManager for the current controller gets that one.
+		// The scene's game controller runs the round, so everything that asks BingoGameManager for
+		// the current controller gets that one. The scene lists it first: its Start, which clears
+		// the drawn-numbers panel, runs before a resumed round fills the panel here.
 		controller = BingoGameController.SharedInstance;
 		BingoGameManager.CurrentBingoGameController = controller;
 		if (RoundData != null) {

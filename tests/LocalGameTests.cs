@@ -76,7 +76,8 @@ public class LocalGameTests : GameTest
         Player.Frame();
         Assert.Equal("LocalGameScene", Player.SceneName);
         Assert.Equal(drawn, Round.NextBallIndex);
-        Assert.Equal(drawn, Object.FindObjectOfType<BingoLocalGameScene>().AllDrawnNumberUI.Container.transform.childCount);
+        var shown = Object.FindObjectOfType<BingoLocalGameScene>().AllDrawnNumberUI.Container.GetComponentsInChildren<UIBall>().Select(ball => ball.number);
+        Assert.Equal(Round.Balls.Take(drawn).OrderBy(n => n), shown.OrderBy(n => n));
         Assert.Equal(50 - 5, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
     }
 
