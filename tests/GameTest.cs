@@ -19,13 +19,14 @@ public abstract class GameTest : IDisposable
         ForgetLastRun();
     }
 
-    /// <summary>What the game keeps in memory for the rest of a run: the settings cache, the local player, the back target.</summary>
+    /// <summary>What the game keeps in memory for the rest of a run: the settings cache, the local player, the back target, the counted launch.</summary>
     static void ForgetLastRun()
     {
         var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         ((System.Collections.IDictionary)typeof(ValviTix.ApplicationModel.GameManager).GetField("SettingCache", flags).GetValue(null)).Clear();
         typeof(ValviTix.Services.ZALRADEXPlayer).GetField("sharedInstance", flags).SetValue(null, null);
         SceneBase.NavigateBackTarget = null;
+        MainMenuScene.launchCountIncremented = false;
     }
 
     /// <summary>What the game prints from now on (Debug.Log, the URLs it opens, the sounds it plays).</summary>

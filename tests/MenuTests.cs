@@ -61,6 +61,20 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void TheFifthLaunchAsksToRateTheGameInItsStore()
+    {
+        PlayerPrefs.SetInt("InitialCoinCredit", 1);
+        for (int i = 0; i < 4; i++)
+            ValviTix.ReviewManager.IncrementEventOccuranceCount(ValviTix.ReviewManager.CommonEvents.Launch);
+        StartAtMainMenu();
+        Player.RunSeconds(2.5f);
+        Assert.Equal("Enjoy Bingo?", Object.FindObjectOfType<UGUIMessageBox>().titleText.text);
+        var output = CaptureOutput();
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Assert.Contains("OpenURL: market://details?id=example.publisher.bingo", output.ToString());
+    }
+
+    [Fact]
     public void ReviewForCoinsPaysOncePerVersion()
     {
         StartAtMainMenu();

@@ -101,9 +101,12 @@ public class SettingsTests : GameTest
         StartAtMainMenu();
         var output = CaptureOutput();
         Player.Tap("MainMenuScene.OnInfoButtonClicked");
-        Player.Frame();
+        Player.RunSeconds(0.1f);
+        var credits = Object.FindObjectOfType<AboutSceneCreditPane>();
+        Assert.Equal(new[] { "support@publisher.example", "http://facebook.example/publisher" }, new[] { credits.supportText.Text, credits.facebookText.Text });
         Player.Tap("AboutScene.OnWebSiteButtonClicked");
         Player.Tap("AboutScene.OnSupportEmailClicked");
+        Player.Tap("AboutScene.OnFacebookButtonClicked");
         Player.LoadScene("SettingsGUI");
         Player.Tap("SettingsScene.ProfilePanePrivacyButtonClicked");
         Player.LoadScene("MoreApps");
@@ -111,8 +114,9 @@ public class SettingsTests : GameTest
         var panels = Object.FindObjectsOfType<MoreGamesPanelGUI>();
         Assert.Equal(new[] { "Knox's Room", "Ludo Zombies", "Tap The Birds 2", "2048 Friends" }, panels.Select(p => p.titleText.text));
         Player.Tap("MoreGamesPanelGUI.OnGooglePlayButtonClicked");
-        Assert.Equal(new[] { "OpenURL: http://www.publisher.example", "OpenURL: mailto:", "OpenURL: http://privacypolicy.example", "OpenURL: http://nstll.com/knoxsroom" },
-            output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.Contains("mailto:") ? "OpenURL: mailto:" : l.Trim()));
+        Assert.Equal(new[] { "OpenURL: http://www.publisher.example", "OpenURL: mailto:support@publisher.example?subject=Support request&body=[type here]",
+            "OpenURL: http://facebook.example/publisher", "OpenURL: http://privacypolicy.example", "OpenURL: http://nstll.com/knoxsroom" },
+            output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.Trim()));
 
         Player.LoadScene("TutorialGUI");
         Player.Execute("key Escape");
