@@ -75,6 +75,9 @@ public class SettingsScene : MonoBehaviour
     public PlayerPanel playerPanel;
     public SwipePanel mainPanel;
 
+    public GUISlider soundSlider;
+    public GUISlider musicSlider;
+
 
     public static void OpenRegisterPage(string navigateBackTarget)
     {
@@ -153,6 +156,10 @@ public class SettingsScene : MonoBehaviour
         liveTileCheckBox.gameObject.SetActive(false);
         notificationCheckBox.gameObject.SetActive(false);
         pauseSystemBackgrondMusicCheckBox.gameObject.SetActive(false);
+
+        // The sound and music switches show whether each is on.
+        soundSlider.value = SoundManager.IsSoundsOn ? 1 : 0;
+        musicSlider.value = SoundManager.IsMusicOn ? 1 : 0;
 
         ProgressIndicator.Hide();
     }

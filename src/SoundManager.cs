@@ -14,12 +14,12 @@ public static class SoundManager
 
     private static MusicInfo currentMusic;
 
-    private static bool IsSoundsOn
+    public static bool IsSoundsOn
     {
         get { return PlayerPrefs.GetInt(SoundsOnKey, 1) == 1; }
     }
 
-    private static bool IsMusicOn
+    public static bool IsMusicOn
     {
         get { return PlayerPrefs.GetInt(MusicOnKey, 1) == 1; }
     }

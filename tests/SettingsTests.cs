@@ -32,17 +32,23 @@ public class SettingsTests : GameTest
         Assert.Equal(30, Application.targetFrameRate);
         Assert.Equal(30, SettingsManager.TargetFramerate);
 
-        var slider = new GameObject().AddComponent<GUISlider>();
-        slider.controlName = "MusicSlider";
-        Object.FindObjectOfType<SettingsScene>().SendMessage("OnSliderValueChanged", slider);
+        Assert.Equal(1f, Object.FindObjectOfType<SettingsScene>().musicSlider.value);
+        Player.Tap("musicSlider.set_value", "0");
         Assert.True(MasterAudio.PlaylistsMuted);
         Assert.Equal(0f, MasterAudio.PlaylistMasterVolume);
 
-        slider.controlName = "SoundSlider";
-        Object.FindObjectOfType<SettingsScene>().SendMessage("OnSliderValueChanged", slider);
+        Player.Tap("soundSlider.set_value", "0");
         var output = CaptureOutput();
         SoundManager.PlaySoundFx(null, "ButtonClicked");
         Assert.DoesNotContain("ButtonClicked", output.ToString());
+
+        Player.Reset();
+        OpenSettings();
+        var scene = Object.FindObjectOfType<SettingsScene>();
+        Assert.Equal(new[] { 0f, 0f }, new[] { scene.soundSlider.value, scene.musicSlider.value });
+        Player.Tap("soundSlider.set_value", "1");
+        SoundManager.PlaySoundFx(null, "ButtonClicked");
+        Assert.Contains("ButtonClicked", output.ToString());
     }
 
     [Fact]

@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab: its components one a line, "child/path: Component, ..." lines for the objects under it
-        /// ("child/path (inactive): ..." for one that starts inactive), and Component.field = value lines.</summary>
+        /// ("child/path (inactive): ..." for one that starts inactive), and [child/path/]Component.field = value lines.</summary>
         static GameObject Prefab(string path, string[] lines)
         {
             var go = new GameObject(Path.GetFileName(path), true);
@@ -124,7 +124,12 @@ namespace UnityEngine
             foreach (var c in tree)
                 Filler.FillComponent(c);
             foreach (var s in settings)
-                Player.Apply(s, go.GetComponentsInChildren(typeof(Component), true));
+            {
+                // "child/path/Component.field = value" sets the field on that child's component.
+                int slash = s.Substring(0, s.IndexOf('=')).LastIndexOf('/');
+                var scope = slash < 0 ? go : go.transform.Find(s.Substring(0, slash)).gameObject;
+                Player.Apply(s.Substring(slash + 1), scope.GetComponentsInChildren(typeof(Component), true));
+            }
             return go;
         }
 
