@@ -20,7 +20,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>What the game keeps in memory for the rest of a run: the settings cache, the local player, the back target, the counted launch.</summary>
-    static void ForgetLastRun()
+    protected static void ForgetLastRun()
     {
         var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         ((System.Collections.IDictionary)typeof(ValviTix.ApplicationModel.GameManager).GetField("SettingCache", flags).GetValue(null)).Clear();

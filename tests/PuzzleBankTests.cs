@@ -31,6 +31,8 @@ public class PuzzleBankTests : ServiceTest
         Assert.Equal("1234", settings.passwordInputField.text);
 
         ZALRADEXPlayer.DeletePlayerData();
+        Assert.False(ZALRADEXPlayer.SharedInstance.IsRegisteredOnline());
+        ForgetLastRun();
         Player.LoadScene("MainMenu");
         Player.RunSeconds(1);
         Assert.Equal(id, ZALRADEXPlayer.SharedInstance.Id);

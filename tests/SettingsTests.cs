@@ -124,6 +124,13 @@ public class SettingsTests : GameTest
             "OpenURL: http://facebook.example/publisher", "OpenURL: http://privacypolicy.example", "OpenURL: http://nstll.com/knoxsroom" },
             output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.Trim()));
 
+        Player.Tap("LevelLoader.LoadLevel", "MoreGames");
+        Player.RunSeconds(0.5f);
+        Assert.Equal(3, Object.FindObjectsOfType<MoreGamesPanel>().Length);
+        var store = Object.FindObjectOfType<DownloadGameButton>();
+        Player.Touch(store.name, 0, 0);
+        Assert.EndsWith("OpenURL: market://details?id=" + store.appId, output.ToString().Trim());
+
         Player.LoadScene("TutorialGUI");
         Player.Execute("key Escape");
         Player.Frame();

@@ -16,28 +16,28 @@ public class SharedLevelTests : ServiceTest
     [Fact]
     public void LevelListsComeFromTheServiceAndCountLikesAndDownloads()
     {
-        MostDownloadLevelsScene.Open(MostDownloadLevelsScene.ListType.Daily);
+        Player.Tap("MostDownloadLevelsScene.Open", "Daily");
         Player.RunSeconds(1);
         Assert.Equal("No level found.", BoxText);
 
-        var id = (string)server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"))["id"];
+        server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"));
         server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ben', Content: 'other level' }"));
         Player.Tap("MostDownloadLevelsScene.OnRefreshButtonClicked");
         Player.RunSeconds(1);
         var buttons = Object.FindObjectsOfType<OnlineLevelButton>();
         Assert.Equal(new[] { "Ann", "Ben" }, buttons.Select(b => b.authorText.Text).OrderBy(a => a));
 
-        var button = buttons.First(b => b.dataContext.Id == id);
-        button.SendMessage("LikeOnlineLevelButtonClicked", button.rateButton);
+        Player.Touch("rateButton", 0, 0);
         Player.Frame();
-        Assert.Equal("1", button.likesText.Text);
-        button.SendMessage("LikeOnlineLevelButtonClicked", button.rateButton);
+        var liked = buttons.Single(b => b.likesText.Text == "1");
+        Assert.Equal(1, (int)server.Rows("PuzzleData").First(r => (string)r["id"] == liked.dataContext.Id)["Likes"]);
+        Player.Touch("rateButton", 0, 0);
         Player.Frame();
         Assert.Equal("You already liked this puzzle.", BoxText);
 
-        PuzzleBank.SharedInstance.IncrementDownloadCount(button.dataContext, ZALRADEXPlayer.SharedInstance.Id, r => { });
+        PuzzleBank.SharedInstance.IncrementDownloadCount(liked.dataContext, ZALRADEXPlayer.SharedInstance.Id, r => { });
         Player.Frame();
-        Assert.Equal(1, (int)server.Rows("PuzzleData").First(r => (string)r["id"] == id)["downloadcount"]);
+        Assert.Equal(1, (int)server.Rows("PuzzleData").First(r => (string)r["id"] == liked.dataContext.Id)["downloadcount"]);
     }
 
     [Fact]
@@ -79,7 +79,15 @@ public class SharedLevelTests : ServiceTest
         Player.Tap("UGUIMessageBox.OnButton0Clicked");
         Player.Frame();
         Assert.Empty(server.Rows("PlayerDevice"));
-        Assert.Null(ZALRADEXPlayer.SharedInstance);
+        Player.RunSeconds(0.6f);
+        var panel = Object.FindObjectOfType<PuzzleBankAccountPanel>();
+        Assert.True(panel.signInButton.gameObject.activeSelf && panel.registerButton.gameObject.activeSelf);
+        server.Insert("ZALRADEXPlayer", JObject.Parse("{ gamertag: 'Ben', Password: 'pb' }"));
+        Player.Tap("PuzzleBankAccountPanel/gamerTagInputField.set_text", "Ben");
+        Player.Tap("PuzzleBankAccountPanel/passwordInputField.set_text", "pb");
+        Player.Tap("PuzzleBankAccountPanel.OnZALRADEXPlayerProfileSignInButtonClicked");
+        Player.Frame();
+        Assert.StartsWith("Hi Ben!", BoxText);
     }
 
     [Fact]
@@ -93,11 +101,11 @@ public class SharedLevelTests : ServiceTest
         Player.LoadScene("Settings");
         Player.RunSeconds(0.5f);
         var box = Object.FindObjectOfType<SettingsScene>().gamerTagTextBox;
-        box.SendMessage("OnMouseUpAsButton");
+        Player.Touch("gamerTagTextBox", 0, 0);
         Assert.True(Keyboard.IsVisible);
         box.Text = string.Empty;
-        foreach (var letter in new[] { "B", "O", "B", "DEL" })
-            GUIInputManager.KeyPressed(letter);
-        Assert.Equal("BO", box.Text);
+        foreach (var key in new[] { "B", "CAPS", "o", "b", "DEL", "CAPS", "2" })
+            Player.Touch(key, 0, 0);
+        Assert.Equal("Bo2", box.Text);
     }
 }

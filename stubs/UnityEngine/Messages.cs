@@ -62,13 +62,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The tap command: calls the method with the typed arguments converted to its parameters.</summary>
-        internal static object Call(Component c, string name, string[] args)
+        /// <summary>The static methods of that name on the type.</summary>
+        internal static MethodInfo[] FindStatic(Type type, string name)
         {
-            var m = Find(c.GetType(), name).OrderBy(x => Math.Abs(x.GetParameters().Length - args.Length)).FirstOrDefault();
+            return type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == name).ToArray();
+        }
+
+        /// <summary>The tap command: calls the method (on the component, or a static one of the type when c is null)
+        /// with the typed arguments converted to its parameters.</summary>
+        internal static object Call(Component c, Type type, string name, string[] args)
+        {
+            var m = (c == null ? FindStatic(type, name) : Find(type, name)).OrderBy(x => Math.Abs(x.GetParameters().Length - args.Length)).FirstOrDefault();
             if (m == null)
             {
-                Console.WriteLine("No method " + c.GetType().Name + "." + name);
+                Console.WriteLine("No method " + type.Name + "." + name);
                 return null;
             }
             var ps = m.GetParameters();

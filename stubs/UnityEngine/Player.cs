@@ -175,12 +175,14 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method on the active component of that type (or on the active object of that name), as a
-        /// button wired in a scene does.</summary>
+        /// button wired in a scene does; a static method of that type is called as another script would.</summary>
         public static object Tap(string target, params string[] args)
         {
             int dot = target.LastIndexOf('.');
             var type = FindType(target.Substring(0, dot));
             var method = target.Substring(dot + 1);
+            if (type != null && Messages.FindStatic(type, method).Length > 0)
+                return Messages.Call(null, type, method, args);
             var component = type == null
                 ? GameObject.Find(target.Substring(0, dot))?.components.FirstOrDefault(c => Messages.Find(c.GetType(), method).Length > 0)
                 : Object.FindObjectsOfType(type).FirstOrDefault();
@@ -189,7 +191,7 @@ namespace UnityEngine
                 Console.WriteLine("No active " + target.Substring(0, dot));
                 return null;
             }
-            return Messages.Call((Component)component, method, args);
+            return Messages.Call((Component)component, component.GetType(), method, args);
         }
 
         /// <summary>Puts a finger on the active object of that name at its local point (x, y) for one frame.</summary>

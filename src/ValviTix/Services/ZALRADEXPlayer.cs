@@ -47,11 +47,14 @@ namespace ValviTix.Services
             return sharedInstance;
         }
 
+        /// <summary>
+        /// Forgets the saved player: the local player is then a new unregistered one, not saved.
+        /// </summary>
         public static void DeletePlayerData()
         {
             PlayerPrefs.DeleteKey(PlayerSettingKey);
             PlayerPrefs.Save();
-            sharedInstance = null;
+            CreateNewPlayer();
         }
 
         public static string GetDefaultGamerTag()
