@@ -8,6 +8,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        // The host app hands in the platform's services.
+        BradaVik.Utility.PlatformHelper = new PlatformHelper();
         UnityEngine.Player.Run(Console.In);
     }
 }

@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(DataPath);
         Environment.SetEnvironmentVariable("BINGO_DATA_PATH", DataPath);
         Player.Reset();
+        BradaVik.Utility.PlatformHelper = new PlatformHelper();
         Player.Start();
         ForgetLastRun();
     }

@@ -140,4 +140,15 @@ public class OnlineGameTests : GameTest
         Assert.Equal(20, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
         Assert.NotEqual("OnlineGameScene", Player.SceneName);
     }
+
+    [Fact]
+    public void AloneInARoomTheInviteMailsAFriend()
+    {
+        EnterARoom(20, false);
+        Player.Tap("BuyCardPanel.OnBuyButtonClicked");
+        Player.RunSeconds(16);
+        var output = CaptureOutput();
+        Player.Tap("UGUIMessageBox.OnButton2Clicked");
+        Assert.Contains("OpenURL: mailto:?subject=Want%20to%20play%20online%20bingo%20with%20me%3F&body=Hi%20there%2C", output.ToString());
+    }
 }

@@ -84,7 +84,17 @@ namespace UnityEngine
             {
                 var pt = ps[i].ParameterType;
                 if (i < args.Length)
-                    values[i] = Convert(args[i], pt);
+                {
+                    try
+                    {
+                        values[i] = Convert(args[i], pt);
+                    }
+                    catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+                    {
+                        Console.WriteLine("Expected: tap Component.Method [args], " + args[i] + " is no " + pt.Name);
+                        return null;
+                    }
+                }
                 else if (typeof(Component).IsAssignableFrom(pt))
                     values[i] = new GameObject(ps[i].Name) { isSceneObject = true }.AddComponent(pt);
                 else if (ps[i].HasDefaultValue)

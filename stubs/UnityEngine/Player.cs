@@ -141,6 +141,9 @@ namespace UnityEngine
             var args = parts.Skip(1).ToArray();
             switch (parts[0].ToLowerInvariant())
             {
+                case string command when Usage.ContainsKey(command) && !Readable(command, args):
+                    Console.WriteLine("Expected: " + Usage[command]);
+                    break;
                 case "quit":
                     quitting = true;
                     return;
@@ -167,6 +170,25 @@ namespace UnityEngine
         }
 
         static float Parse(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        /// <summary>What each command that takes an argument expects, as the README's command table writes it.</summary>
+        static readonly Dictionary<string, string> Usage = new Dictionary<string, string>
+        {
+            { "wait", "wait S" }, { "tap", "tap Component.Method [args]" }, { "touch", "touch Name [x y]" }, { "key", "key Escape" },
+        };
+
+        static bool Readable(string command, string[] args)
+        {
+            float number;
+            KeyCode key;
+            switch (command)
+            {
+                case "wait": return args.Length > 0 && float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+                case "tap": return args.Length > 0 && args[0].IndexOf('.') > 0;
+                case "touch": return args.Length > 0 && args.Skip(1).Take(args.Length > 2 ? 2 : 0).All(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out number));
+                default: return args.Length > 0 && Enum.TryParse(args[0], true, out key);
+            }
+        }
 
         public static void RunSeconds(float seconds)
         {
