@@ -128,10 +128,15 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
-    public void AloneInARoomTheQuitRefundsTheFee()
+    public void AloneInARoomTheInviteMailsAFriendAndTheQuitRefundsTheFee()
     {
         EnterARoom(20, false);
         Player.Tap("BuyCardPanel.OnBuyButtonClicked");
+        Player.RunSeconds(16);
+        Assert.Equal("No Opponents", Box.titleText.text);
+        var output = CaptureOutput();
+        Player.Tap("UGUIMessageBox.OnButton2Clicked");
+        Assert.Contains("OpenURL: mailto:?subject=Want%20to%20play%20online%20bingo%20with%20me%3F&body=Hi%20there%2C", output.ToString());
         Player.RunSeconds(16);
         Assert.Equal("No Opponents", Box.titleText.text);
         Assert.Equal(15, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
@@ -139,16 +144,5 @@ public class OnlineGameTests : GameTest
         Player.RunSeconds(1);
         Assert.Equal(20, BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin));
         Assert.NotEqual("OnlineGameScene", Player.SceneName);
-    }
-
-    [Fact]
-    public void AloneInARoomTheInviteMailsAFriend()
-    {
-        EnterARoom(20, false);
-        Player.Tap("BuyCardPanel.OnBuyButtonClicked");
-        Player.RunSeconds(16);
-        var output = CaptureOutput();
-        Player.Tap("UGUIMessageBox.OnButton2Clicked");
-        Assert.Contains("OpenURL: mailto:?subject=Want%20to%20play%20online%20bingo%20with%20me%3F&body=Hi%20there%2C", output.ToString());
     }
 }

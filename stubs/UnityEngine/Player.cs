@@ -185,7 +185,8 @@ namespace UnityEngine
             {
                 case "wait": return args.Length > 0 && float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
                 case "tap": return args.Length > 0 && args[0].IndexOf('.') > 0;
-                case "touch": return args.Length > 0 && args.Skip(1).Take(args.Length > 2 ? 2 : 0).All(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out number));
+                case "touch": return args.Length > 0 && (args.Length < 3 || float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number)
+                    && float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number));
                 default: return args.Length > 0 && Enum.TryParse(args[0], true, out key);
             }
         }
