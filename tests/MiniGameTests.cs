@@ -137,7 +137,7 @@ public class MiniGameTests : GameTest
         Assert.False(Game.isGameOver);
         Player.Touch(Board.SelectMany(r => r).Last(d => !d.isBlocked && !d.isTargetDot).dotSprite.name, 0, 0);
         Player.RunSeconds(0.6f);
-        var last = Board.SelectMany(r => r).First(d => !d.isTargetDot);
+        var last = Board.SelectMany(r => r).First(d => !d.isTargetDot && !d.isBlocked);
         foreach (var dot in Board.SelectMany(r => r).Where(d => d != last && !d.isTargetDot))
             dot.isBlocked = true;
         Player.Touch(last.dotSprite.name, 0, 0);
