@@ -19,6 +19,8 @@ public class SharedLevelTests : ServiceTest
         Player.Tap("MostDownloadLevelsScene.Open", "Daily");
         Player.RunSeconds(1);
         Assert.Equal("No level found.", BoxText);
+        var list = Object.FindObjectOfType<MostDownloadLevelsScene>();
+        Assert.Equal("titleNewLevels", Assert.Single(new[] { list.titleNewLevels, list.titlePopularLevels, list.titleStaffPicks }.Where(t => t.gameObject.activeSelf)).name);
 
         server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"));
         server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ben', Content: 'other level' }"));
@@ -48,6 +50,9 @@ public class SharedLevelTests : ServiceTest
         Player.RunSeconds(1);
         Assert.Equal("Share", Player.SceneName);
         Assert.Contains("level=" + row.shortid, Object.FindObjectOfType<ShareLevelPanel>().textBox.text);
+        Player.Execute("key Escape");
+        Player.RunSeconds(1);
+        Assert.Equal("MainMenu", Player.SceneName);
     }
 
     [Fact]
@@ -101,6 +106,7 @@ public class SharedLevelTests : ServiceTest
         Player.LoadScene("Settings");
         Player.RunSeconds(0.5f);
         var box = Object.FindObjectOfType<SettingsScene>().gamerTagTextBox;
+        Assert.False(Object.FindObjectOfType<Keyboard>().fullBackground.gameObject.activeSelf);
         Player.Touch("gamerTagTextBox", 0, 0);
         Assert.True(Keyboard.IsVisible);
         box.Text = string.Empty;
