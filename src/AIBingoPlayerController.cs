@@ -47,10 +47,10 @@ public class AIBingoPlayerController : MonoBehaviour, IBingoPlayerController
     {
         this.RoundData = roundData;
 
-        // Clear History
-        for (int i = 0; i < _allCards.Count; i++)
+        // Clear History: every card object sits under this controller, with its UI or without.
+        for (int i = 0; i < transform.childCount; i++)
         {
-            Destroy(_allCards[i].gameObject);
+            Destroy(transform.GetChild(i).gameObject);
         }
         _allCards.Clear();
 

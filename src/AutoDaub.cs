@@ -154,7 +154,7 @@ public class AutoDaub : MonoBehaviour
         {
             BingoGameController controller = BingoGameManager.CurrentBingoGameController as BingoGameController;
             var result = controller.PlayerCallsBingo(PlayerData, CardData, winningPattern);
-            if (result.Code == BingoResultCode.Success)
+            if (result.Code == BingoResultCode.Valid)
             {
                 // A negative CPUIndex means no opponent indicator slot, so none is shown.
                 if (PlayerData.CPUIndex >= 0)

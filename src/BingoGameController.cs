@@ -211,7 +211,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 
 		if (GameOverPanel != null)
 		{
-			Destroy(GameOverPanel);
+			Destroy(GameOverPanel.gameObject);
 			GameOverPanel = null;
 		}
 

@@ -276,12 +276,12 @@ public class BingoLocalAIGameSetup : SceneBase
 	}
 
 	/// <summary>
-	/// These figures are for display only. LoadGameBoardScene works them out again with different
-	/// ball speeds (3 or 2 there against 2 or 1.5 here), so changes have to be made in both places.
+	/// These figures are for display only. LoadGameBoardScene works them out again with the same
+	/// ball speeds, so changes have to be made in both places.
 	/// </summary>
 	public void UpdateRoundDetailsText()
 	{
-		var ballCallSpeed = 3f;
+		var ballCallSpeed = 4f;
 		var totalBots = 0;
 		var totalNumberOfCardsOnTable = cardsCount;
 
@@ -299,11 +299,11 @@ public class BingoLocalAIGameSetup : SceneBase
 					break;
 				case Bingo.BingoData.BingoPlayerMode.AIIntermediate:
 					totalBots += 2;
-					ballCallSpeed = Mathf.Min(ballCallSpeed, 2.0f);
+					ballCallSpeed = Mathf.Min(ballCallSpeed, 3.0f);
 					break;
 				case Bingo.BingoData.BingoPlayerMode.AIExpert:
 					totalBots += 4;
-					ballCallSpeed = Mathf.Min(ballCallSpeed, 1.5f);
+					ballCallSpeed = Mathf.Min(ballCallSpeed, 2.0f);
 					break;
 				case Bingo.BingoData.BingoPlayerMode.AILegendary:
 					totalBots += 8;

@@ -101,6 +101,8 @@ public class BingoLocalGameScene : SceneBase {
 		if (controller.AllDrawnNumberUI == AllDrawnNumberUI) controller.AllDrawnNumberUI = null;
 		if (controller.GameOverPanel == gameOverPanel) controller.GameOverPanel = null;
 		controller.Reset();
+		// The last round's opponents leave with it, so their cards play no further.
+		foreach (var oldOpponent in GetComponentsInChildren<AIBingoPlayerController>()) Destroy(oldOpponent.gameObject);
 		controller.RackUI = RackUI;
 		controller.AllDrawnNumberUI = AllDrawnNumberUI;
 		controller.GameOverPanel = gameOverPanel;

@@ -216,7 +216,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         }
 
         if (GameOverPanel != null) {
-            Destroy(GameOverPanel);
+            Destroy(GameOverPanel.gameObject);
             GameOverPanel = null;
         }
 

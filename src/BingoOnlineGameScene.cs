@@ -53,6 +53,9 @@ public class BingoOnlineGameScene : SceneBase {
 		// OnPhotonRandomJoinFailed, which then creates a room.
 		var joined = PhotonNetwork.JoinRandomRoom(roomFilter, (byte)BingoGameManager.RoomSettings.maxPlayers);
 		if (!joined) {
+			// A join refused at once counts as a failed attempt: tried again, then given up with a message.
+			++createGameRetryCount;
+			OnPhotonCreateGameFailed();
 		}
 	}
 	
@@ -81,7 +84,7 @@ public class BingoOnlineGameScene : SceneBase {
 			}
 		};
 		PhotonNetwork.CreateRoom(roomName, roomOptions, TypedLobby.Default);
-		// Counts creation attempts; OnPhotonCreateGameFailed stops retrying once this reaches 3.
+		// Counts creation attempts (and joins refused at once); OnPhotonCreateGameFailed stops retrying once this reaches 3.
 		++createGameRetryCount;
 		
 	}
@@ -345,6 +348,8 @@ public class BingoOnlineGameScene : SceneBase {
 	}
 
     protected override bool OnNavigatingFrom(object param) {
+        // Before a room is joined there is no round to save or reset.
+        if (controller == null) return base.OnNavigatingFrom(param);
         // Only local games save or delete progress; online rounds are just reset.
         if (RoundSettings.IsLocalGame) {
 	        controller.enabled = false;

@@ -57,6 +57,8 @@ public class OnlineRoundCountdownPanel : MonoBehaviour {
 		gameObject.SetActive(true);
 		countdownText.gameObject.SetActive(false);
 		playersText.gameObject.SetActive(false);
+		// Forgets the second last shown, so Update shows the countdown text again.
+		seconds = 0;
 	}
 	
 	public void Hide() {

@@ -26,8 +26,8 @@ public class RemainingBingo : MonoBehaviour {
 	        if (roundData != null && roundData.State == BingoGameState.InProgress) {
 	            panel.SetActive(true);
 	            
-	            // Winners can outnumber MaxBingos, and then this shows a negative count.
-	            int remainingBingos = roundData.Settings.MaxBingos - roundData.Winners.Count;
+	            // Winners can outnumber MaxBingos; the count then stays at zero.
+	            int remainingBingos = Mathf.Max(0, roundData.Settings.MaxBingos - roundData.Winners.Count);
 	            // Text is written only when the number changes.
 	            if (remainingBingos != _oldNum) {
 	                _oldNum = remainingBingos;

@@ -110,7 +110,7 @@ public class UIBingoCard : MonoBehaviour
 			else
 			{
 				wrongBingoUI.SetActive(false);
-				BingoButton.SetActive(!minimized);
+				BingoButton.SetActive(!isAICard && !minimized && RoundData != null && RoundData.State == BingoGameState.InProgress);
 			}
 		}
 	}
@@ -281,11 +281,12 @@ public class UIBingoCard : MonoBehaviour
 	
 	public void SetNumbers(int[] newNumbers)
 	{
-		if (Cells != null)
+		if (Cells != null && Cells.Length > 0)
 		{
 			throw new System.InvalidOperationException("Can only set numbers once");
 		}
 		
+		Cells = new UIBingoCell[newNumbers.Length];
 		for (int i = 0; i < newNumbers.Length; i++)
 		{
 			GameObject go = (GameObject)GameObject.Instantiate(CellPrefab);
@@ -299,6 +300,7 @@ public class UIBingoCard : MonoBehaviour
 			// Colummn is i / 5 (0-4)
 			// Row is i % 5 (0-4)
 			cl.Init(i / 5, i % 5, newNumbers[i]);
+			Cells[i] = cl;
 		}
 	}
 

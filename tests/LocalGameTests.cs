@@ -37,6 +37,7 @@ public class LocalGameTests : GameTest
 
         Player.RunSeconds(300);
         Assert.Equal(BingoGameState.Finished, Round.State);
+        Assert.False(Object.FindObjectOfType<UIBingoCard>().BingoButton.activeSelf);
         Assert.Equal(1, BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.GamesPlayed));
         Assert.Equal(Round.Players[0].Wins.Count.ToString(), Object.FindObjectOfType<BingoGameOverPanel>().bingosText.text);
     }
@@ -117,6 +118,7 @@ public class LocalGameTests : GameTest
         Player.Frame();
         Assert.Equal(40, IAPManager.SharedInstance.GetCurrencyBalance("coin"));
         Assert.Equal(BingoGameState.WaitForMorePlayers, Round.State);
+        Assert.Single(Object.FindObjectsOfType<AIBingoPlayerController>());
         var countdown = Object.FindObjectOfType<RoundCountDownText>();
         Assert.True(countdown.text.gameObject.activeInHierarchy);
         Assert.StartsWith("Round starts in", countdown.text.text);
@@ -140,6 +142,7 @@ public class LocalGameTests : GameTest
         Player.Frame();
         Player.Tap("BingoLocalAIGameSetup.OnOpponent1ButtonClicked");
         Player.Tap("BingoLocalAIGameSetup.OnOpponent1ButtonClicked");
+        Assert.EndsWith("(ball drop every 2 seconds.)", Object.FindObjectOfType<BingoLocalAIGameSetup>().roundDetailText.text);
         Player.Tap("BingoLocalAIGameSetup.OnBuyCardsButtonClicked");
         Player.Tap("BingoLocalAIGameSetup.OnPlayButtonClicked");
         Assert.Equal(0, IAPManager.SharedInstance.GetCurrencyBalance("coin"));

@@ -128,6 +128,22 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
+    public void WithoutAConnectionBackLeavesAndTheRoomIsGivenUpAfterThreeTries()
+    {
+        StartAtMainMenu();
+        Player.Tap("UGUIMessageBox.OnButton0Clicked");
+        Player.LoadScene("OnlineGameScene");
+        Player.Frame();
+        Player.Tap("BingoOnlineGameScene.NavigateBack");
+        Player.Frame();
+        Assert.Equal("MainMenu", Player.SceneName);
+
+        Player.LoadScene("OnlineGameScene");
+        Player.RunSeconds(3);
+        Assert.Equal("Cannot Join Room", Box.titleText.text);
+    }
+
+    [Fact]
     public void AloneInARoomTheInviteMailsAFriendAndTheQuitRefundsTheFee()
     {
         EnterARoom(20, false);

@@ -168,7 +168,6 @@ namespace ValviTix.Bingo.BingoData
 	public enum BingoResultCode
 	{
 		Valid,
-		Success = Valid,
 		MaxBingosReached,
 		MaximumBingoOver = MaxBingosReached,
 		ErrorCalledBingoOnSamePattern
