@@ -30,6 +30,8 @@ public class MostBingoLeaderboardPanel : GameSparksLeaderboardPanel
 		// The raw JSON is cached before the rows are built, so a later offline load can replay
 		// this same response through ProcessLocalCachedData.
 		CacheLeaderboardDataLocally(JSONString);
+		// Pooled rows of a scene that has unloaded were destroyed with it.
+		_itemUIPool.RemoveAll(row => row == null);
 		int index = 0;
 		foreach (var entry in data)
 		{
@@ -174,5 +176,9 @@ public class MostBingoLeaderboardPanel : GameSparksLeaderboardPanel
 		}	
 			break;
 		}
+		// The rows are as old as the cache, which keeps its own date.
+		LastSuccessUpdateTime = cacheDate;
+		lastUpdateText.text = string.Format("Last update {0:MM/dd/yyyy HH:mm}", cacheDate.ToLocalTime());
+		PlayerPrefs.SetString(localCacheName + "date", cacheDate.Ticks.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 }

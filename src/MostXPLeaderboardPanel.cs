@@ -31,6 +31,8 @@ public class MostXPLeaderboardPanel : GameSparksLeaderboardPanel
 		
 		// Cached before the rows are built so a later offline load replays this exact response.
 		CacheLeaderboardDataLocally(lbResult.JSONString);
+		// Pooled rows of a scene that has unloaded were destroyed with it.
+		_itemUIPool.RemoveAll(row => row == null);
 		int index = 0;
 		foreach (var entry in lbResult.Data)
 		{
@@ -143,5 +145,9 @@ public class MostXPLeaderboardPanel : GameSparksLeaderboardPanel
 		var cachedResponse = new LeaderboardDataResponse_MOST_XP(new GSData(json));
 		
 		ProcessNewData(cachedResponse);
+		// The rows are as old as the cache, which keeps its own date.
+		LastSuccessUpdateTime = cacheDate;
+		lastUpdateText.text = string.Format("Last update {0:MM/dd/yyyy HH:mm}", cacheDate.ToLocalTime());
+		PlayerPrefs.SetString(localCacheName + "date", cacheDate.Ticks.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 }

@@ -58,10 +58,10 @@ public class SettingsManager : MonoBehaviour
             {
                 string lastNonIncentivisedVideoAdsDate = PlayerPrefs.GetString("LastNonIncentivisedVideoAdsDate");
                 DateTime lastNonIncentivisedVideoAdsDateParsed;
-                // The value is written with the invariant culture but parsed with the current
-                // culture. If parsing fails, the date falls back to DateTime.MinValue, so "never
-                // shown" and "unreadable" look the same.
-                if (DateTime.TryParse(lastNonIncentivisedVideoAdsDate, out lastNonIncentivisedVideoAdsDateParsed))
+                // The value is written and parsed with the invariant culture. If parsing fails, the
+                // date falls back to DateTime.MinValue, so "never shown" and "unreadable" look the
+                // same.
+                if (DateTime.TryParse(lastNonIncentivisedVideoAdsDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastNonIncentivisedVideoAdsDateParsed))
                 {
                     _lastNonIncentivisedVideoAdsDate = lastNonIncentivisedVideoAdsDateParsed;
                 }
@@ -111,10 +111,10 @@ public class SettingsManager : MonoBehaviour
         set
         {
             Debug.Log(string.Format("SettingsManager: Set IsNativeGameCenterEnabled to {0}.", value));
-            // The write is skipped when the cached value already matches. A nullable compared with
-            // a bool is false when the cache is empty, so the HasValue check covers a first write
-            // before any read.
-            if (_isNativeGameCenterEnabled != value || !_isNativeGameCenterEnabled.HasValue)
+            // The write is skipped when the cached value already matches and is stored. A nullable
+            // compared with a bool is false when the cache is empty; the HasKey check covers a first
+            // write before any read, and a write after DeleteAll emptied the storage.
+            if (_isNativeGameCenterEnabled != value || !PlayerPrefs.HasKey(IsNativeGameCenterEnabledKey))
             {
                 PlayerPrefs.SetInt(IsNativeGameCenterEnabledKey, value ? 1 : 0);
                 PlayerPrefs.Save();

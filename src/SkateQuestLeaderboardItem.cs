@@ -13,6 +13,8 @@ public class SkateQuestLeaderboardItem : ListItem {
 	override protected void OnDataContextChanged(object oldData, object newData) {
 		Debug.Log("SkateQuestLeaderboardItem.OnDataContextChanged new:" + (newData==null?"null":newData.ToString()));
 		base.OnDataContextChanged(oldData, newData);
+		// A download for the earlier data stops, so its picture does not land on this row.
+		StopAllCoroutines();
 
 		// Rows bind to string-keyed dictionaries that need "rank", "score", "userName" and
 		// "userPicture". A missing key throws. Any other data shows "n/a".
@@ -38,16 +40,18 @@ public class SkateQuestLeaderboardItem : ListItem {
 
 	IEnumerator LoadThumbnailCoro(SpriteRenderer target, string url) {
 
-		var www = new WWW(url);
-		yield return www;
+		using (var www = new WWW(url)) {
+			yield return www;
 
-
-		if((string.IsNullOrEmpty(www.error)) && (www.texture!=null)) {
-			Debug.Log("Found thumbnail:"+url);
-			target.sprite = CreateSpriteFromTexture2D(www.texture, new Vector2(150,150));
-		} else {
-			Debug.Log("Thumbnail not found: " + url);
-			target.sprite = null;
+			// The texture property makes a new texture on each read, so it is read once.
+			var texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+			if(texture!=null) {
+				Debug.Log("Found thumbnail:"+url);
+				target.sprite = CreateSpriteFromTexture2D(texture, new Vector2(150,150));
+			} else {
+				Debug.Log("Thumbnail not found: " + url);
+				target.sprite = null;
+			}
 		}
 	}
 

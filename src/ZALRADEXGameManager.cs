@@ -98,7 +98,8 @@ public class ZALRADEXGameManager : MonoBehaviour {
         // destroyed.
         NativeGamerTag = "(not signed in)";
 
-        if (_instance == null) {
+        // SharedInstance may have found this scene object before its Awake ran.
+        if (_instance == null || _instance == this) {
             _instance = this;
             // Settings load only on the first instance, so PuzzleBank.Init runs once per app run.
             LoadSettings();
@@ -140,15 +141,18 @@ public class ZALRADEXGameManager : MonoBehaviour {
     }
 
     public void SubmitScore (string leaderboardId, float score1, float score2, float score3, float score4, Action<bool> completedCallback) {
-        // Nothing is sent for players who are not registered online. completedCallback is never
-        // called on any path.
+        // Nothing is sent for players who are not registered online, and completedCallback gets
+        // false. PuzzleBank keeps three scores a board, so score4 is not sent.
         if (ZALRADEXPlayer.SharedInstance.IsRegisteredOnline()) {
             PuzzleBank puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
             puzzleBank.SubmitScore(
                 ZALRADEXPlayer.SharedInstance.Id, 0, leaderboardId, (int)score1, (int)score2, (int)score3, 0.0f, 0.0f, 0,
                 result => {
+                    if (completedCallback != null) completedCallback(result.Status == ServiceResponseStatus.Success);
                 }
             );
+        } else if (completedCallback != null) {
+            completedCallback(false);
         }
     }
 

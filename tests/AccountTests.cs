@@ -114,12 +114,15 @@ public class AccountTests : GameTest
         Player.LoadScene("Leaderboard");
         Player.RunSeconds(2);
         GameSparkUIManager.LogOut(null);
+        var cacheDate = new System.DateTime(2020, 1, 2, 3, 4, 0, System.DateTimeKind.Utc);
+        PlayerPrefs.SetString("MostBingoLeaderboarddate", cacheDate.Ticks.ToString());
 
         Player.LoadScene("Leaderboard");
         Player.RunSeconds(0.6f);
         var board = Object.FindObjectsOfType<MostBingoLeaderboardPanel>();
-        Assert.Equal("Alice", board.First(b => b.leaderboardType == BingoLeaderboardType.AllTimeMostBingos)
-            .contentPanel.GetComponentInChildren<GameSparksSimpleLeaderboardItem>().username);
+        var allTime = board.First(b => b.leaderboardType == BingoLeaderboardType.AllTimeMostBingos);
+        Assert.Equal("Alice", allTime.contentPanel.GetComponentInChildren<GameSparksSimpleLeaderboardItem>().username);
+        Assert.Equal(string.Format("Last update {0:MM/dd/yyyy HH:mm}", cacheDate.ToLocalTime()), allTime.lastUpdateText.text);
         Player.RunSeconds(1);
         Assert.Equal("Please sign in first.", board.First(b => b.leaderboardType == BingoLeaderboardType.WeeklyMostOnlineBingos).lastUpdateText.text);
     }

@@ -89,12 +89,12 @@ namespace GameSparks.Platforms
 			if(this.running)
 			{
 				this.elapsedTicks += ticks;
-				// Fires at most once per Update and carries the overshoot. With an interval of 100
-				// and 250 elapsed, it fires once and leaves 150. An exactly equal value does not
-				// fire.
-				if(this.elapsedTicks > this.interval)
+				// The interval is in milliseconds and the ticks are 100 ns units. Fires at most once
+				// per Update and carries the overshoot. With an interval of 100 ms and 250 ms
+				// elapsed, it fires once and leaves 150 ms. An exactly equal value does not fire.
+				if(this.elapsedTicks > this.interval * TimeSpan.TicksPerMillisecond)
 				{
-					this.elapsedTicks -= this.interval;
+					this.elapsedTicks -= this.interval * TimeSpan.TicksPerMillisecond;
 					if(this.callback != null)
 					{
 						this.callback();

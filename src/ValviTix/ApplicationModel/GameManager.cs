@@ -239,9 +239,9 @@ namespace ValviTix.ApplicationModel
                 if (!settingsChanged || forceOverride)
                 {
                     retVal = false;
-                    // Written as JSON through TrySaveObjectToFile, unlike WriteSetting, so these
-                    // keys must be read back in a JSON-compatible way.
-                    settingsChanged = TrySaveObjectToFile<T>(settingFileName, value);
+                    // Written through WriteSetting, with the same mapping that ReadSetting reads
+                    // back.
+                    settingsChanged = WriteSetting<T>(settingFileName, value);
                     if (settingsChanged)
                     {
                         // The cache is updated only after a successful write, so a failed save

@@ -181,18 +181,20 @@ namespace ValviTix.Leaderboard
         {
             string serviceUrl = string.Format(CultureInfo.InvariantCulture, "{0}/GameService/LeaderBoardService.svc/AddGameResult",
                                     Host.HostName);
-            var proxy = Utils.CreateWebProxy(worker, serviceUrl, "POST", System.Guid.Empty, ValviTixApplicationSettings.SharedInstance.Version);
+            var proxy = Utils.CreateWebProxy(worker, serviceUrl, "POST", System.Guid.Empty, ValviTixApplicationSettings.SharedInstance.Version, JsonConvert.SerializeObject(gameResult));
             
             proxy.OnCompleted += (object sender, WebServiceProxyResponseArgs args) =>
             {
 
                 WebServiceProxy wsp = sender as WebServiceProxy;
+                bool reported = false;
                 try
                 {
                     if (String.IsNullOrEmpty(args.Response.error) && args.State == EnumWebServiceProxyState.COMPLETED)
                     {
                         if(onCompleteDelegate != null)
                         {
+                            reported = true;
                             onCompleteDelegate.Invoke(ServiceRequestResult.Success, true);
                         }
                     }
@@ -200,6 +202,7 @@ namespace ValviTix.Leaderboard
                     {
                         if (onCompleteDelegate != null)
                         {
+                            reported = true;
                             onCompleteDelegate.Invoke(ServiceRequestResult.ErrorUnknown, false);
                         }
                     }
@@ -208,7 +211,8 @@ namespace ValviTix.Leaderboard
                 }
                 catch
                 {
-                    if (onCompleteDelegate != null)
+                    // A delegate that has been called already, and threw, is not called again.
+                    if (onCompleteDelegate != null && !reported)
                     {
                         onCompleteDelegate.Invoke(ServiceRequestResult.ErrorUnknown, false);
                     }
@@ -282,9 +286,8 @@ namespace ValviTix.Leaderboard
                                     FetchedTimestamp = DateTime.UtcNow 
                                 };
 
-                                // This writes to a file under persistentDataPath, while the cache
-                                // check above reads preferences under the same key.
-                                SaveLeaderboardDataToFile(localLeaderboardKey, liveLeaderboardInfo);
+                                // Kept in preferences under the key the cache check above reads.
+                                PlayerPrefs.SetString(localLeaderboardKey, JsonConvert.SerializeObject(cachedInfo));
                             }
                             catch (Exception)
                             {
@@ -315,6 +318,7 @@ namespace ValviTix.Leaderboard
             proxy.OnCompleted += (object sender, WebServiceProxyResponseArgs args) =>
             {
                 WebServiceProxy wsp = sender as WebServiceProxy;
+                bool reported = false;
                 try
                 {
                     var leaderboardInfo = JsonConvert.DeserializeObject<SimpleLeaderBoardInfo>(args.Response.text);
@@ -325,15 +329,23 @@ namespace ValviTix.Leaderboard
                             var data = leaderboardInfo.BoardData[i];
                         }
 
-                        // The callback runs only when the board and its entries were parsed;
-                        // failures give no callback at all.
+                        // Success only when the board and its entries were parsed; a failure is
+                        // reported as ErrorUnknown with no board.
+                        reported = true;
                         onlineCallbackWrapper.Invoke(ServiceRequestResult.Success, leaderboardInfo);
                     }
-
-                    
+                    else
+                    {
+                        reported = true;
+                        onlineCallbackWrapper.Invoke(ServiceRequestResult.ErrorUnknown, null);
+                    }
                 }
                 catch (Exception)
                 {
+                    if (!reported)
+                    {
+                        onlineCallbackWrapper.Invoke(ServiceRequestResult.ErrorUnknown, null);
+                    }
                 }
                 Object.Destroy(wsp);
                 wsp.Dispose();
@@ -350,9 +362,10 @@ namespace ValviTix.Leaderboard
             // fileName is used directly as a path segment and must be a valid file name.
             var path = Application.persistentDataPath + "/" + fileName;            
             string jsonData = JsonConvert.SerializeObject(leaderboard);
-            StreamWriter writer = File.CreateText(path);
-            writer.WriteLine(jsonData);
-            writer.Close();
+            using (StreamWriter writer = File.CreateText(path))
+            {
+                writer.WriteLine(jsonData);
+            }
         }
 
         public static SimpleLeaderBoardInfo LoadLeaderboardDataFromFile(string fileName)
@@ -365,9 +378,11 @@ namespace ValviTix.Leaderboard
             // Returns null when the file does not exist.
             if (stdFileInfo != null && stdFileInfo.Exists)
             {
-                stdTextReader = stdFileInfo.OpenText();
-                string output = stdTextReader.ReadToEnd();
-                stdTextReader.Close();
+                string output;
+                using (stdTextReader = stdFileInfo.OpenText())
+                {
+                    output = stdTextReader.ReadToEnd();
+                }
                 SimpleLeaderBoardInfo leaderboard = JsonConvert.DeserializeObject<SimpleLeaderBoardInfo>(output);
                 return leaderboard;
             }

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 using Debug = UnityEngine.Debug;
 
@@ -11,8 +12,10 @@ namespace ValviTix.Leaderboard
     {
 
         /// <summary>
-        /// The constructor is private, so instances come only from the factory methods.
+        /// The constructor is private, so instances come only from the factory methods and from
+        /// Json.NET, which the attribute lets use it.
         /// </summary>
+        [JsonConstructor]
         private LeaderBoardHeader() { }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace ValviTix.Web
 		/// Only GET or POST, in any letter case, is accepted; otherwise the added component is
 		/// disposed and destroyed and null is returned.
 		/// </summary>
-		public static WebServiceProxy CreateWebProxy(GameObject gameObject, string address, string method, Guid userToken, string applicationVersion)
+		public static WebServiceProxy CreateWebProxy(GameObject gameObject, string address, string method, Guid userToken, string applicationVersion, string body = null)
 		{
 			WebServiceProxy proxy = CreateWebServiceProxy(gameObject);
 
@@ -64,7 +64,7 @@ namespace ValviTix.Web
 				proxy.Execute = () => proxy.GET(address, headers, 180f, false);
 				break;
 			case "POST":
-				proxy.Execute = () => proxy.POST(address, null, headers, 180f, false);
+				proxy.Execute = () => proxy.POST(address, body, headers, 180f, false);
 				break;
 			default:
 				proxy.Dispose();
