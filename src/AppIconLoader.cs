@@ -57,6 +57,7 @@ public class AppIconLoader : MonoBehaviour
         {
             sprite = null;
         }
+        www.Dispose();
 
         if (target != null)
         {

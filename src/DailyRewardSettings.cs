@@ -125,6 +125,8 @@ public class DailyRewardSettings : ScriptableObject {
     }
 
     private static void DirtyEditor () {
+        // Rewards is built again from the changed entries.
+        Instance.rewards.Clear();
 #if UNITY_EDITOR
         UnityEditor.EditorUtility.SetDirty(Instance);
         UnityEditor.AssetDatabase.SaveAssets();

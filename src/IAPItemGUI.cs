@@ -33,8 +33,9 @@ public class IAPItemGUI : MonoBehaviour
             UpdateText();
             UpdatePrice();
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
         }
     }
 

@@ -21,8 +21,8 @@ public class LevelInfoPopup : MonoBehaviour {
         get { return _isVisible; }
     }
 
-	// Use this for initialization
-	void Start () {
+	// Use this for initialization; Awake runs as soon as Show activates the popup.
+	void Awake () {
 	    _followCamera = this.gameObject.GetComponent<FollowCamera>();
 	}
 	

@@ -78,7 +78,7 @@ public class MainMenuScene : SceneBase
     /// <summary>
     /// Rate buttons appear only when the launch count mod 100 is above 5, so they disappear again
     /// at 100–105, 200–205 and so on. The rate-for-coins button takes precedence over the plain
-    /// one. Nothing changes once this version is reviewed.
+    /// one. Once this version is reviewed, both are hidden.
     /// </summary>
     private void UpdateReviewButtons()
     {
@@ -109,6 +109,11 @@ public class MainMenuScene : SceneBase
                     rateButton.gameObject.SetActive(false);
                 }
             }
+        }
+        else
+        {   // Reviewed, so the review buttons go
+            if (rateForCoinsButton != null) rateForCoinsButton.gameObject.SetActive(false);
+            if (rateButton != null) rateButton.gameObject.SetActive(false);
         }
     }
 

@@ -328,13 +328,15 @@ public class MostDownloadLevelsScene : MonoBehaviour
             ShowProgressUI();
 
             PuzzleBank puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+            // The answer belongs to the list asked for, even if another type is shown by then.
+            var requestedType = listType;
             puzzleBank.DownloadPuzzles(apiName,
                 start, count,
                 delegate(ServiceResponse<List<PuzzleData>> result)
                 {
                     // Reached on both success and failure, so a failed request is retried only
                     // after the full interval.
-                    _timeToRefreshList[listType] = downloadDataInterval;
+                    _timeToRefreshList[requestedType] = downloadDataInterval;
                     
                     HideProgessUI();
 
@@ -361,7 +363,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
 
                     // Even after a failure the existing list is shown and cached again.
                     _listToPopulate = list;
-                    _cachedPuzzleData[listType] = _listToPopulate;
+                    _cachedPuzzleData[requestedType] = _listToPopulate;
                     _downloadingList = false;
                     GoToState(SceneState.Idle);
 

@@ -65,6 +65,7 @@ public class OnlineLevelButton : MonoBehaviour {
             saveButton.value = playButton.value = shareButton.value = rateButton.value = _currentDataContext;
 
             saveButton.enabled = playButton.enabled = shareButton.enabled = rateButton.enabled = true;
+            StartCoroutine(LoadThumbnailCoro());
         }
         else
         {

@@ -436,7 +436,7 @@ public class PlayerPanel : MonoBehaviour
         iTween.FadeTo(this.playerWelcomeBubble.gameObject, 0f, fadeOutTime);
         yield return new WaitForSeconds(fadeOutTime);
 
-        this.playerWelcomeText.gameObject.SetActive(false);
+        this.playerWelcomeBubble.gameObject.SetActive(false);
     }
 
     private IEnumerator DelayHideBubble(float delayTime = 3f)
@@ -511,8 +511,8 @@ public class PlayerPanel : MonoBehaviour
                     ZALRADEXPlayer.SharedInstance.CopyDataFrom(entityRes);
                     ZALRADEXPlayer.SharedInstance.Save();
 
-                    this.playerWelcomeText.text = string.Format("Welcome {0}!", gamerTag);
-                    this.ShowWelcomeBubble();
+                    // Shown even when the loading bubble has been shown already.
+                    this.ShowWelcomeBubble(string.Format("Welcome {0}!", gamerTag), true);
 
                     this.HideProfilePane();
 

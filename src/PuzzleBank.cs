@@ -249,11 +249,10 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
     private void UploadPuzzleThumbnail(PuzzleData puzzleData, byte[] thumbnailData, Action<ServiceResponse<PuzzleData>> callback)
     {
         AzureMobileServices azure = new AzureMobileServices(ServiceEndPoint, ApplicationSecret);
-        // The upload result is not inspected, so the callback always reports Success once the blob
-        // call completes.
+        // A failed upload reaches the caller as ErrorUnknown, with the puzzle it passed in.
         azure.AddBlob(puzzleData.sasquerystring, puzzleData.containername, puzzleData.resourcename, puzzleData.imageuri, thumbnailData, 
             (result) => {
-                callback(new ServiceResponse<PuzzleData>(ServiceResponseStatus.Success, puzzleData));
+                callback(new ServiceResponse<PuzzleData>(result.Status == AzureResponseStatus.Success ? ServiceResponseStatus.Success : ServiceResponseStatus.ErrorUnknown, puzzleData));
             });
     }
 
@@ -750,10 +749,9 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
         apiParams.Add("score", score1.ToString());
         apiParams.Add("score2", score2.ToString());
         apiParams.Add("score3", score3.ToString());
-        // float.ToString uses the current culture, so some locales send a comma as the decimal
-        // separator, for example "1,5".
-        apiParams.Add("latitude", latitude.ToString());
-        apiParams.Add("longitude", longitude.ToString());
+        // Sent in the invariant culture, so every locale sends a point as the decimal separator.
+        apiParams.Add("latitude", latitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        apiParams.Add("longitude", longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
         apiParams.Add("countrycode", countryCode.ToString());
         azure.CustomAPI<SimpleBoolResult>("postgamescore", apiParams,
              (azureResponse) =>

@@ -29,6 +29,8 @@ public class PuzzleBankAccountPanel : MonoBehaviour
 
     void Start()
     {
+        // Before the player is named there is none yet; the panel offers sign-in and register to a new one.
+        if (ZALRADEXPlayer.SharedInstance == null) ZALRADEXPlayer.CreateNewPlayer();
         if (useUGUIForInput)
         {
             gamerTagTextbox.gameObject.SetActive(false);
@@ -48,12 +50,11 @@ public class PuzzleBankAccountPanel : MonoBehaviour
         }
         else
         {
-            // Both branches show the InputFields and hide the text boxes, so with UGUI input off
-            // the text boxes are filled but stay hidden.
-            gamerTagTextbox.gameObject.SetActive(false);
-            passwordTextbox.gameObject.SetActive(false);
-            gamerTagInputField.gameObject.SetActive(true);
-            passwordInputField.gameObject.SetActive(true);
+            // With UGUI input off the text boxes are shown and filled, and the InputFields hidden.
+            gamerTagTextbox.gameObject.SetActive(true);
+            passwordTextbox.gameObject.SetActive(true);
+            gamerTagInputField.gameObject.SetActive(false);
+            passwordInputField.gameObject.SetActive(false);
                 
             gamerTagTextbox.Text = ZALRADEXPlayer.SharedInstance.gamertag;
             passwordTextbox.Text = ZALRADEXPlayer.SharedInstance.Password;

@@ -311,8 +311,8 @@ public class SettingsScene : MonoBehaviour
 
         ProgressIndicator.Show("Redeeming ...");
         PuzzleBank _puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
-        // This reads SharedInstance.Id without a null check, so a player must exist before the
-        // code is redeemed.
+        // Before the player is named there is none yet, so a new one redeems the code.
+        if (ZALRADEXPlayer.SharedInstance == null) ZALRADEXPlayer.CreateNewPlayer();
         _puzzleBank.RedeemPromoCode(promoCodeTextBox.text, ZALRADEXPlayer.SharedInstance.Id, response =>
         {
             ProgressIndicator.Hide();

@@ -54,7 +54,7 @@ public class ShareLevelPanel : MonoBehaviour
             // must refer to the same puzzle.
             var link = string.Format("http://skatequest.example/level={0}", ShareScene.PuzzleData.shortid);
 			textBox.text = msg;
-            facebookButton.enabled = true;
+            facebookButton.enabled = twitterButton.enabled = true;
             twitterButton.link = link;
             twitterButton.statusText = msg;
             facebookButton.linkName = "Skate Quest Puzzle Game";

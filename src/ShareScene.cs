@@ -232,8 +232,14 @@ public class ShareScene : MonoBehaviour
                 }
             });
             // Cancel appears only after the send has been started, so the user cannot stop a send
-            // that does not exist yet.
-            this.cancelNFCButton.SetActive(true);
+            // that does not exist yet; a send that cannot start goes back to the share panel.
+            this.cancelNFCButton.SetActive(ret);
+            if (!ret)
+            {
+                MessageBoxManager.ShowMessageBox("Unknown Error", "Please try again later.");
+                this.NFCPanel.gameObject.SetActive(false);
+                this.sharePanel.gameObject.SetActive(true);
+            }
         }
     }
 

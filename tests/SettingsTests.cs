@@ -136,4 +136,19 @@ public class SettingsTests : GameTest
         Player.Frame();
         Assert.Equal("MainMenu", Player.SceneName);
     }
+
+    [Fact]
+    public void BeforeThePlayerIsNamedTheAccountPanelAndThePromoCodeStillAnswer()
+    {
+        PlayerPrefs.SetInt("InitialCoinCredit", 1);
+        StartAtMainMenu();
+        Player.Tap("SettingsScene.Open");
+        Player.RunSeconds(1);
+        Assert.True(Object.FindObjectOfType<PuzzleBankAccountPanel>().registerButton.gameObject.activeSelf);
+
+        Player.Tap("promoCodeTextBox.set_text", "COINS");
+        Player.Tap("SettingsScene.OnRedeemPromoCodeButtonClicked");
+        Player.RunSeconds(0.5f);
+        Assert.Equal("Oops!", BoxTitle);
+    }
 }

@@ -22,12 +22,20 @@ public class SharedLevelTests : ServiceTest
         var list = Object.FindObjectOfType<MostDownloadLevelsScene>();
         Assert.Equal("titleNewLevels", Assert.Single(new[] { list.titleNewLevels, list.titlePopularLevels, list.titleStaffPicks }.Where(t => t.gameObject.activeSelf)).name);
 
-        server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"));
+        var ann = server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ann', Content: 'level data' }"));
+        new System.Net.Http.HttpClient().PutAsync((string)ann["imageuri"], new System.Net.Http.ByteArrayContent(new byte[] { 1 })).Wait();
         server.Insert("PuzzleData", JObject.Parse("{ AuthorName: 'Ben', Content: 'other level' }"));
         Player.Tap("MostDownloadLevelsScene.OnRefreshButtonClicked");
         Player.RunSeconds(1);
         var buttons = Object.FindObjectsOfType<OnlineLevelButton>();
         Assert.Equal(new[] { "Ann", "Ben" }, buttons.Select(b => b.authorText.Text).OrderBy(a => a));
+        var annsLevel = buttons.Single(b => b.authorText.Text == "Ann");
+        for (int i = 0; i < 200 && annsLevel.thumbnailTexture == null; i++)
+        {
+            System.Threading.Thread.Sleep(10);
+            Player.Frame();
+        }
+        Assert.NotNull(annsLevel.thumbnailTexture);
 
         Player.Touch("rateButton", 0, 0);
         Player.Frame();
