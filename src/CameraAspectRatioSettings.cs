@@ -49,14 +49,15 @@ public class CameraAspectRatioSettings : MonoBehaviour
             useCurrent = false;
             desiredWidth = Screen.width;
             desiredHeight = Screen.height;
+            enabled = true;
         }
 
         if (enabled)
         {
             enabled = false;
             // This resets to the desired FOV first, so each pass starts from the base value rather
-            // than the previous result.
-            Camera.fieldOfView = desiredFieldOfView;
+            // than the previous result. With no camera there is nothing to reset.
+            if (Camera != null) Camera.fieldOfView = desiredFieldOfView;
 
             AdjustAspectRatio();
 
@@ -85,6 +86,12 @@ public class CameraAspectRatioSettings : MonoBehaviour
                 }
             }
         }
+    }
+
+    // A field edited in the Inspector is applied on the next Update, whatever the screen size.
+    void OnValidate()
+    {
+        _screenX = -1;
     }
 
     private float FOVForHeightAtDistance(float height, float distance)

@@ -65,6 +65,8 @@ public class CameraFollow : MonoBehaviour {
                     smoothTime = info.smoothTime;
                 }
             }
+            // The camera goes on following the target it has.
+            UpdatePosition();
         }
 	}
 
@@ -105,11 +107,11 @@ public class CameraFollow : MonoBehaviour {
 				newX = Mathf.Clamp(newX, Min.x, Max.x);
 				newY = Mathf.Clamp(newY, Min.y, Max.y);
 				
-				// The smoothed branch ignores followX and followY and damps both axes.
+				// The smoothed branch damps only the followed axes.
 				if (smoothTime > 0f) {
 					thisTransform.position = new Vector3 () {
-						x = Mathf.SmoothDamp (thisTransform.position.x, newX, ref velocity.x, smoothTime),
-						y = Mathf.SmoothDamp (thisTransform.position.y, newY, ref velocity.y, smoothTime),
+						x = followX ? Mathf.SmoothDamp (thisTransform.position.x, newX, ref velocity.x, smoothTime) : thisTransform.position.x,
+						y = followY ? Mathf.SmoothDamp (thisTransform.position.y, newY, ref velocity.y, smoothTime) : thisTransform.position.y,
 						z = thisTransform.position.z
 					};				
 				} else {

@@ -195,8 +195,8 @@ public class ListView : GUIControl
 				// DragDampening*SpringTension, e.g. 0.9*0.9 = 0.81 instead of 0.9.
 				float s = 1f;
 				if (bottomMarker != null && topMarker != null) {
-					if (scrollAreaTop.position.y <= bottomMarker.position.y
-						|| scrollAreaBottom.position.y >= topMarker.position.y)
+					if (scrollAreaTop.position.y > topMarker.position.y
+						|| scrollAreaBottom.position.y < bottomMarker.position.y)
 					{
 						s = SpringTension;
 					}
@@ -445,7 +445,7 @@ public class ListView : GUIControl
 
 			foreach (ListItem ii in _pendingNewList)
 			{
-				ii.transform.parent = transform;
+				ii.transform.parent = ItemsContainer.transform;
 				items.Add(ii);
 			}
 			

@@ -21,11 +21,12 @@ public class Object_Listener : MonoBehaviour
         just();
     }
     /// <summary>
-    /// Hovering runs the same press check as a mouse down.
+    /// Hovering runs the same press check as a mouse down, except in the frame a touch lands,
+    /// where OnMouseDown runs it.
     /// </summary>
     void OnMouseEnter()
     {
-        just();
+        if (!Input.GetMouseButtonDown(0)) just();
     }
 
     void OnMouseExit()

@@ -27,7 +27,8 @@ public class ProgressIndicator : MonoBehaviour
     {
         if(ringAnimator != null)
         {
-            ringAnimator.StopPlayback();
+            // A disabled animator stands still until the fade-in plays the ring again.
+            ringAnimator.enabled = false;
         }
     }
 
@@ -124,11 +125,14 @@ public class ProgressIndicator : MonoBehaviour
 
     public void BeginFadeIn()
     {
+        // A fade still running stops, so the two do not fight over the alpha.
+        StopAllCoroutines();
         StartCoroutine(FadeIn());
     }
 
     public void BeginFadeOut(bool disableWhenDone)
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOut(disableWhenDone));
     }
 
@@ -150,6 +154,7 @@ public class ProgressIndicator : MonoBehaviour
 
         if(ringAnimator != null)
         {
+            ringAnimator.enabled = true;
             ringAnimator.Play("ProgressRingStart");
         }
     }
@@ -158,7 +163,7 @@ public class ProgressIndicator : MonoBehaviour
     {
         if(ringAnimator != null)
         {
-            ringAnimator.StopPlayback();
+            ringAnimator.enabled = false;
         }
         var opacity = (float)thisCanvasGroup.alpha;
 

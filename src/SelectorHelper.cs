@@ -74,6 +74,9 @@ using UnityEngine;
             if (selBase != null)
             {
                 baseScale = selBase.BaseScale;
+                // The base does the spinning, as this helper's switch and speed say.
+                selBase.Rotate = Rotate;
+                selBase.RotateDegreesPerSecond = DegreesPerSecond;
             }
             // Scale multiplies BaseScale per axis. For example, Scale 2 with (1, 0.5, 1) gives (2,
             // 1, 2).

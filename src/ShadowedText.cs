@@ -48,7 +48,7 @@ public class ShadowedText : MonoBehaviour
 		
 		shadowText = shadow.GetComponent<TextMesh>();
 		shadowText.name = "Shadow";
-		shadowText.GetComponent<Renderer>().material = shadowText.font.material;
+		if (shadowText.font != null) shadowText.GetComponent<Renderer>().material = shadowText.font.material;
 		shadowText.transform.parent = mainText.transform;
 		shadowText.transform.localPosition = shadowOffset;
 		shadowText.transform.localScale = Vector3.one;
@@ -74,9 +74,8 @@ public class ShadowedText : MonoBehaviour
 			mainText = gameObject.AddComponent<TextMesh>();
 		}
 		
-		// The renderer's material is taken from the font, so mainText must have a font assigned or
-		// this throws.
-		mainText.GetComponent<Renderer>().material = mainText.font.material;
+		// The renderer's material is taken from the font; a text mesh added here has no font yet.
+		if (mainText.font != null) mainText.GetComponent<Renderer>().material = mainText.font.material;
 		Transform shadow = transform.FindChild("Shadow");
 		
 		if (shadow == null)

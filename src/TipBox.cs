@@ -69,6 +69,8 @@ public class TipBox : MonoBehaviour
 
 	public void Show()
 	{
+		// A kept tip shown again can be closed again.
+		this.closing = false;
 		iTween.FadeTo(this.gameObject, 1, 0.3f);
 	}
 

@@ -48,7 +48,7 @@ public class setInScreen : MonoBehaviour
             }
             else
             {
-                if (Aspect_ratio == 1.6f || Aspect_ratio == 1.66f)
+                if (Aspect_ratio == 1.6f || Aspect_ratio == 1.66f || Aspect_ratio == 1.67f)
                 {
                     offsetX = 0.33f;
                 }

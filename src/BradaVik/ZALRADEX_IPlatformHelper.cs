@@ -34,8 +34,8 @@ namespace BradaVik
             get
             {
                 // Multiplying by 256 undoes the byte constructor; a channel of 1.0 gives 256,
-                // which does not fit in a byte.
-                return (byte)(a * 256);
+                // which is held at 255, the largest byte.
+                return (byte)Math.Min(a * 256, 255);
             }
         }
 
@@ -43,7 +43,7 @@ namespace BradaVik
         {
             get
             {
-                return (byte)(r * 256);
+                return (byte)Math.Min(r * 256, 255);
             }
         }
 
@@ -51,7 +51,7 @@ namespace BradaVik
         {
             get
             {
-                return (byte)(g * 256);
+                return (byte)Math.Min(g * 256, 255);
             }
         }
 
@@ -59,7 +59,7 @@ namespace BradaVik
         {
             get
             {
-                return (byte)(b * 256);
+                return (byte)Math.Min(b * 256, 255);
             }
         }
     }
