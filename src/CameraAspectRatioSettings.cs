@@ -88,12 +88,6 @@ public class CameraAspectRatioSettings : MonoBehaviour
         }
     }
 
-    // A field edited in the Inspector is applied on the next Update, whatever the screen size.
-    void OnValidate()
-    {
-        _screenX = -1;
-    }
-
     private float FOVForHeightAtDistance(float height, float distance)
     {
         return 2.0f * Mathf.Atan(height * 0.5f / distance) * Mathf.Rad2Deg;
