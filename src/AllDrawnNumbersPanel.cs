@@ -49,7 +49,7 @@ public class AllDrawnNumbersPanel : MonoBehaviour
         GameObject textGO;
         if (allNumbers.TryGetValue(number, out textGO) == false)
         {
-            textGO = (GameObject)Instantiate(BallPrefab);
+            textGO = Instantiate(BallPrefab);
             allNumbers.Add(number, textGO);
 
             var ball = textGO.GetComponent<UIBall>();

@@ -150,7 +150,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 					if (GameSparks.Core.GS.Available && GameSparks.Core.GS.Authenticated)
 		            {
 		                new GameSparks.Api.Requests.LogEventRequest_TOTALXP()
-		                    .Set_XP((int)ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.GetStat(PlayerStat.XPEarned, 0))
+		                    .Set_XP(ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.GetStat(PlayerStat.XPEarned, 0))
 		                    .Send((response) => {
 		                        try
 		                        {
@@ -250,36 +250,34 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 	/// <summary>
 	/// Maps a 1-based ball to its column letter in steps of 15, e.g. 47 gives "G47".
 	/// </summary>
-	private string GetSoundName(int num)
+	private string GetSoundName(int number)
 	{
-		if (num > 60)
+		if (number > 60)
 		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "O{0}", num);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "O{0}", number);
 		}
-		else if (num > 45)
+		else if (number > 45)
 		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "G{0}", num);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "G{0}", number);
 		}
-		else if (num > 30)
+		else if (number > 30)
 		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "N{0}", num);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "N{0}", number);
 		}
-		else if (num > 15)
+		else if (number > 15)
 		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "I{0}", num);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "I{0}", number);
 		}
 		else
 		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "B{0}", num);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "B{0}", number);
 		}
 	}
 
 	public float GetAnnouncerVolume()
 	{
 
-		float value = (MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume("BingoAnnouncer", 1f));
-
-		return value;
+		return MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume("BingoAnnouncer", 1f);
 	}
 
 	public int DrawBallIfNeeded()

@@ -11,8 +11,7 @@ public class BingoGameSettings : MonoBehaviour
 		if (announcerVolumeSlider != null)
 		{
 			// Default of 1 means full announcer volume until the slider is first moved.
-			var v = PlayerPrefs.GetFloat("masteraudio-group-volume-BingoAnnouncer", 1f);
-			announcerVolumeSlider.value = v;
+			announcerVolumeSlider.value = PlayerPrefs.GetFloat("masteraudio-group-volume-BingoAnnouncer", 1f);
 		}
 	}
 

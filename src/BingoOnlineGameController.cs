@@ -520,7 +520,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
             throw new Exception("Try to draw more balls that initialized.");
         }
 
-        var num = RoundData.Balls[RoundData.NextBallIndex];
+        var ball = RoundData.Balls[RoundData.NextBallIndex];
         RoundData.NextDrawTime += RoundData.Settings.BallCallSpeed;
 
         if (RoundData.NextBallIndex == RoundData.Balls.Length - 1) {
@@ -530,7 +530,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
             photonView.RPC("OnBallCalled", PhotonTargets.All,
                 RoundData.NextBallIndex, RoundData.ElapsedTime, RoundData.NextDrawTime);
         }
-        return num;
+        return ball;
     }
 
     [RPC]
@@ -539,20 +539,20 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         if (RoundData == null) return;
 
         RoundData.ElapsedTime = elapsedTime;
-        var num = RoundData.Balls[currentIndex];
+        var ball = RoundData.Balls[currentIndex];
         for (int i = RoundData.NextBallIndex; i < currentIndex; i++) {
-            var d = RoundData.Balls[i];
-            AddBallUI(d, false);
+            var missedBall = RoundData.Balls[i];
+            AddBallUI(missedBall, false);
             for (int j = 0; j < PlayerControllers.Count; j++) {
-                PlayerControllers[j].SetNumberAsDrawn(d);
+                PlayerControllers[j].SetNumberAsDrawn(missedBall);
             }
         }
-        AddBallUI(num);
+        AddBallUI(ball);
         RoundData.NextBallIndex = currentIndex + 1;
         RoundData.NextDrawTime = nextDrawTime;
 
         for (int i = 0; i < PlayerControllers.Count; i++) {
-            PlayerControllers[i].SetNumberAsDrawn(num);
+            PlayerControllers[i].SetNumberAsDrawn(ball);
         }
     }
 
@@ -573,28 +573,27 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
     public void AddUIForAllPreviouslyDrawnBalls(int count)
     {
         for (int i = 0; i < count; i++) {
-            var d = RoundData.Balls[i];
-            AddBallUI(d);
+            var ball = RoundData.Balls[i];
+            AddBallUI(ball);
 
             for (int j = 0; j < PlayerControllers.Count; j++) {
-                PlayerControllers[j].SetNumberAsDrawn(d);
+                PlayerControllers[j].SetNumberAsDrawn(ball);
             }
         }
     }
 
-    private string GetSoundName(int num)
+    private string GetSoundName(int number)
     {   
-        if (num > 60) return string.Format(CultureInfo.InvariantCulture, "O{0}", num);
-        if (num > 45) return string.Format(CultureInfo.InvariantCulture, "G{0}", num);
-        if (num > 30) return string.Format(CultureInfo.InvariantCulture, "N{0}", num);
-        if (num > 15) return string.Format(CultureInfo.InvariantCulture, "I{0}", num);
-        return string.Format(CultureInfo.InvariantCulture, "B{0}", num);
+        if (number > 60) return string.Format(CultureInfo.InvariantCulture, "O{0}", number);
+        if (number > 45) return string.Format(CultureInfo.InvariantCulture, "G{0}", number);
+        if (number > 30) return string.Format(CultureInfo.InvariantCulture, "N{0}", number);
+        if (number > 15) return string.Format(CultureInfo.InvariantCulture, "I{0}", number);
+        return string.Format(CultureInfo.InvariantCulture, "B{0}", number);
     }
 
     public float GetAnnouncerVolume()
     {
-        float soundVolume = MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume ("BingoAnnouncer", 1f);
-        return soundVolume;
+        return MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume ("BingoAnnouncer", 1f);
     }
 #endregion
 

@@ -31,7 +31,7 @@ public class OnlineRoundCountdownPanel : MonoBehaviour {
         if (controller != null && controller.RoundData != null) {
 	        // ElapsedTime is negative before the start, so for example -2.3 gives "Round starts in
 	        // 3".
-	        int currentSeconds = Mathf.CeilToInt((float)-controller.RoundData.ElapsedTime);
+	        int currentSeconds = Mathf.CeilToInt(-controller.RoundData.ElapsedTime);
 			// Once the round starts the panel turns itself off, and Update no longer runs until
 			// Show is called.
 			if (currentSeconds <= 0) { // Round starts

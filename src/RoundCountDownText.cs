@@ -15,7 +15,7 @@ public class RoundCountDownText : MonoBehaviour {
 		if (controller != null && controller.RoundData != null) {
 			// Same sign rule as the online panel: for example -0.4 gives 1, and 0 or above hides
 			// the text.
-			int currentSeconds = Mathf.CeilToInt((float)-controller.RoundData.ElapsedTime);
+			int currentSeconds = Mathf.CeilToInt(-controller.RoundData.ElapsedTime);
 			if (currentSeconds <= 0) { // Round starts
 				text.gameObject.SetActive(false);
 			} else if (currentSeconds != seconds) {

@@ -22,7 +22,7 @@ public class UIBall : MonoBehaviour
 	
 	public static GameObject Create(int number)
 	{
-		if ((UnityEngine.Object)Resources.Load("Ball") == (UnityEngine.Object)null)
+		if (Resources.Load("Ball") == null)
 			throw new System.Exception("Can't find prefab named 'Ball' in Resources folder.");
 		
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("Ball"), Vector3.zero, Quaternion.identity);
@@ -37,7 +37,7 @@ public class UIBall : MonoBehaviour
 
 	public static GameObject CreateForRack(int number)
 	{
-		if ((UnityEngine.Object)Resources.Load("BingoBallOnRack") == (UnityEngine.Object)null)
+		if (Resources.Load("BingoBallOnRack") == null)
 			throw new System.Exception("Can't find prefab named 'BingoBallOnRack' in Resources folder.");
 		
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("BingoBallOnRack"), Vector3.zero, Quaternion.identity);

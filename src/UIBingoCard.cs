@@ -189,8 +189,8 @@ public class UIBingoCard : MonoBehaviour
 
 				if (localPos.x >= 0 && localPos.y <= 0)
 				{
-					int column = (int)Mathf.FloorToInt(localPos.x);
-					int row = (int)Mathf.FloorToInt(-localPos.y);
+					int column = Mathf.FloorToInt(localPos.x);
+					int row = Mathf.FloorToInt(-localPos.y);
 					
 					if (column <= 4 && row <= 4)
 					{
@@ -260,7 +260,7 @@ public class UIBingoCard : MonoBehaviour
 		
 		for (int i = 0; i < CellsData.Count; i++)
 		{
-			GameObject go = (GameObject)GameObject.Instantiate(CellPrefab);
+			GameObject go = GameObject.Instantiate(CellPrefab);
 			
 			// Set the parent and local scale
 			go.transform.parent = Container;
@@ -289,7 +289,7 @@ public class UIBingoCard : MonoBehaviour
 		Cells = new UIBingoCell[newNumbers.Length];
 		for (int i = 0; i < newNumbers.Length; i++)
 		{
-			GameObject go = (GameObject)GameObject.Instantiate(CellPrefab);
+			GameObject go = GameObject.Instantiate(CellPrefab);
 			
 			// Set the parent
 			go.transform.parent = Container;

@@ -41,8 +41,7 @@ namespace ValviTix.Bingo
 				Cells = new List<BingoCellData>()
 			};
 
-			var numbers =
-						ValviTix.Bingo.BingoEngine.GetCardNumbers(seed, 15, 5, 5);
+			var numbers = GetCardNumbers(seed, 15, 5, 5);
 			for (int i = 0; i < numbers.Length; i++)
 			{
 				card.Cells.Add(new BingoCellData()
@@ -54,7 +53,7 @@ namespace ValviTix.Bingo
 				});
 			}
 
-			// Mark the middle sqaure as QS (Free Daub)
+			// Mark the middle square as QS (Free Daub)
 			card.Cells[12].State = CellState.FreeDaub;
 
 			return card;
@@ -109,8 +108,8 @@ namespace ValviTix.Bingo
 
 			var count = numbers.Count;
 
-			var shuffedNumbers = new List<int>();
-			shuffedNumbers.AddRange(numbers);
+			var shuffledNumbers = new List<int>();
+			shuffledNumbers.AddRange(numbers);
 
 			List<int> outputNumbers;
 			var rnd = new Random(seed);
@@ -118,27 +117,27 @@ namespace ValviTix.Bingo
 			// times shuffleCount.
 			for (int run = 0; run < shuffleCount; run++)
 			{
-				for (int i = 0; i < shuffedNumbers.Count; i++)
+				for (int i = 0; i < shuffledNumbers.Count; i++)
 				{
 					outputNumbers = new List<int>();
-					while (shuffedNumbers.Count > 0)
+					while (shuffledNumbers.Count > 0)
 					{
-						int index = rnd.Next(0, shuffedNumbers.Count);
-						int number = shuffedNumbers[index];
-						shuffedNumbers.RemoveAt(index);
+						int index = rnd.Next(0, shuffledNumbers.Count);
+						int number = shuffledNumbers[index];
+						shuffledNumbers.RemoveAt(index);
 						outputNumbers.Add(number);
 					}
 
-					shuffedNumbers = outputNumbers;
+					shuffledNumbers = outputNumbers;
 				}
 			}
 
-			if (count != shuffedNumbers.Count)
+			if (count != shuffledNumbers.Count)
 			{
 				throw new Exception("Inconsistent balls count after shuffled.");
 			}
 
-			return shuffedNumbers.ToArray();
+			return shuffledNumbers.ToArray();
 		}
 
 		/// <summary>
