@@ -102,7 +102,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 		                                UnityEngine.Debug.Log("Bingo(s) logged.");
 		                            }
 		                        }
-		                        catch(Exception e)
+		                        catch(Exception)
 		                        {
 		                            UnityEngine.Debug.LogWarning("Failed to post score.");
 		                        }
@@ -163,7 +163,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 		                                UnityEngine.Debug.Log("All-time XP logged.");
 		                            }
 		                        }
-		                        catch(Exception e)
+		                        catch(Exception)
 		                        {
 		                            UnityEngine.Debug.LogWarning("Failed to post all-time XP score.");
 		                        }
