@@ -45,7 +45,6 @@ public class MostBingoLeaderboardPanel : GameSparksLeaderboardPanel
 			{
 				itemGo = Instantiate(itemPrefab); 
 			}
-			RectTransform itemTransform = itemGo.transform as RectTransform;
 			itemGo.transform.SetParent(contentPanel.transform, false);
 			++index;
 			itemGo.transform.localScale = Vector3.one;

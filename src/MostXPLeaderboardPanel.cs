@@ -46,7 +46,6 @@ public class MostXPLeaderboardPanel : GameSparksLeaderboardPanel
 			{
 				itemGo = Instantiate(itemPrefab); 
 			}
-			RectTransform itemTransform = itemGo.transform as RectTransform;
 			itemGo.transform.SetParent(contentPanel.transform, false);
 			++index;
 			itemGo.transform.localScale = Vector3.one;

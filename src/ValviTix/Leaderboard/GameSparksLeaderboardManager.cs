@@ -28,7 +28,7 @@ namespace ValviTix.Leaderboard
         /// Limit on service request retries.
         /// </summary>
         private const int ServiceRequestRetryCountMax = 3;
-        private const string LeaderBoardDataLocalCacheCategtory = "LeaderBoardDataCache";
+        private const string LeaderBoardDataLocalCacheCategory = "LeaderBoardDataCache";
 
         public static System.Guid UserSessionId
         {
@@ -133,7 +133,7 @@ namespace ValviTix.Leaderboard
             GameSparksLeaderboardManager.UserSessionId = userSessionId;
         }
 
-        private static bool EnsureInitalized()
+        private static bool EnsureInitialized()
         {
             if (!_isInitialized)
             {
@@ -235,7 +235,6 @@ namespace ValviTix.Leaderboard
         /// </summary>
         public static bool GetSimpleLeaderBoardData(System.Guid gameId, int gameMode, PeriodKind periodKind, DateTime startTime, SimpleRankKind rankKind, int startIndex, int count, Guid uniqueLocalCacheId, GetSimpleLeaderBoardDataCompleteDelegate localcacheLoadCompletedCallback, GetSimpleLeaderBoardDataCompleteDelegate liveDataDownloadCompletedCallback, bool cacheNewData)
         {
-            bool ignoreLocalCache = false;
             ServiceRequestResult localCacheResult = ServiceRequestResult.ErrorUnknown;
 
             var localLeaderboardKey = string.Format("LocalLeaderboard{0}", uniqueLocalCacheId);
@@ -274,7 +273,6 @@ namespace ValviTix.Leaderboard
                 {
                     if (serviceResult == ServiceRequestResult.Success)
                     {
-                        ignoreLocalCache = true;
                         // An empty cache id turns off caching of the new data.
                         if (cacheNewData && uniqueLocalCacheId != Guid.Empty)
                         {
@@ -324,11 +322,6 @@ namespace ValviTix.Leaderboard
                     var leaderboardInfo = JsonConvert.DeserializeObject<SimpleLeaderBoardInfo>(args.Response.text);
                     if(leaderboardInfo != null && leaderboardInfo.BoardData != null)
                     {
-                        for (int i = 0; i < leaderboardInfo.BoardData.Length; i++ )
-                        {
-                            var data = leaderboardInfo.BoardData[i];
-                        }
-
                         // Success only when the board and its entries were parsed; a failure is
                         // reported as ErrorUnknown with no board.
                         reported = true;
@@ -371,20 +364,16 @@ namespace ValviTix.Leaderboard
         public static SimpleLeaderBoardInfo LoadLeaderboardDataFromFile(string fileName)
         {
             var path = Application.persistentDataPath + "/" + fileName;
-            FileInfo stdFileInfo = null;
-            TextReader stdTextReader = null;
-
-            stdFileInfo = new FileInfo(path);
+            var fileInfo = new FileInfo(path);
             // Returns null when the file does not exist.
-            if (stdFileInfo != null && stdFileInfo.Exists)
+            if (fileInfo.Exists)
             {
                 string output;
-                using (stdTextReader = stdFileInfo.OpenText())
+                using (TextReader reader = fileInfo.OpenText())
                 {
-                    output = stdTextReader.ReadToEnd();
+                    output = reader.ReadToEnd();
                 }
-                SimpleLeaderBoardInfo leaderboard = JsonConvert.DeserializeObject<SimpleLeaderBoardInfo>(output);
-                return leaderboard;
+                return JsonConvert.DeserializeObject<SimpleLeaderBoardInfo>(output);
             }
 
             return null;
