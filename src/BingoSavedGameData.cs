@@ -20,8 +20,7 @@ public class BingoSavedGameData
         foreach(var playerData in roundData.Players) {
             playerData.PrepareSerializedCardDataString();
         }
-        bool success = ValviTix.ApplicationModel.GameManager.TrySaveGame<BingoSavedGameData>(index, savedGame);
-        return success;
+        return ValviTix.ApplicationModel.GameManager.TrySaveGame<BingoSavedGameData>(index, savedGame);
     }
 
     public static BingoSavedGameData TryReadSavedGame(int index)
