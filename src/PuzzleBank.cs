@@ -133,8 +133,7 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
     /// </summary>
     public static PuzzleBank FindInstance()
     {
-        PuzzleBank puzzleBankObj = null;
-        puzzleBankObj = FindObjectOfType(typeof(PuzzleBank)) as PuzzleBank;
+        PuzzleBank puzzleBankObj = FindObjectOfType(typeof(PuzzleBank)) as PuzzleBank;
         if(puzzleBankObj == null)
         {
             GameObject obj = (Instantiate(Resources.Load("PuzzleBank")) as GameObject);

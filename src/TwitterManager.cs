@@ -9,7 +9,7 @@ public class TwitterManager : MonoBehaviour
 
     #region Members
 
-    private static bool IsAuntifivated;
+    private static bool IsAuthenticated;
 
     public static bool IsUserInfoLoaded;
 

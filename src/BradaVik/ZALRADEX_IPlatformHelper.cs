@@ -17,10 +17,10 @@ namespace BradaVik
         public Color(byte a, byte r, byte g, byte b)
         {
             // Dividing by 256 maps 255 to about 0.996, never exactly 1.
-            this.a = (float)a / 256f;
-            this.r = (float)r / 256f;
-            this.g = (float)g / 256f;
-            this.b = (float)b / 256f;
+            this.a = a / 256f;
+            this.r = r / 256f;
+            this.g = g / 256f;
+            this.b = b / 256f;
         }
             
 

@@ -47,8 +47,7 @@ namespace BradaVik
             // skipIfReviewed is ignored.
             if (AppReviewer == null)
             {
-                reviewResult = ValviTix.ReviewManager.ReviewApp(null);
-                return reviewResult;
+                return ValviTix.ReviewManager.ReviewApp(null);
             }
             
 

@@ -39,13 +39,11 @@ namespace ValviTix
         }
         public static string ToJsonString<T>(T data)
         {
-            string result = JsonConvert.SerializeObject(data);
-            return result;
+            return JsonConvert.SerializeObject(data);
         }
         public static T FromJsonString<T>(string jsonString)
         {
-            T result = JsonConvert.DeserializeObject<T>(jsonString);
-            return result;
+            return JsonConvert.DeserializeObject<T>(jsonString);
         }
     }
 }

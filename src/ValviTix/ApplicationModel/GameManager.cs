@@ -386,10 +386,7 @@ namespace ValviTix.ApplicationModel
             else if (typeof(T) == typeof(string))
                 PlayerPrefs.SetString(key, (string)(object)input);
             else if (typeof(T) == typeof(double))
-            {
-                float temp = (float)(double)(object)input;
-                PlayerPrefs.SetFloat(key, temp);
-            }
+                PlayerPrefs.SetFloat(key, (float)(double)(object)input);
             else if (typeof(T) == typeof(float))
                 PlayerPrefs.SetFloat(key, (float)(object)input);
             else if (typeof(T) == typeof(bool))

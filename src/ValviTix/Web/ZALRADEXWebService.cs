@@ -35,8 +35,6 @@ namespace ValviTix.Web
 	
 	public class Utils
 	{
-		static Dictionary<string, int> fz;
-		
 		public static WebServiceProxy CreateWebServiceProxy(GameObject gameObject)
 		{
 			return gameObject.AddComponent<WebServiceProxy>();
