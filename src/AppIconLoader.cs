@@ -82,7 +82,6 @@ public class AppIconLoader : MonoBehaviour
         float modifier = Mathf.Min(desiredSize.x / texture.width, desiredSize.y / texture.height);
         float pixelsPerUnit = 100f / modifier;
 
-        var sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), pixelsPerUnit);
-        return sprite;
+        return Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), pixelsPerUnit);
     }
 }

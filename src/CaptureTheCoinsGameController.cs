@@ -30,7 +30,7 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
     private static string SettingKeyRemainingRounds = "MiniGame-CaptureTheCoins-RemainingRounds";
     private static string SettingKeyScore = "MiniGame-CaptureTheCoins-Score";
 
-    public bool isSoundAvailble
+    public bool isSoundAvailable
     {
         get
         {
@@ -210,18 +210,18 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
 
     public GameObject SpawnPrefabFromResources(string path)
     {
-        GameObject Go = (GameObject)Instantiate(Resources.Load(path));
+        GameObject go = (GameObject)Instantiate(Resources.Load(path));
         // Strips the "(Clone)" suffix that Instantiate adds, so the object keeps the prefab's
         // name.
-        Go.name = Go.name.Replace("(Clone)", string.Empty);
-        return Go;
+        go.name = go.name.Replace("(Clone)", string.Empty);
+        return go;
     }
 
     public void ToggleSound()
     {
         // Flips the mute state and applies it to the playlists.
-        isSoundAvailble = !isSoundAvailble;
-        if (isSoundAvailble)
+        isSoundAvailable = !isSoundAvailable;
+        if (isSoundAvailable)
             MasterAudio.ResumeAllPlaylists();
         else
             MasterAudio.PauseAllPlaylists();

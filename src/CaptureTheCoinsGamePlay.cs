@@ -425,7 +425,7 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 				//Game Over
 				GameOverScreen.SetActive(true);
 
-				if (CaptureTheCoinsGameController.instance.isSoundAvailble)
+				if (CaptureTheCoinsGameController.instance.isSoundAvailable)
 					GetComponent<AudioSource>().PlayOneShot(DotSlipSound);
 				CaptureTheCoinsGameController.instance.FadeInUIScreen (GameOverScreen);
 				CaptureTheCoinsGameOverPanel.instance.OnGameOver(false);
@@ -450,7 +450,7 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 			//Game Over
 			GameOverScreen.SetActive(true);
 			
-			if (CaptureTheCoinsGameController.instance.isSoundAvailble)
+			if (CaptureTheCoinsGameController.instance.isSoundAvailable)
 				GetComponent<AudioSource>().PlayOneShot(GameCompleteSound);
 			
 			isGamePlay = false;

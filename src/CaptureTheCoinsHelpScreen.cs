@@ -18,7 +18,7 @@ public class CaptureTheCoinsHelpScreen : MonoBehaviour {
 		CaptureTheCoinsGamePlay.instance.isHelpEnabled = false;
 		CaptureTheCoinsGamePlay.instance.isGamePlay = true;
 		// Playlists resume only if sound is on, so closing help doesn't unmute a muted game.
-		if(CaptureTheCoinsGameController.instance.isSoundAvailble)
+		if(CaptureTheCoinsGameController.instance.isSoundAvailable)
 			MasterAudio.ResumeAllPlaylists ();
 	}
 

@@ -28,7 +28,7 @@ public class CaptureTheCoinsMainScreen : SceneBase
 	void Start()
 	{
 		// The icon starts from the current playlist mute state; after that it follows the
-		// controller's isSoundAvailble when toggled.
+		// controller's isSoundAvailable when toggled.
 		imgSound.sprite = (MasterAudio.PlaylistsMuted)? SoundOff : SoundOn;
 	}
 
@@ -148,7 +148,7 @@ public class CaptureTheCoinsMainScreen : SceneBase
 			CaptureTheCoinsGameController.instance.DisableTouchForDelay (0.5f);
 			CaptureTheCoinsGameController.instance.ToggleSound ();
 			CaptureTheCoinsGameController.instance.AddButtonTouchEffect ();
-			imgSound.sprite = (CaptureTheCoinsGameController.instance.isSoundAvailble) ? SoundOn : SoundOff;
+			imgSound.sprite = (CaptureTheCoinsGameController.instance.isSoundAvailable) ? SoundOn : SoundOff;
 		}
 	}
 

@@ -215,10 +215,10 @@ public class GUIMessageBox : MonoBehaviour {
 	/// open another box without its new callback being wiped.
 	/// </summary>
 	private void OnCompleted(GUIButton button, ZALRADEXMessageBoxResult result) {
-		var c = this.Completed;
+		var completed = this.Completed;
 		this.Completed = null;
-		if (c != null) {
-			c(button, result);
+		if (completed != null) {
+			completed(button, result);
 		}
 	}
 }

@@ -22,8 +22,7 @@ public class MasterAudioSettingsLoader : MonoBehaviour
 	public static float GetSoundGroupVolume(string groupName, float defaultValue){
 		// The key is "masteraudio-group-volume-" followed by the group name. If it is missing,
 		// defaultValue is returned.
-		float volume = PlayerPrefs.GetFloat("masteraudio-group-volume-"+groupName,defaultValue);
-		return volume;
+		return PlayerPrefs.GetFloat("masteraudio-group-volume-"+groupName,defaultValue);
 	}
 
 }

@@ -338,7 +338,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
                     // after the full interval.
                     _timeToRefreshList[requestedType] = downloadDataInterval;
                     
-                    HideProgessUI();
+                    HideProgressUI();
 
                     if (result.Status == ServiceResponseStatus.Ok)
                     {
@@ -440,7 +440,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
         ProgressIndicator.Show("Downloading...");
     }
 
-    private void HideProgessUI()
+    private void HideProgressUI()
     {
         ProgressIndicator.Hide();
     }

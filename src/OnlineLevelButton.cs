@@ -105,14 +105,14 @@ public class OnlineLevelButton : MonoBehaviour {
             // thumbnail found
             thumbnailTexture = new Thumbnail(www.texture);
 
-            var s = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            var sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
             // Takes the smaller of the two ratios so the whole image fits; a 200x100 texture in a
             // 2x2 box scales by 0.01, giving 2x1.
             var maxScale = Mathf.Min(thumbnailSize.x / www.texture.width, thumbnailSize.y / www.texture.height);
 
             // fit the thumbnail into thumbnailSize ( in the spirit of AspectFit )
             this.thumbnailRenderer.gameObject.transform.localScale = new Vector3(maxScale, maxScale, 1);
-            this.thumbnailRenderer.sprite = s;
+            this.thumbnailRenderer.sprite = sprite;
 
             ShowThumbnail(1);
         }
@@ -125,14 +125,14 @@ public class OnlineLevelButton : MonoBehaviour {
 
     private void ShowThumbnail(float fadeTime)
     {
-        iTween.FadeTo(this.thumbnailRenderer.gameObject, (float)1, (float)fadeTime);
-        iTween.FadeTo(this.thumbnailPlaceholder, (float)0, (float)fadeTime);
+        iTween.FadeTo(this.thumbnailRenderer.gameObject, 1f, fadeTime);
+        iTween.FadeTo(this.thumbnailPlaceholder, 0f, fadeTime);
     }
 
     private void HideThumbnail(float fadeTime)
     {
-        iTween.FadeTo(this.thumbnailRenderer.gameObject, (float)0, (float)fadeTime);
-        iTween.FadeTo(this.thumbnailPlaceholder, (float)1, (float)fadeTime);
+        iTween.FadeTo(this.thumbnailRenderer.gameObject, 0f, fadeTime);
+        iTween.FadeTo(this.thumbnailPlaceholder, 1f, fadeTime);
     }
 
     private void PlayOnlineLevelButtonClicked(GUIButton button)

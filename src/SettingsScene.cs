@@ -437,7 +437,7 @@ public class SettingsScene : MonoBehaviour
 
     void ResetTutorialsButtonClicked(GUIButton button)
     {
-        UITutorial.RestAllTutorialSettings();
+        UITutorial.ResetAllTutorialSettings();
 
         MessageBoxManager.ShowMessageBox("Success", "All tutorials are enabled.",
                                             string.Empty, string.Empty, ZALRADEXMessageBoxButtons.Close, null);
@@ -445,7 +445,7 @@ public class SettingsScene : MonoBehaviour
 
     void ResetHintsButtonClicked()
     {
-        UITutorial.RestAllTutorialSettings();
+        UITutorial.ResetAllTutorialSettings();
 
         MessageBoxManager.ShowMessageBox("Success", "All tutorials are enabled.", string.Empty, string.Empty, ZALRADEXMessageBoxButtons.Close, null);
     }

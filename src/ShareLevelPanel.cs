@@ -13,7 +13,7 @@ public class ShareLevelPanel : MonoBehaviour
     public FacebookButton facebookButton;
     public TwitterButton twitterButton;
 	public ValviTix.Services.PuzzleData dataContext;
-	private ValviTix.Services.PuzzleData _dc;
+	private ValviTix.Services.PuzzleData _currentDataContext;
 
     public string messageFormat;
     public string highLightColor = "orange";
@@ -37,19 +37,19 @@ public class ShareLevelPanel : MonoBehaviour
 	void Update()
 	{
 		// Polled each frame because dataContext is a public field with no change notification.
-		if (_dc != dataContext)
+		if (_currentDataContext != dataContext)
 		{
-			OnDataContextChanged(_dc, dataContext);
+			OnDataContextChanged(_currentDataContext, dataContext);
 		}
     }
 
 	void OnDataContextChanged(ValviTix.Services.PuzzleData oldData, ValviTix.Services.PuzzleData newData)
 	{
-		_dc = newData;
+		_currentDataContext = newData;
 
-		if (_dc != null)
+		if (_currentDataContext != null)
 		{
-			var msg = string.Format(messageFormat, _dc.shortid);
+			var msg = string.Format(messageFormat, _currentDataContext.shortid);
             // The link takes its id from ShareScene.PuzzleData, not from dataContext, so the two
             // must refer to the same puzzle.
             var link = string.Format("http://skatequest.example/level={0}", ShareScene.PuzzleData.shortid);

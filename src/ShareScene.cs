@@ -125,7 +125,7 @@ public class ShareScene : MonoBehaviour
         // download from the URL.
         var newThumbnail = PuzzleThumbnail;
         var tex = newThumbnail == null ? null : newThumbnail.Texture;
-        Sprite s = null;
+        Sprite sprite = null;
 
         if (tex == null)
         {
@@ -152,13 +152,13 @@ public class ShareScene : MonoBehaviour
 
         if (tex != null)
         {
-            s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
             // Uniform scale that fits the whole image inside thumbnailSize: a 1280x768 image in a
             // 640x640 box gives min(0.5, 0.833) = 0.5.
             var maxScale = Mathf.Min((thumbnailSize.x / tex.width), (thumbnailSize.y / tex.height));
             thumbnail.transform.localScale = new Vector3(maxScale, maxScale, 1);
-            thumbnail.sprite = s;
+            thumbnail.sprite = sprite;
         }
 
         // Wraps textures that came from bytes or a download so the panel always gets a Thumbnail
@@ -198,7 +198,7 @@ public class ShareScene : MonoBehaviour
         // buttons hidden, leaving back navigation as the way out.
         if (shareCustomLevel)
         {
-            bool ret = BradaVik.Utility.PlatformHelper.SendMessageViaNFC("Windows.SkateQuestMessage", PuzzleData.Content, NFCCommunicationTimeout, (result, data) =>
+            bool sending = BradaVik.Utility.PlatformHelper.SendMessageViaNFC("Windows.SkateQuestMessage", PuzzleData.Content, NFCCommunicationTimeout, (result, data) =>
             {
                 switch (result)
                 {
@@ -233,8 +233,8 @@ public class ShareScene : MonoBehaviour
             });
             // Cancel appears only after the send has been started, so the user cannot stop a send
             // that does not exist yet; a send that cannot start goes back to the share panel.
-            this.cancelNFCButton.SetActive(ret);
-            if (!ret)
+            this.cancelNFCButton.SetActive(sending);
+            if (!sending)
             {
                 MessageBoxManager.ShowMessageBox("Unknown Error", "Please try again later.");
                 this.NFCPanel.gameObject.SetActive(false);

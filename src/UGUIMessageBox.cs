@@ -206,12 +206,12 @@ public class UGUIMessageBox : MonoBehaviour {
     {
         // Completed is cleared before it is invoked, so each subscriber runs at most once per
         // showing and a handler that subscribes again is not wiped.
-        var temp = Completed;
+        var completed = Completed;
         Completed = null;
         
-        if (temp != null)
+        if (completed != null)
         {
-            temp(button, result);
+            completed(button, result);
         }
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A tutorial or tip that can be suppressed for good; its state is kept in PlayerPrefs under
-/// settingKey, and RestAllTutorialSettings brings every one of them back.
+/// settingKey, and ResetAllTutorialSettings brings every one of them back.
 /// </summary>
 public class UITutorial : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class UITutorial : MonoBehaviour
         PlayerPrefs.Save();
     }
 
-    public static void RestAllTutorialSettings()
+    public static void ResetAllTutorialSettings()
     {
         foreach (var key in PlayerPrefs.GetString(AllKeysSettingKey, string.Empty).Split('\n'))
         {
