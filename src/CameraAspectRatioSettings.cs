@@ -70,7 +70,7 @@ public class CameraAspectRatioSettings : MonoBehaviour
                 frustumHeight = 2.0f * -Camera.transform.position.z * Mathf.Tan(Camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
                 frustumWidth = frustumHeight * Camera.aspect;
 
-                float nativeAspect = ((float)Screen.width / (float)Screen.height);
+                float nativeAspect = (float)Screen.width / Screen.height;
                 // If the camera aspect is wider than the screen, the FOV is widened to fit the
                 // frustum width. The viewport is also reset to full screen, which drops the bars
                 // added above.
@@ -101,7 +101,7 @@ public class CameraAspectRatioSettings : MonoBehaviour
         if (Camera != null)
         {
             float targetaspect = desiredWidth / desiredHeight;
-            float windowaspect = (float)Screen.width / (float)Screen.height;
+            float windowaspect = (float)Screen.width / Screen.height;
             // The window aspect is compared with the target aspect. For example, with a 16:9
             // target on a 4:3 window, 1.333 / 1.778 = 0.75, so the view gets letterbox bars of
             // 0.125 at top and bottom.

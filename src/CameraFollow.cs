@@ -80,23 +80,23 @@ public class CameraFollow : MonoBehaviour {
 				
 				// Compared without the offset, so the dead zone is measured around the camera's
 				// unshifted position.
-				Vector2 tmp = new Vector2 (thisTransform.position.x - offset.x, thisTransform.position.y - offset.y);
+				Vector2 unshiftedPosition = new Vector2 (thisTransform.position.x - offset.x, thisTransform.position.y - offset.y);
 				// Dead zone: the camera moves only when the target is further than the threshold
 				// away, and then stops at the edge of the zone. With x 0, threshold 2 and target
 				// 5, the goal becomes 3; with target 1.5 the goal stays 0.
-				if (newX > tmp.x && newX > tmp.x + threshold.x) {
+				if (newX > unshiftedPosition.x && newX > unshiftedPosition.x + threshold.x) {
 					newX -= threshold.x;
-				} else if (newX < tmp.x && newX < tmp.x - threshold.x) {
+				} else if (newX < unshiftedPosition.x && newX < unshiftedPosition.x - threshold.x) {
 					newX += threshold.x;
 				} else {
-					newX = tmp.x;
+					newX = unshiftedPosition.x;
 				}				
-				if (newY > tmp.y && newY > tmp.y + threshold.y) {
+				if (newY > unshiftedPosition.y && newY > unshiftedPosition.y + threshold.y) {
 					newY -= threshold.y;
-				} else if (newY < tmp.y && newY < tmp.y - threshold.y) {
+				} else if (newY < unshiftedPosition.y && newY < unshiftedPosition.y - threshold.y) {
 					newY += threshold.y;
 				} else {
-					newY = tmp.y;
+					newY = unshiftedPosition.y;
 				}
 				
 				newX += offset.x;

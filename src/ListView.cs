@@ -193,19 +193,19 @@ public class ListView : GUIControl
 				
 				// Past an edge, momentum decays faster: the per-frame factor is
 				// DragDampening*SpringTension, e.g. 0.9*0.9 = 0.81 instead of 0.9.
-				float s = 1f;
+				float edgeDampening = 1f;
 				if (bottomMarker != null && topMarker != null) {
 					if (scrollAreaTop.position.y > topMarker.position.y
 						|| scrollAreaBottom.position.y < bottomMarker.position.y)
 					{
-						s = SpringTension;
+						edgeDampening = SpringTension;
 					}
 				}
 
 				// Check drag velocity for mouse up
 				if (DragVelocity.magnitude > DragVelocityThreshold) {
 					
-					DragVelocity *= (DragDampening*s);
+					DragVelocity *= (DragDampening*edgeDampening);
 				} else {
 					DragVelocity.x = DragVelocity.y = 0;
 				}

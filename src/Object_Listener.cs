@@ -6,7 +6,7 @@ public class Object_Listener : MonoBehaviour
 
     public objectclick OnObjectOnMouseUpAsButton;
     public objectclick OnObjectOnMouseDown;
-    public objectclick un_hover;
+    public objectclick OnObjectUnhover;
 	
     void OnMouseUpAsButton()
     {
@@ -18,7 +18,7 @@ public class Object_Listener : MonoBehaviour
 
     void OnMouseDown()
     {
-        just();
+        RaiseObjectMouseDown();
     }
     /// <summary>
     /// Hovering runs the same press check as a mouse down, except in the frame a touch lands,
@@ -26,14 +26,14 @@ public class Object_Listener : MonoBehaviour
     /// </summary>
     void OnMouseEnter()
     {
-        if (!Input.GetMouseButtonDown(0)) just();
+        if (!Input.GetMouseButtonDown(0)) RaiseObjectMouseDown();
     }
 
     void OnMouseExit()
     {
-        if (un_hover != null)
+        if (OnObjectUnhover != null)
         {
-            un_hover();
+            OnObjectUnhover();
         }
     }
 
@@ -42,9 +42,9 @@ public class Object_Listener : MonoBehaviour
     /// </summary>
     void OnMouseUp()
     {
-        if (un_hover != null)
+        if (OnObjectUnhover != null)
         {
-            un_hover();
+            OnObjectUnhover();
         }
     }
 
@@ -52,7 +52,7 @@ public class Object_Listener : MonoBehaviour
     /// Fires the press callback only with exactly one active touch, so with mouse input alone,
     /// where touchCount is 0, it never fires.
     /// </summary>
-    void just() {
+    void RaiseObjectMouseDown() {
         if (Input.touchCount == 1&&OnObjectOnMouseDown != null)
         {
             OnObjectOnMouseDown();

@@ -141,15 +141,15 @@ public class ProgressIndicator : MonoBehaviour
         thisCanvasGroup.alpha = 0;
         thisCanvasGroup.gameObject.SetActive(true);
 
-        var opacity = (float)0.0;
+        var opacity = 0f;
 
         // Steps of 0.05 per frame take about twenty frames; the last assigned alpha is just under
         // 1 because the increment happens after the assignment.
-        while(opacity <= (float)1.0)
+        while(opacity <= 1f)
         {
             yield return new WaitForEndOfFrame();
             thisCanvasGroup.alpha = opacity;
-            opacity += (float)0.05;
+            opacity += 0.05f;
         }
 
         if(ringAnimator != null)
@@ -165,15 +165,15 @@ public class ProgressIndicator : MonoBehaviour
         {
             ringAnimator.enabled = false;
         }
-        var opacity = (float)thisCanvasGroup.alpha;
+        var opacity = thisCanvasGroup.alpha;
 
         // Fades from the current alpha, so hiding during a fade-in starts from the partial
         // opacity.
-        while (opacity >= (float)0)
+        while (opacity >= 0f)
         {
             yield return new WaitForEndOfFrame();
             thisCanvasGroup.alpha = opacity;
-            opacity -= (float)0.05;
+            opacity -= 0.05f;
         }
 
         if(disableWhenDone)

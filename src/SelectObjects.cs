@@ -3,7 +3,7 @@ using UnityEngine;
 public class SelectObjects : MonoBehaviour {
 
 	private float startAnimTime;
-	private float start_trs_time;
+	private float translateStartTime;
 	private float camera_time;
 	private float highscore_time;
 	private float text_time;
@@ -51,7 +51,7 @@ public class SelectObjects : MonoBehaviour {
 		if(translate)
 		{
 			// Factor 10 means the move finishes in 0.1 s.
-			transform.localPosition = Vector3.Lerp(cc, cd, (Time.realtimeSinceStartup - start_trs_time)*10);
+			transform.localPosition = Vector3.Lerp(cc, cd, (Time.realtimeSinceStartup - translateStartTime)*10);
 			if(transform.localPosition == cd)
 				translate = false;	
 		}
@@ -59,9 +59,9 @@ public class SelectObjects : MonoBehaviour {
 		//Move camera for juicy styles
 		if(move_camera)
 		{
-			float tempo_cam = Time.realtimeSinceStartup - camera_time;
+			float cameraElapsed = Time.realtimeSinceStartup - camera_time;
 			// Quadratic ease-in, t = 3s², so the move finishes after about 0.58 s.
-			transform.position = Vector3.Lerp(cc, cd, tempo_cam*tempo_cam*3);
+			transform.position = Vector3.Lerp(cc, cd, cameraElapsed*cameraElapsed*3);
 			if(transform.position == cd)
 				move_camera = false;	
 		}
@@ -77,9 +77,9 @@ public class SelectObjects : MonoBehaviour {
 		//TextAnimation
 		if(text_anim)
 		{
-			float tempo_text = Time.realtimeSinceStartup - text_time;
+			float textElapsed = Time.realtimeSinceStartup - text_time;
 			// Finishes after 0.25 s, where 16 × 0.25² = 1.
-			transform.localScale = Vector3.Lerp(Vector3.one*0.3f, 0.35f*Vector3.one, tempo_text*tempo_text*16);
+			transform.localScale = Vector3.Lerp(Vector3.one*0.3f, 0.35f*Vector3.one, textElapsed*textElapsed*16);
 			if(transform.localScale.x == 0.35f)
 				text_anim = false;	
 		}
@@ -104,7 +104,7 @@ public class SelectObjects : MonoBehaviour {
 	public void Translate()
 	{
 		translate = true;
-		start_trs_time = Time.realtimeSinceStartup;	
+		translateStartTime = Time.realtimeSinceStartup;	
 	}
 	
 	public void move_Camera()

@@ -37,7 +37,7 @@ public class ShadowedText : MonoBehaviour
 		// This script is disabled while cloning so the copy does not run its own setup, then the
 		// copy's script is removed so shadows never spawn shadows.
 		script.enabled = false;
-		GameObject shadow = (GameObject) Instantiate(mainText.gameObject);
+		GameObject shadow = Instantiate(mainText.gameObject);
 		script.enabled = true;
 		
 		script = shadow.GetComponent<ShadowedText>();

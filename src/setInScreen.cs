@@ -15,7 +15,7 @@ public class setInScreen : MonoBehaviour
 
     Vector3 screenMin;
     Vector3 screenMax;
-    float Aspect_ratio;
+    float aspectRatio;
 
     public enum orientation
     {
@@ -36,25 +36,25 @@ public class setInScreen : MonoBehaviour
     {
         // Rounded to two decimals so the exact float comparisons below can match; e.g. 1920x1080
         // gives 1.777..., which rounds to 1.78.
-        Aspect_ratio = (Screen.width * 1.0f) / (Screen.height * 1.0f);
-        Aspect_ratio = (float) Math.Round((Double) Aspect_ratio, 2);
+        aspectRatio = (float)Screen.width / Screen.height;
+        aspectRatio = (float)Math.Round(aspectRatio, 2);
         // Only an object named "Text" gets its horizontal offset from the aspect ratio; every
         // other object keeps its Inspector offsetX.
         if (gameObject.name == "Text")
         {
-            if (Aspect_ratio == 1.78f || Aspect_ratio == 1.77f)
+            if (aspectRatio == 1.78f || aspectRatio == 1.77f)
             {
                 offsetX = 0.34f;
             }
             else
             {
-                if (Aspect_ratio == 1.6f || Aspect_ratio == 1.66f || Aspect_ratio == 1.67f)
+                if (aspectRatio == 1.6f || aspectRatio == 1.66f || aspectRatio == 1.67f)
                 {
                     offsetX = 0.33f;
                 }
                 else
                 {
-                    if (Aspect_ratio == 1.5f)
+                    if (aspectRatio == 1.5f)
                     {
                         offsetX = 0.31f;
                     }
