@@ -67,7 +67,7 @@ public class AIBingoPlayerController : MonoBehaviour, IBingoPlayerController
 
             if (createCardUI)
             {
-                cardGO = Instantiate(CardUIPrefab) as GameObject;
+                cardGO = Instantiate(CardUIPrefab);
                 cardGO.name = "Card#" + card.Id;
                 ui = cardGO.GetComponent<UIBingoCard>();
                 ui.CardData = card;

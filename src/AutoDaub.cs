@@ -131,7 +131,7 @@ public class AutoDaub : MonoBehaviour
         var result = BingoEngine.IsBingo(CardData.Cells, allBingoPatterns, false, out winningPatternInfos);
         switch (result)
         {
-            case BingoValidationResult.Success:
+            case BingoValidationResult.Bingo:
                 {
                     // Only the first winning pattern is called, even if several are found at once.
                     StartCoroutine(AutoCallBingoWithRandomDelay(winningPatternInfos[0]));

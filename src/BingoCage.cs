@@ -23,7 +23,7 @@ public class BingoCage : MonoBehaviour
         Balls = new byte[ballCount];
         for (byte i = 0; i < ballCount; i++)
         {
-            Balls[i] = (byte)i;
+            Balls[i] = i;
         }
 
         Shuffle(20);
@@ -83,9 +83,7 @@ public class BingoCage : MonoBehaviour
         {
             throw new System.Exception("Try to draw more balls that initialized.");
         }
-        var byteValue = Balls[NextBallIndex++];
-
-        return byteValue;
+        return Balls[NextBallIndex++];
     }
 
     public bool CanDrawMoreBall()

@@ -128,7 +128,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 									earnings[item.Unit] += item.Amount;
 
 								// Update player's wallet
-								ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.Add(item.Unit, item.Amount);
+								BingoPlayerWallet.SharedInstance.Add(item.Unit, item.Amount);
 								RoundData.Players[0].RecordEarning(item.Unit, item.Amount);
 
 								UnityEngine.Debug.Log(string.Format("## Player earned {0} {1}", item.Amount, item.Unit.ToString()));
@@ -144,13 +144,13 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 						gameOverMessage += string.Format("\nCoins : {0}", earnings[Currency.Coin]);
 
 					foreach (var earning in earnings)
-						ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.UpdateStatForCurrencyEarned(earning.Key, earning.Value);
+						BingoPlayerStatistics.SharedInstance.UpdateStatForCurrencyEarned(earning.Key, earning.Value);
 
 					// Log All-time XP:
 					if (GameSparks.Core.GS.Available && GameSparks.Core.GS.Authenticated)
 		            {
 		                new GameSparks.Api.Requests.LogEventRequest_TOTALXP()
-		                    .Set_XP(ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.GetStat(PlayerStat.XPEarned, 0))
+		                    .Set_XP(BingoPlayerStatistics.SharedInstance.GetStat(PlayerStat.XPEarned, 0))
 		                    .Send((response) => {
 		                        try
 		                        {
@@ -232,13 +232,13 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 		// Update Statistics
 		DateTime now = DateTime.Now;
 
-		if (!ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.IsStatExists(PlayerStat.FirstPlayedDate))	{
-        	ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.SetDate(PlayerStat.FirstPlayedDate, now);
+		if (!BingoPlayerStatistics.SharedInstance.IsStatExists(PlayerStat.FirstPlayedDate))	{
+        	BingoPlayerStatistics.SharedInstance.SetDate(PlayerStat.FirstPlayedDate, now);
     	}
-   		ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.SetDate(PlayerStat.LastPlayedDate, now);
-   		ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.GamesPlayed, 1);
+   		BingoPlayerStatistics.SharedInstance.SetDate(PlayerStat.LastPlayedDate, now);
+   		BingoPlayerStatistics.SharedInstance.Add(PlayerStat.GamesPlayed, 1);
 		// Counts come from player 0, taken as the local player.
-		ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.CardsPlayed, RoundData.Players[0].CardsCount);
+		BingoPlayerStatistics.SharedInstance.Add(PlayerStat.CardsPlayed, RoundData.Players[0].CardsCount);
 
 	}
 
@@ -479,7 +479,7 @@ public class BingoGameController : ZALRADEXSingleton<BingoGameController>, IBing
 		// Statistics are kept only for the local offline player.
 		if (playerData.Id == 0 && !playerData.IsOnline)
 		{
-			var statisticsController = ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance;
+			var statisticsController = BingoPlayerStatistics.SharedInstance;
 			switch (winningInfo.FinishingPosition)
 			{
 				case 0:

@@ -132,11 +132,11 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
                 BingoPhotonDebugInfo.SetPlayerListText(list);
 
                 RoundData.ElapsedTime += Time.deltaTime;
-                int cd = Mathf.RoundToInt(-RoundData.ElapsedTime);
-                if (cd != secondsToStartRound) {
+                int secondsLeft = Mathf.RoundToInt(-RoundData.ElapsedTime);
+                if (secondsLeft != secondsToStartRound) {
 
-                    secondsToStartRound = cd;
-                    photonView.RPC("OnCountDown", PhotonTargets.Others, cd, RoundData.ElapsedTime);
+                    secondsToStartRound = secondsLeft;
+                    photonView.RPC("OnCountDown", PhotonTargets.Others, secondsLeft, RoundData.ElapsedTime);
                 }
 
                 if (RoundData.ElapsedTime >= 0) {
@@ -348,9 +348,6 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         {
             string json = JsonConvert.SerializeObject(minCardsData);
 
-            ExitGames.Client.Photon.Hashtable returnData = new ExitGames.Client.Photon.Hashtable();
-            returnData.Add("cards", json);
-
             Debug.LogFormat("Sending {0} card data to Player#{1}", minCardsData.Count, playerId);
             photonView.RPC("OnPlayerCardsCreated", PhotonTargets.AllBufferedViaServer, 
                 playerId, targetPlayer.name, json);
@@ -369,11 +366,11 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         if (!IsMainController)
             PlayersWhoBoughtCards.Add(playerId);
 
-        var cardmin = JsonConvert.DeserializeObject<List<BingoMinCardData>>(json); 
-        SyncedCardData.AddRange(cardmin);
+        var minCardsData = JsonConvert.DeserializeObject<List<BingoMinCardData>>(json); 
+        SyncedCardData.AddRange(minCardsData);
         
         List<BingoCardData> cards = new List<BingoCardData>();
-        foreach (var data in cardmin) {
+        foreach (var data in minCardsData) {
             var card = BingoCardData.FromMinData(data);
             if (IsMainController) {
                 cards.Add(BingoCardDataCollection.Find(card.Id, false));
@@ -400,7 +397,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
                     Mode = BingoPlayerMode.Human,
                     Status = BingoPlayerStatus.Playing,
                     Earning = new Dictionary<Currency, int>(),
-                    CardsCount = cardmin.Count,
+                    CardsCount = minCardsData.Count,
                     Wins = new List<BingoWinningInfo>(),
                     CardData  = JsonConvert.SerializeObject(cards)
                 });
@@ -415,12 +412,11 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         totalCards = cards;
         
 		int cardCost = RoundSettings.EntryFee;
-        int total = totalCards;
-        int moneyPot = total * cardCost * 2;
+        int moneyPot = totalCards * cardCost * 2;
 
         int xp = RoundSettings.XPPerValidDaub;
 
-        RoundSettings.MaxBingos = total / 2;
+        RoundSettings.MaxBingos = totalCards / 2;
         RoundSettings.Payouts = new List<List<Payout>> {
             new List<Payout> { new Payout() { Amount = moneyPot / 2, Unit = Currency.Coin }, new Payout() { Amount = xp * 25, Unit = Currency.XP } },
             new List<Payout> { new Payout() { Amount = moneyPot / 4, Unit = Currency.Coin }, new Payout() { Amount = xp * 20, Unit = Currency.XP } },
@@ -655,7 +651,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
 			photonView.RPC("OnPlayerBingoClaimResponse", PhotonTargets.All, 
 			               playerId, cardId, pattern, requestIndex, 
 			               requestTime, RoundData.ElapsedTime,
-			               (int)BingoResultCode.MaximumBingoOver, RoundData.Settings.MaxBingos, 
+			               (int)BingoResultCode.MaxBingosReached, RoundData.Settings.MaxBingos, 
                            targetPlayer.name);
 			return;
 		}
@@ -672,7 +668,7 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
         var playerData = RoundData.Players.Find(p => p.Id == playerId);
 
         if (playerData == null) {
-            Debug.LogErrorFormat(string.Format("MasterClient cannot find PlayerData for player#{0}.", playerId));
+            Debug.LogErrorFormat("MasterClient cannot find PlayerData for player#{0}.", playerId);
             return;
         }
         playerData.Wins.Add(info);
@@ -703,17 +699,17 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
                 string msg = "A player got {0} bingo!";
                 
                 var finishOrdStr = "a";
-				var n = finishingPosition + 1;
-				if (n % 100 >= 11 && n % 100 <= 13) {
-					finishOrdStr = n + "th";
-				} else if (n % 10 == 1) {
-					finishOrdStr = n + "st";
-				} else if (n % 10 == 2) {
-					finishOrdStr = n + "nd";
-				} else if (n % 10 == 3) {
-					finishOrdStr = n + "rd";
+				var place = finishingPosition + 1;
+				if (place % 100 >= 11 && place % 100 <= 13) {
+					finishOrdStr = place + "th";
+				} else if (place % 10 == 1) {
+					finishOrdStr = place + "st";
+				} else if (place % 10 == 2) {
+					finishOrdStr = place + "nd";
+				} else if (place % 10 == 3) {
+					finishOrdStr = place + "rd";
 				} else {
-					finishOrdStr = n + "th";
+					finishOrdStr = place + "th";
 				}
 				
 				msg = string.Format(msg, finishOrdStr);

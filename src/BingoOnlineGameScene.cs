@@ -137,9 +137,9 @@ public class BingoOnlineGameScene : SceneBase {
 	}
 
 	void OnlineControllerWatcher() {
-		var tempController = FindObjectOfType<BingoOnlineGameController>();
+		var sharedController = FindObjectOfType<BingoOnlineGameController>();
 		// A missing controller is treated as a lost connection and ends the game.
-		if (tempController == null) {
+		if (sharedController == null) {
 			MessageBoxManager.ShowMessageBox("Disconneted", "Sorry, you're no longer connected to the server. If this happened frequently, please make sure that you have a good internet connection.", string.Empty, string.Empty, new List<string>() { "End Game" }, (button, result) => {
 				NavigateBack();
 			});
@@ -227,8 +227,7 @@ public class BingoOnlineGameScene : SceneBase {
 		var playerData = new BingoPlayerData();
 		// Local games use ID 0; online games use the Photon player ID so the host can tell buyers
 		// apart.
-		var id = RoundSettings.IsLocalGame ? 0 : PhotonNetwork.player.ID;
-		playerData.Id = id;
+		playerData.Id = RoundSettings.IsLocalGame ? 0 : PhotonNetwork.player.ID;
 		playerData.IsOnline = !RoundSettings.IsLocalGame;
 		playerData.Mode = BingoPlayerMode.Human;
 		if (RoundSettings.IsLocalGame) {
@@ -284,12 +283,10 @@ public class BingoOnlineGameScene : SceneBase {
 				continue;
 			}
 	        {
-	            // Local copy for use inside the block.
-	            var playerDataCopy = playerData;
 	            var playerHost = new GameObject{ transform = { parent = this.transform }, name = playerData.Name + "_Host"};
 	            var playerController = playerHost.AddComponent<AIBingoPlayerController>();
 	            playerController.name = playerData.Name + "_Controller";
-	            playerController.SetRoundData(controller.RoundData, playerDataCopy);
+	            playerController.SetRoundData(controller.RoundData, playerData);
 				controller.PlayerControllers.Add(playerController);
 	        }
 		}
@@ -300,13 +297,13 @@ public class BingoOnlineGameScene : SceneBase {
 		
         var now = DateTime.Now;
         // FirstPlayedDate is written only once; LastPlayedDate is updated on every round.
-        if (!ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.IsStatExists(PlayerStat.FirstPlayedDate)) {
-        	ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.SetDate(PlayerStat.FirstPlayedDate, now);
+        if (!BingoPlayerStatistics.SharedInstance.IsStatExists(PlayerStat.FirstPlayedDate)) {
+        	BingoPlayerStatistics.SharedInstance.SetDate(PlayerStat.FirstPlayedDate, now);
         }
-        ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.SetDate(PlayerStat.LastPlayedDate, now);
-        ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.GamesPlayed, 1);
-        ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.OnlineGamesPlayed, 1);
-        ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.CardsPlayed, controller.myPlayerData.CardsCount);
+        BingoPlayerStatistics.SharedInstance.SetDate(PlayerStat.LastPlayedDate, now);
+        BingoPlayerStatistics.SharedInstance.Add(PlayerStat.GamesPlayed, 1);
+        BingoPlayerStatistics.SharedInstance.Add(PlayerStat.OnlineGamesPlayed, 1);
+        BingoPlayerStatistics.SharedInstance.Add(PlayerStat.CardsPlayed, controller.myPlayerData.CardsCount);
 	}
 	
     void AddAIPlayerAndGenerateCards(BingoPlayerMode playerMode, int playerId, ref int cardId, System.Random rnd) {

@@ -22,7 +22,7 @@ public class BingoOnlineRoomButton : MonoBehaviour {
 			return;
 		}
 		// Checks that the player can afford one card only; buying more cards is checked later.
-		if (ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.GetBalance(ValviTix.Bingo.BingoData.Currency.Coin) >= roomSettings.entryFeePerCard) {
+		if (BingoPlayerWallet.SharedInstance.GetBalance(ValviTix.Bingo.BingoData.Currency.Coin) >= roomSettings.entryFeePerCard) {
 			// Copies the inspector values so the settings remain after this scene is unloaded.
 			BingoGameManager.RoomSettings = new BingoOnlineRoomSettingsData() {
 				ballCallingInterval = roomSettings.ballCallingInterval,

@@ -46,14 +46,14 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 		_allCells = new List<Dictionary<int, BingoCellData>> ();	
 
 		// CardsCount must be 1 to 4 or the position lookup goes out of range.
-		var _cardP = CardsPosition [playerData.CardsCount - 1];
+		var cardPositions = CardsPosition [playerData.CardsCount - 1];
 
 		for (int i = 0; i < playerData.CardsCount; i++)
 		{
 			var cardData = playerData.GetCard(i);
 
 			// create the card and add it to the ui stack
-			GameObject obj = GameObject.Instantiate(CardUIPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(CardUIPrefab);
 			var card = obj.GetComponent<UIBingoCard>();
 			card.CardData = cardData;
 			card.PlayerData = playerData;
@@ -78,8 +78,8 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 			}
 
 			obj.transform.parent = this.transform;
-			obj.transform.localPosition = new Vector3(_cardP[i].x, _cardP[i].y, 0);
-			obj.transform.localScale = new Vector3 (_cardP [i].z, _cardP [i].z, 1);
+			obj.transform.localPosition = new Vector3(cardPositions[i].x, cardPositions[i].y, 0);
+			obj.transform.localScale = new Vector3 (cardPositions [i].z, cardPositions [i].z, 1);
 
 			// Need this to keep track of cell number to data as we update it.
 			_allCells.Add(new Dictionary<int, BingoCellData>());
@@ -141,13 +141,12 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 	public void UpdateCardPosition (bool animate, float animationTime)
 	{
 		bool isAllDrawnNumbersPanelExisted = BingoGameManager.CurrentBingoGameController.IsAllDrawnNumbersPanelVisibled;
-		List<List<Vector3>> _cardP = isAllDrawnNumbersPanelExisted ? CardsPositionWithAllBallsPanel : CardsPosition;
+		List<List<Vector3>> positionTable = isAllDrawnNumbersPanelExisted ? CardsPositionWithAllBallsPanel : CardsPosition;
 
 		// Positions are read from this player's own card count, the number of cards in _allCards.
-		var settings = PlayerData;
-		var _cardPInfo = _cardP [settings.CardsCount - 1];
+		var cardPositions = positionTable [PlayerData.CardsCount - 1];
 
-		for (int i = 0; i < settings.CardsCount; i++) {
+		for (int i = 0; i < PlayerData.CardsCount; i++) {
 			UIBingoCard card = _allCards [i];
 			var cardTransform = card.gameObject.transform;
 
@@ -155,7 +154,7 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 				// During animation, minimized cards sit at z -1 so they draw in front while
 				// moving. Without animation every card uses z 0.
 				card.transform.localPosition = new Vector3 (card.transform.localPosition.x, card.transform.localPosition.y, i > 1 ? -1 : 0);
-				iTween.MoveTo (card.gameObject, iTween.Hash("position", new Vector3(_cardPInfo[i].x, _cardPInfo[i].y, i > 1 ? -1 : 0), "time", animationTime, "isLocal", true));
+				iTween.MoveTo (card.gameObject, iTween.Hash("position", new Vector3(cardPositions[i].x, cardPositions[i].y, i > 1 ? -1 : 0), "time", animationTime, "isLocal", true));
 				var speedTime = animationTime;
 				switch (i) {
 				case 0:
@@ -172,10 +171,10 @@ public class BingoPlayerController : MonoBehaviour, IBingoPlayerController {
 					break;
 				}
 
-				iTween.ScaleTo(card.gameObject, iTween.Hash("scale", new Vector3 (_cardPInfo [i].z, _cardPInfo [i].z, 1), "time", speedTime, "isLocal", true));
+				iTween.ScaleTo(card.gameObject, iTween.Hash("scale", new Vector3 (cardPositions [i].z, cardPositions [i].z, 1), "time", speedTime, "isLocal", true));
 			} else {
-				cardTransform.localPosition = new Vector3 (_cardPInfo [i].x, _cardPInfo [i].y, 0);
-				cardTransform.localScale = new Vector3 (_cardPInfo [i].z, _cardPInfo [i].z, 1);
+				cardTransform.localPosition = new Vector3 (cardPositions [i].x, cardPositions [i].y, 0);
+				cardTransform.localScale = new Vector3 (cardPositions [i].z, cardPositions [i].z, 1);
 			}
 		}
 	}

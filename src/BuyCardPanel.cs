@@ -21,7 +21,7 @@ public class BuyCardPanel : MonoBehaviour
 	{
 		get
 		{
-			int balance = ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.GetBalance(Currency.Coin);
+			int balance = BingoPlayerWallet.SharedInstance.GetBalance(Currency.Coin);
 			int affordable = RoundSettings.EntryFee > 0 ? balance / RoundSettings.EntryFee : BingoGameManager.RoomSettings.maxCardsPerPlayer;
 			return Mathf.Min(BingoGameManager.RoomSettings.maxCardsPerPlayer, affordable);
 		}

@@ -34,7 +34,7 @@ public class UIBingoCard : MonoBehaviour
 	/// <summary>
 	/// Remaining penalty seconds; a value of 0 or below means no penalty is showing.
 	/// </summary>
-	float wrongBigoUITime = -1;
+	float wrongBingoUITime = -1;
 	/// <summary>
 	/// Last whole second shown, so the text is only rebuilt when the countdown ticks over.
 	/// </summary>
@@ -78,20 +78,20 @@ public class UIBingoCard : MonoBehaviour
 
 	void UpdateWrongBingoUI()
 	{
-		// Show wrong bigo UI for a while
-		if (this.wrongBigoUITime > 0)
+		// Show wrong bingo UI for a while
+		if (this.wrongBingoUITime > 0)
 		{
-			wrongBigoUITime -= Time.deltaTime;
+			wrongBingoUITime -= Time.deltaTime;
 
 			// Rounding up shows e.g. 2.3s left as "wait 3 seconds", and keeps showing 1 until the
 			// time reaches 0.
-			int newValue = Mathf.CeilToInt(wrongBigoUITime);
+			int newValue = Mathf.CeilToInt(wrongBingoUITime);
 			if (newValue != this.wrongBingoUITimeInt)
 			{
 				wrongBingoUI.SetActive(true);
 				wrongBingoText.Text = String.Format("WRONG BINGO CALL\nwait {0} {1}", 
 				                                    newValue, 
-				                                    newValue == 1 ? "second" : "seconds");;
+				                                    newValue == 1 ? "second" : "seconds");
 				wrongBingoUITimeInt = newValue;
 			}
 
@@ -221,7 +221,7 @@ public class UIBingoCard : MonoBehaviour
 								cell.State |= CellState.BonusClaimed;
 								
 								int xpGain = RoundData.Settings.XPPerValidDaub;
-								ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance.Add(PlayerStat.XPEarned, xpGain);
+								BingoPlayerStatistics.SharedInstance.Add(PlayerStat.XPEarned, xpGain);
 								PlayerData.RecordEarning(Currency.XP, xpGain);
 
 								SoundManager.PlaySoundFx(null, "XPAwarded", MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume("SoundEffects"));
@@ -347,7 +347,7 @@ public class UIBingoCard : MonoBehaviour
 			var validationResult = BingoEngine.IsBingo(CellsData, remainingBingoPatterns, false, out pattern);
 			switch (validationResult)
 			{
-				case BingoValidationResult.Success:
+				case BingoValidationResult.Bingo:
 					EnableBingoButton();
 					break;
 				default:
@@ -397,7 +397,7 @@ public class UIBingoCard : MonoBehaviour
 
 		switch (validationResult)
 		{
-			case BingoValidationResult.Success:
+			case BingoValidationResult.Bingo:
 				// On Success
 				{
 					SoundManager.PlaySoundFx(null, "Bingo", MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume("AnnouncerVoice"));
@@ -406,7 +406,7 @@ public class UIBingoCard : MonoBehaviour
 					// away; online games only log the server reply here.
 					if (this.RoundData.Settings.IsLocalGame)
 					{
-						var bingoResult = ZALRADEXSingleton<BingoGameController>.SharedInstance.PlayerCallsBingo(PlayerData, CardData, pattern[0]);
+						BingoGameController.SharedInstance.PlayerCallsBingo(PlayerData, CardData, pattern[0]);
 
 						CheckBingoState();
 					}
@@ -425,7 +425,7 @@ public class UIBingoCard : MonoBehaviour
 				{
 					// Starting the countdown hides the bingo button for PenaltyTime seconds
 					// through UpdateWrongBingoUI.
-					wrongBigoUITime = this.RoundData.Settings.PenaltyTime;
+					wrongBingoUITime = this.RoundData.Settings.PenaltyTime;
 
 					SoundManager.PlaySoundFx(null, "Oops", MasterAudioSoundGroupVolumeControl.GetSoundGroupVolume("AnnouncerVoice"));
 				}

@@ -30,7 +30,7 @@ public class BingoRulesTests : GameTest
         foreach (var i in new[] { 2, 7, 17, 22 })
             card.Cells[i].State |= CellState.DaubedByPlayer | CellState.NumberCalled;
 
-        Assert.Equal(BingoValidationResult.Success, BingoEngine.IsBingo(card.Cells, BingoEngine.AllStandard5x5BingoPatterns, false, out var matched));
+        Assert.Equal(BingoValidationResult.Bingo, BingoEngine.IsBingo(card.Cells, BingoEngine.AllStandard5x5BingoPatterns, false, out var matched));
         Assert.Equal(WinningPattern.Row2, Assert.Single(matched).Pattern);
 
         card.Cells[22].State &= ~CellState.NumberCalled;

@@ -109,7 +109,7 @@ public class OnlineGameTests : GameTest
             Player.Frame();
         }
 
-        Assert.Equal(new[] { BingoResultCode.Valid, BingoResultCode.ErrorCalledBingoOnSamePattern, BingoResultCode.Valid, BingoResultCode.MaximumBingoOver }, codes);
+        Assert.Equal(new[] { BingoResultCode.Valid, BingoResultCode.ErrorCalledBingoOnSamePattern, BingoResultCode.Valid, BingoResultCode.MaxBingosReached }, codes);
         Assert.Equal(BingoGameState.Finished, controller.RoundData.State);
         var stats = BingoPlayerStatistics.SharedInstance;
         Assert.Equal(new[] { 1, 1, 1, 1, 2, 2 }, new[] { PlayerStat.FirstPlaceFinished, PlayerStat.OnlineFirstPlaceFinished,

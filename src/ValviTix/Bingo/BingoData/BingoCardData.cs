@@ -151,25 +151,17 @@ namespace ValviTix.Bingo.BingoData
 		FourOutterCorners
 	}
 
-	/// <summary>
-	/// Bingo and Success are the same value.
-	/// </summary>
 	public enum BingoValidationResult
 	{
 		Bingo,
-		Success = Bingo,
 		InvalidNumberDaubed,
 		NoPatternMatched
 	}
 
-	/// <summary>
-	/// Valid and Success are the same value, and so are MaxBingosReached and MaximumBingoOver.
-	/// </summary>
 	public enum BingoResultCode
 	{
 		Valid,
 		MaxBingosReached,
-		MaximumBingoOver = MaxBingosReached,
 		ErrorCalledBingoOnSamePattern
 	}
 
