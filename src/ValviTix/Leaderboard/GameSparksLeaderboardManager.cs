@@ -312,7 +312,7 @@ namespace ValviTix.Leaderboard
                                     count);
             // The proxy is attached to the singleton's GameObject, so that instance must exist
             // before this call.
-            WebServiceProxy proxy = ValviTix.Web.Utils.CreateWebProxy(ZALRADEXSingleton<GameSparksLeaderboardManager>.SharedInstance.gameObject, serviceUrl, "GET", System.Guid.Empty, ValviTixApplicationSettings.SharedInstance.Version);
+            WebServiceProxy proxy = ValviTix.Web.Utils.CreateWebProxy(GameSparksLeaderboardManager.SharedInstance.gameObject, serviceUrl, "GET", System.Guid.Empty, ValviTixApplicationSettings.SharedInstance.Version);
             proxy.OnCompleted += (object sender, WebServiceProxyResponseArgs args) =>
             {
                 WebServiceProxy wsp = sender as WebServiceProxy;
