@@ -109,7 +109,7 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
 
     public static bool CanBuyRound(int roundCost)
     {
-        int balance = ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.GetBalance(Currency.Ticket);
+        int balance = BingoPlayerWallet.SharedInstance.GetBalance(Currency.Ticket);
 
         // A balance exactly equal to the cost is enough.
         if (balance >= roundCost)
@@ -122,7 +122,7 @@ public class CaptureTheCoinsGameController : MonoBehaviour {
     {
         if (CanBuyRound(entryFee))
         {
-            ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.Subtract(Currency.Ticket, entryFee);
+            BingoPlayerWallet.SharedInstance.Subtract(Currency.Ticket, entryFee);
             // Replaces the stored count rather than adding to it. With the defaults, a purchase
             // stores 3 and the replay that follows takes one, leaving 2.
             SetRemainingRounds(rounds);

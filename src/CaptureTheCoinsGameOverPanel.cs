@@ -48,7 +48,7 @@ public class CaptureTheCoinsGameOverPanel : MonoBehaviour {
             txt_Message.text = string.Format("You've captured the coins in {0} steps!\nYou've earned {1} coins!", 
                 CaptureTheCoinsGamePlay.instance.MovesCount, CaptureTheCoinsGameController.instance.coinsRewardPerCapture);
 
-            ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.Add(Currency.Coin, CaptureTheCoinsGameController.instance.coinsRewardPerCapture);
+            BingoPlayerWallet.SharedInstance.Add(Currency.Coin, CaptureTheCoinsGameController.instance.coinsRewardPerCapture);
         }
         else
         {

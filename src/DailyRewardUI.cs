@@ -18,7 +18,7 @@ public class DailyRewardUI : MonoBehaviour {
         if (Test) {
             Test = false;
 
-            ZALRADEXSingleton<DailyRewardManager>.SharedInstance.Reset();
+            DailyRewardManager.SharedInstance.Reset();
             Invoke("CheckForReward", delayBeforeFirstCheck);
         }
 	}
@@ -28,12 +28,12 @@ public class DailyRewardUI : MonoBehaviour {
     /// closed.
     /// </summary>
     void CheckForReward () {
-        if (ZALRADEXSingleton<DailyRewardManager>.SharedInstance.UnclaimRewards.Count <= 0
+        if (DailyRewardManager.SharedInstance.UnclaimRewards.Count <= 0
             || processingReward) {
             return;
         }
 
-        var rewards = ZALRADEXSingleton<DailyRewardManager>.SharedInstance.UnclaimRewards;
+        var rewards = DailyRewardManager.SharedInstance.UnclaimRewards;
 
         processingReward = true;
         DailyRewardInfo reward = rewards[0];
@@ -47,11 +47,11 @@ public class DailyRewardUI : MonoBehaviour {
                 // Only the claim button credits currency. The second custom button removes the
                 // reward with no credit.
                 if (res == ZALRADEXMessageBoxResult.CustomButton1) { //claim
-                    ZALRADEXSingleton<DailyRewardManager>.SharedInstance.MarkRewardAsClaimed(reward);
+                    DailyRewardManager.SharedInstance.MarkRewardAsClaimed(reward);
                     IAPManager.SharedInstance.CreditBalance(reward.Currency, reward.Amount);
                 }
                 else if (res == ZALRADEXMessageBoxResult.CustomButton2) { // dismiss
-                    ZALRADEXSingleton<DailyRewardManager>.SharedInstance.MarkRewardAsClaimed(reward);
+                    DailyRewardManager.SharedInstance.MarkRewardAsClaimed(reward);
                 }
                 //Reset Time
                 {

@@ -161,7 +161,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (!ZALRADEXSingleton<PuzzleBank>.SharedInstance.IsReady)
+        if (!PuzzleBank.SharedInstance.IsReady)
         {
             GoToState(SceneState.WaitForPuzzleBank);
             return;
@@ -327,7 +327,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
         {
             ShowProgressUI();
 
-            PuzzleBank puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+            PuzzleBank puzzleBank = PuzzleBank.SharedInstance;
             // The answer belongs to the list asked for, even if another type is shown by then.
             var requestedType = listType;
             puzzleBank.DownloadPuzzles(apiName,
@@ -340,7 +340,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
                     
                     HideProgressUI();
 
-                    if (result.Status == ServiceResponseStatus.Ok)
+                    if (result.Status == ServiceResponseStatus.Success)
                     {
                         // An empty or missing result keeps the old list and date, so stale data
                         // stays shown.

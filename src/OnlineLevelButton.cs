@@ -149,7 +149,7 @@ public class OnlineLevelButton : MonoBehaviour {
 
         PuzzleBank.SharedInstance.LikePuzzle(puzzle, ZALRADEXPlayer.SharedInstance.Id, result =>
         {
-            if (result.Status == ServiceResponseStatus.Succeed)
+            if (result.Status == ServiceResponseStatus.Success)
             {
                 if (result.Data.Succeeded)
                 {

@@ -73,7 +73,7 @@ public class PlayerPanel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!ZALRADEXSingleton<PuzzleBank>.SharedInstance.IsReady)
+        if (!PuzzleBank.SharedInstance.IsReady)
             return;
 
         if (!this.initialized)
@@ -264,7 +264,7 @@ public class PlayerPanel : MonoBehaviour
 
     private void CheckInOnline(ZALRADEXPlayer player)
     {
-        PuzzleBank pb = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank pb = PuzzleBank.SharedInstance;
         pb.UpdatePlayerLastActive(player, (result) =>
         {
 #if DEBUG == true
@@ -282,7 +282,7 @@ public class PlayerPanel : MonoBehaviour
 
     private IEnumerator RetrievedRegisteredPlayerInfoCoRo()
     {
-        PuzzleBank pb = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank pb = PuzzleBank.SharedInstance;
 
         bool namesRetrieved = false;
         bool errorOccured = false;
@@ -492,7 +492,7 @@ public class PlayerPanel : MonoBehaviour
         player.gamertag = gamerTag;
         player.Password = passcode;
         
-        PuzzleBank pb = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank pb = PuzzleBank.SharedInstance;
         if (pb != null)
         {
             this.ShowProgressText(this.nameSubmissionStatusStrings, 1f, int.MaxValue);

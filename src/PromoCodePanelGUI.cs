@@ -42,7 +42,7 @@ public class PromoCodePanelGUI : MonoBehaviour
 				
 		switch (response.Status) 
 		{
-		case ServiceResponseStatus.Succeed:
+		case ServiceResponseStatus.Success:
 			var promoData = response.Data;
 			
 			switch (promoData.CodeStatus) 

@@ -26,7 +26,7 @@ public class PromoCodeUI : MonoBehaviour {
 
         ProgressIndicator.Show("Redeeming promo code...");
 
-        ZALRADEXSingleton<PuzzleBank>.SharedInstance.RedeemPromoCode(promoCodeTextBox.text,
+        PuzzleBank.SharedInstance.RedeemPromoCode(promoCodeTextBox.text,
                                                                 ZALRADEXPlayer.SharedInstance.Id,
                                                                 (response) => {
                                                                     // The indicator is hidden first so that it never
@@ -66,7 +66,7 @@ public class PromoCodeUI : MonoBehaviour {
 
                                                                                                         string newRole_STR = newRole.ToString();
 
-                                                                                                        ZALRADEXSingleton<PuzzleBank>.SharedInstance.UpdateUserRole(newRole_STR);
+                                                                                                        PuzzleBank.SharedInstance.UpdateUserRole(newRole_STR);
                                                                                                         MessageBoxManager.ShowMessageBox(
                                                                                                             "Role Updated",
                                                                                                             string.Format("Your are now {0}.", PuzzleBank.CurrentUserRole),

@@ -256,7 +256,7 @@ public class SettingsScene : MonoBehaviour
 
     void CheckInOnline(ZALRADEXPlayer player)
     {
-        PuzzleBank _puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank _puzzleBank = PuzzleBank.SharedInstance;
         _puzzleBank.UpdatePlayerLastActive(player, result =>
         {
         });
@@ -310,7 +310,7 @@ public class SettingsScene : MonoBehaviour
         }
 
         ProgressIndicator.Show("Redeeming ...");
-        PuzzleBank _puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank _puzzleBank = PuzzleBank.SharedInstance;
         // Before the player is named there is none yet, so a new one redeems the code.
         if (ZALRADEXPlayer.SharedInstance == null) ZALRADEXPlayer.CreateNewPlayer();
         _puzzleBank.RedeemPromoCode(promoCodeTextBox.text, ZALRADEXPlayer.SharedInstance.Id, response =>
@@ -318,7 +318,7 @@ public class SettingsScene : MonoBehaviour
             ProgressIndicator.Hide();
             switch (response.Status)
             {
-                case ServiceResponseStatus.OK:
+                case ServiceResponseStatus.Success:
                     PromoData promoData = response.Data;
                     switch (promoData.CodeStatus)
                     {
@@ -335,7 +335,7 @@ public class SettingsScene : MonoBehaviour
                                             // The role is applied before the message is built, so
                                             // CurrentUserRole shows the new value.
                                             string newUserRole = valueObj.ToString();
-                                            ZALRADEXSingleton<PuzzleBank>.SharedInstance.UpdateUserRole(newUserRole);
+                                            PuzzleBank.SharedInstance.UpdateUserRole(newUserRole);
 
                                             MessageBoxManager.ShowMessageBox("Role Updated",
                                                 string.Format("Your are now {0}.", PuzzleBank.CurrentUserRole),

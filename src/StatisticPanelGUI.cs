@@ -26,7 +26,7 @@ public class StatisticPanelGUI : MonoBehaviour
 
     void Awake()
     {
-        stats = ZALRADEXSingleton<BingoPlayerStatistics>.SharedInstance;
+        stats = BingoPlayerStatistics.SharedInstance;
         if (stats == null)
         {
             Debug.LogError("Cannot find BingoPlayerStatistics");

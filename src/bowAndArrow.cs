@@ -20,14 +20,14 @@ public static class bowAndArrow
 
     public static bool CanBuyRound(int roundCost)
     {
-        return ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.GetBalance(Currency.Ticket) >= roundCost;
+        return BingoPlayerWallet.SharedInstance.GetBalance(Currency.Ticket) >= roundCost;
     }
 
     public static bool BuyRound(int entryFee, int rounds)
     {
         if (CanBuyRound(entryFee))
         {
-            ZALRADEXSingleton<BingoPlayerWallet>.SharedInstance.Subtract(Currency.Ticket, entryFee);
+            BingoPlayerWallet.SharedInstance.Subtract(Currency.Ticket, entryFee);
             PlayerPrefs.SetInt(SettingKeyRemainingRounds, rounds);
             PlayerPrefs.Save();
             return true;
