@@ -181,7 +181,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
             puzzleBank.AddPlayer(ZALRADEXPlayer.SharedInstance, (ServiceResponse<ZALRADEXPlayer> result) =>
             {
                 ProgressIndicator.Hide();
-                if (result.Status == ServiceResponseStatus.OK)
+                if (result.Status == ServiceResponseStatus.Success)
                 {
                     // This local variable shadows the ZALRADEXPlayer type name, yet
                     // ZALRADEXPlayer.SharedInstance still builds here, as it does elsewhere in
@@ -238,7 +238,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
             puzzleBank.AddPlayer(ZALRADEXPlayer.SharedInstance, (ServiceResponse<ZALRADEXPlayer> result) =>
             {
                 ProgressIndicator.Hide();
-                if (result.Status == ServiceResponseStatus.OK)
+                if (result.Status == ServiceResponseStatus.Success)
                 {
                     var ZALRADEXPlayer = result.Data;
                     ZALRADEXPlayer.SharedInstance.CopyDataFrom(ZALRADEXPlayer);

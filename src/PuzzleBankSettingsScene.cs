@@ -26,13 +26,13 @@ public class PuzzleBankSettingsScene : MonoBehaviour
     /// </summary>
     private void CreateKnoxsRoomApp()
     {
-        PuzzleBank puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+        PuzzleBank puzzleBank = PuzzleBank.SharedInstance;
         puzzleBank.CreateApp(string.Empty,
             "KnoxsRoom",
             delegate(ServiceResponse<PuzzleApp> response)
             {
                 ServiceResponseStatus status = response.Status;
-                if (status == ServiceResponseStatus.Ok)
+                if (status == ServiceResponseStatus.Success)
                 {
                     Debug.Log("App created:" + response.Data.ToString());
                 }

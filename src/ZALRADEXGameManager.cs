@@ -144,7 +144,7 @@ public class ZALRADEXGameManager : MonoBehaviour {
         // Nothing is sent for players who are not registered online, and completedCallback gets
         // false. PuzzleBank keeps three scores a board, so score4 is not sent.
         if (ZALRADEXPlayer.SharedInstance.IsRegisteredOnline()) {
-            PuzzleBank puzzleBank = ZALRADEXSingleton<PuzzleBank>.SharedInstance;
+            PuzzleBank puzzleBank = PuzzleBank.SharedInstance;
             puzzleBank.SubmitScore(
                 ZALRADEXPlayer.SharedInstance.Id, 0, leaderboardId, (int)score1, (int)score2, (int)score3, 0.0f, 0.0f, 0,
                 result => {

@@ -25,15 +25,9 @@ namespace ValviTix.Services
         }
     }
 
-    /// <summary>
-    /// OK, Ok and Succeed are other names of Success.
-    /// </summary>
     public enum ServiceResponseStatus
     {
         Success,
-        OK = Success,
-        Ok = Success,
-        Succeed = Success,
         ErrorDuplicate,
         ErrorUnauthorize,
         ErrorBadRequest,
