@@ -97,11 +97,11 @@ public class UIBall : MonoBehaviour
 
 				background = (GameObject)GameObject.Instantiate(Resources.Load(backgroundPath), this.transform.position, Quaternion.identity);
 
-				var sprite = background.GetComponent<SpriteRenderer>();
-				if (sprite != null)
+				var spriteRenderer = background.GetComponent<SpriteRenderer>();
+				if (spriteRenderer != null)
 				{
-					sprite.sortingLayerName = SpriteSortingLayerName;
-					sprite.sortingOrder = SpriteSortingOrder;
+					spriteRenderer.sortingLayerName = SpriteSortingLayerName;
+					spriteRenderer.sortingOrder = SpriteSortingOrder;
 				}						
 
 				background.transform.parent = this.transform;
