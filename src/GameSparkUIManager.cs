@@ -125,8 +125,7 @@ public class GameSparkUIManager : MonoBehaviour {
                 var cachedResponse = PlayerPrefs.GetString(GameSparkAccountDetailKey);
                 try
                 {
-                    var jsonData = JsonConvert.DeserializeObject<AccountDetailsResponse>(cachedResponse);
-                    CurrentAccountDetails = jsonData;
+                    CurrentAccountDetails = JsonConvert.DeserializeObject<AccountDetailsResponse>(cachedResponse);
                 }
 #pragma warning disable
                 catch (JsonSerializationException ex)       // this catch clause is intentionally empty as a defensive measure.
@@ -233,9 +232,8 @@ public class GameSparkUIManager : MonoBehaviour {
                     .SetDisplayName(userName)
                     .SetPassword(password);
 
-            request.Send((successResponse) =>
+            request.Send((response) =>
             {
-                var response = successResponse as RegistrationResponse;
                 if (response.HasErrors == true)
                 {
                     UnityEngine.Debug.Log("Didnt Work");
@@ -285,9 +283,8 @@ public class GameSparkUIManager : MonoBehaviour {
 
             try
             {
-                request.Send((successResponse) =>
+                request.Send((response) =>
                 {
-                    var response = successResponse as AuthenticationResponse;
                     if (response.HasErrors == true)
                     {
                         UnityEngine.Debug.Log("Didnt Work");
