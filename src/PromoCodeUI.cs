@@ -82,7 +82,6 @@ public class PromoCodeUI : MonoBehaviour {
                                                                                                 foreach (VirtualGood item in promoData.VirtualGoods) {
 
                                                                                                     if (item.Name == "Coins") {
-                                                                                                        var Amount = item.Value;
                                                                                                         var amountInt = 0;
                                                                                                         // The value is converted to text and parsed. A value
                                                                                                         // that does not parse leaves amountInt at 0, and
