@@ -82,8 +82,8 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
             }
             else
             {
-                GameObject res = (Instantiate(prefab) as GameObject);
-                settings = res.GetComponent<PuzzleBankSettings>();
+                GameObject settingsObject = Instantiate(prefab) as GameObject;
+                settings = settingsObject.GetComponent<PuzzleBankSettings>();
             }
         }
 
@@ -900,7 +900,7 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
                 }
             }
 
-            CycleTileData TileData = new CycleTileData()
+            CycleTileData tileData = new CycleTileData()
             {
                 Count = count,
                 SmallBackgroundImage = new Uri("Assets/Tiles/FlipCycleTileSmall.png", UriKind.Relative),
@@ -910,7 +910,7 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
 
             // The navigation URI carries the tile id and the redirect scene, so launching from
             // this tile opens the pack menu with "LaunchedFromTile".
-            LiveTileManager.CreateLiveTile(CommonLiveTileId, TileData, new Uri("/MainPage.xaml" + "?tileid=" + CommonLiveTileId + "&RedirectToScene=PackMenu&SceneParams=LaunchedFromTile", UriKind.Relative));
+            LiveTileManager.CreateLiveTile(CommonLiveTileId, tileData, new Uri("/MainPage.xaml" + "?tileid=" + CommonLiveTileId + "&RedirectToScene=PackMenu&SceneParams=LaunchedFromTile", UriKind.Relative));
         }
     }
 
@@ -982,7 +982,7 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
                 }
             }
 
-            CycleTileData TileData = new CycleTileData()
+            CycleTileData tileData = new CycleTileData()
             {
                 Count = count,
                 SmallBackgroundImage = new Uri("Assets/Tiles/FlipCycleTileSmall.png", UriKind.Relative),
@@ -992,13 +992,13 @@ public class PuzzleBank : ZALRADEXSingleton<PuzzleBank>
 
             // Unlike ShowCommonLiveTile, this only updates the tile, and it passes
             // SceneParams=none in the launch URI.
-            LiveTileManager.UpdateLiveTile(CommonLiveTileId, TileData, new Uri("/MainPage.xaml" + "?tileid=" + CommonLiveTileId + "&RedirectToScene=PackMenu&SceneParams=none", UriKind.Relative));
+            LiveTileManager.UpdateLiveTile(CommonLiveTileId, tileData, new Uri("/MainPage.xaml" + "?tileid=" + CommonLiveTileId + "&RedirectToScene=PackMenu&SceneParams=none", UriKind.Relative));
 
             // The empty id targets the application's primary tile. Any exception from that update
             // is swallowed, so a failure here never stops the secondary-tile update above.
             try
             {
-                LiveTileManager.UpdateLiveTile(string.Empty, TileData, new Uri("/MainPage.xaml", UriKind.Relative));
+                LiveTileManager.UpdateLiveTile(string.Empty, tileData, new Uri("/MainPage.xaml", UriKind.Relative));
             }
             catch (Exception)
             {

@@ -183,11 +183,8 @@ public class PuzzleBankAccountPanel : MonoBehaviour
                 ProgressIndicator.Hide();
                 if (result.Status == ServiceResponseStatus.Success)
                 {
-                    // This local variable shadows the ZALRADEXPlayer type name, yet
-                    // ZALRADEXPlayer.SharedInstance still builds here, as it does elsewhere in
-                    // this file.
-                    var ZALRADEXPlayer = result.Data;
-                    ZALRADEXPlayer.SharedInstance.CopyDataFrom(ZALRADEXPlayer);
+                    var signedInPlayer = result.Data;
+                    ZALRADEXPlayer.SharedInstance.CopyDataFrom(signedInPlayer);
                     ZALRADEXPlayer.SharedInstance.Save();
                     MessageBoxManager.ShowMessageBox(string.Empty, string.Format("Hi {0}!", result.Data.gamertag), "Enjoy the game!", string.Empty, ZALRADEXMessageBoxButtons.Close, null);
 					CheckInOnline(ZALRADEXPlayer.SharedInstance);
@@ -240,8 +237,8 @@ public class PuzzleBankAccountPanel : MonoBehaviour
                 ProgressIndicator.Hide();
                 if (result.Status == ServiceResponseStatus.Success)
                 {
-                    var ZALRADEXPlayer = result.Data;
-                    ZALRADEXPlayer.SharedInstance.CopyDataFrom(ZALRADEXPlayer);
+                    var updatedPlayer = result.Data;
+                    ZALRADEXPlayer.SharedInstance.CopyDataFrom(updatedPlayer);
                     ZALRADEXPlayer.SharedInstance.Save();
                     if (isRegister)
                     {

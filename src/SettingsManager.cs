@@ -30,7 +30,7 @@ public class SettingsManager : MonoBehaviour
             // A missing key means ads are on. Any stored nonzero value also reads as on.
             if (PlayerPrefs.HasKey("IsAdsEnabled"))
             {
-                return PlayerPrefs.GetInt("IsAdsEnabled") == 0 ? false : true;
+                return PlayerPrefs.GetInt("IsAdsEnabled") != 0;
             }
             return true;
         }
@@ -213,7 +213,7 @@ public class SettingsManager : MonoBehaviour
         {
             if (PlayerPrefs.HasKey(OnlineLevelRightWavedKey))
             {
-                return PlayerPrefs.GetInt(OnlineLevelRightWavedKey) == 0 ? false : true;
+                return PlayerPrefs.GetInt(OnlineLevelRightWavedKey) != 0;
             }
             return false;
         }

@@ -157,9 +157,7 @@ public class ZALRADEXGameManager : MonoBehaviour {
     }
 
     public bool SubmitAchievementProgress (float totalProgress, string achievementId) {
-        bool retVal = false;
-
-        return retVal;
+        return false;
     }
 
     public void ShowNativeLeaderboards () {

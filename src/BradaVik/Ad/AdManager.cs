@@ -66,7 +66,7 @@ namespace BradaVik.Ad
         /// <value>
         /// 	<c>true</c> if [test pub cetner video ad]; otherwise, <c>false</c>.
         /// </value>
-        public static bool TestPubCetnerVideoAd { get; set; }
+        public static bool TestPubCenterVideoAd { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether should show Advertising.

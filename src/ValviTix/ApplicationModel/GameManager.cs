@@ -200,9 +200,6 @@ namespace ValviTix.ApplicationModel
                 // Exceptions are logged and swallowed, so callers see only the false return.
                 Debug.LogException(ex);
             }
-            finally
-            {
-            }
             if (retVal)
             {
                 RaiseSettingChangedEvent(basicSettingsKey, oldValue, output);
@@ -254,9 +251,6 @@ namespace ValviTix.ApplicationModel
             catch (Exception ex)
             {
                 Debug.LogException(ex);
-            }
-            finally
-            {
             }
             if (retVal)
             {
@@ -314,7 +308,7 @@ namespace ValviTix.ApplicationModel
                 else if (typeof(T) == typeof(float))
                     result = PlayerPrefs.GetFloat(key);
                 else if (typeof(T) == typeof(bool))
-                    result = PlayerPrefs.GetInt(key) == 0 ? false : true;
+                    result = PlayerPrefs.GetInt(key) != 0;
                 else
                 {
                     Debug.LogWarning(string.Format("Unknown setting data type. Key:{0} Type:{1}. Trying to convert from string.", key, typeof(T)));
@@ -356,7 +350,7 @@ namespace ValviTix.ApplicationModel
                 else if (typeof(T) == typeof(float))
                     result = PlayerPrefs.GetFloat(key);
                 else if (typeof(T) == typeof(bool))
-                    result = PlayerPrefs.GetInt(key) == 0 ? false : true;
+                    result = PlayerPrefs.GetInt(key) != 0;
                 else
                 {
                     var jsonData = PlayerPrefs.GetString(key);
@@ -459,13 +453,8 @@ namespace ValviTix.ApplicationModel
 
         public static bool HasSetting(int settingKeyIndex)
         {
-            var found = false;
-            if (!found)
-            {
-                var key = string.Format(CultureInfo.InvariantCulture, "ZALRADEXGameSetting_{0}", settingKeyIndex);
-                return PlayerPrefs.HasKey(key);
-            }
-            return found;
+            var key = string.Format(CultureInfo.InvariantCulture, "ZALRADEXGameSetting_{0}", settingKeyIndex);
+            return PlayerPrefs.HasKey(key);
         }
 
         public static void DeleteAllSavedGame()
