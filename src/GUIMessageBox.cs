@@ -84,8 +84,8 @@ public class GUIMessageBox : MonoBehaviour {
 				// chosen here.
 				if (currentButtonsSetting == ZALRADEXMessageBoxButtons.Custom)
 				{
-					// Custom button results start at 5 and follow the button index
-					buttons[i].value = (ZALRADEXMessageBoxResult)(5 + i);
+					// Custom button results start at CustomButton1 and follow the button index
+					buttons[i].value = ZALRADEXMessageBoxResult.CustomButton1 + i;
 				}
 				else
 				{

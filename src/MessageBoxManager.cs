@@ -52,7 +52,7 @@ public class MessageBoxManager : ZALRADEXSingleton<MessageBoxManager>
             }
             var go = Instantiate(obj) as GameObject;
             messageBox = go.GetComponent<UGUIMessageBox>();
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
 
             var child = go.transform as RectTransform;
             child.SetParent(transform);

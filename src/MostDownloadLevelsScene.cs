@@ -134,8 +134,8 @@ public class MostDownloadLevelsScene : MonoBehaviour
                 }
 
                 Dictionary<string, object> settingParams = new Dictionary<string, object>();
-                settingParams["UnseenNewOnlineLevelsCount"] = 0;
-                settingParams["LiveTileImagesList"] = imageList;
+                settingParams[PuzzleBank.UnseenOnlineLevelCountSettingKey] = 0;
+                settingParams[PuzzleBank.LiveTileImagesSettingKey] = imageList;
 
                 Utility.WriteSettings(settingParams);
                 PuzzleBank.UpdateCommonLiveTile(string.Empty);

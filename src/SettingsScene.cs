@@ -170,10 +170,10 @@ public class SettingsScene : MonoBehaviour
     /// </summary>
     void FillPlayerInfo()
     {
-        ZALRADEXPlayer _player = ZALRADEXPlayer.SharedInstance;
+        ZALRADEXPlayer player = ZALRADEXPlayer.SharedInstance;
 
         string text;
-        if (_player == null)
+        if (player == null)
         {
             gamerTagTextBox.defaultText = text = ZALRADEXPlayer.GetDefaultGamerTag();
             gamerTagTextBox.Text = text;
@@ -185,9 +185,9 @@ public class SettingsScene : MonoBehaviour
         }
         else
         {
-            if (!string.IsNullOrEmpty(_player.gamertag))
+            if (!string.IsNullOrEmpty(player.gamertag))
             {
-                gamerTagTextBox.defaultText = text = _player.gamertag;
+                gamerTagTextBox.defaultText = text = player.gamertag;
                 gamerTagTextBox.Text = text;
                 gamerTagInputField.text = text;
             }
@@ -198,9 +198,9 @@ public class SettingsScene : MonoBehaviour
                 gamerTagInputField.text = text;
             }
 
-            if (!string.IsNullOrEmpty(_player.Password))
+            if (!string.IsNullOrEmpty(player.Password))
             {
-                passwordTextBox.defaultText = text = _player.Password;
+                passwordTextBox.defaultText = text = player.Password;
                 passwordTextBox.Text = text;
                 passwordInputField.text = text;
             }
@@ -256,8 +256,8 @@ public class SettingsScene : MonoBehaviour
 
     void CheckInOnline(ZALRADEXPlayer player)
     {
-        PuzzleBank _puzzleBank = PuzzleBank.SharedInstance;
-        _puzzleBank.UpdatePlayerLastActive(player, result =>
+        PuzzleBank puzzleBank = PuzzleBank.SharedInstance;
+        puzzleBank.UpdatePlayerLastActive(player, result =>
         {
         });
     }
@@ -310,10 +310,10 @@ public class SettingsScene : MonoBehaviour
         }
 
         ProgressIndicator.Show("Redeeming ...");
-        PuzzleBank _puzzleBank = PuzzleBank.SharedInstance;
+        PuzzleBank puzzleBank = PuzzleBank.SharedInstance;
         // Before the player is named there is none yet, so a new one redeems the code.
         if (ZALRADEXPlayer.SharedInstance == null) ZALRADEXPlayer.CreateNewPlayer();
-        _puzzleBank.RedeemPromoCode(promoCodeTextBox.text, ZALRADEXPlayer.SharedInstance.Id, response =>
+        puzzleBank.RedeemPromoCode(promoCodeTextBox.text, ZALRADEXPlayer.SharedInstance.Id, response =>
         {
             ProgressIndicator.Hide();
             switch (response.Status)
@@ -331,10 +331,9 @@ public class SettingsScene : MonoBehaviour
                                     switch (featureUnlock.Name)
                                     {
                                         case "UpdateUserRole":
-                                            object valueObj = featureUnlock.Value;
                                             // The role is applied before the message is built, so
                                             // CurrentUserRole shows the new value.
-                                            string newUserRole = valueObj.ToString();
+                                            string newUserRole = featureUnlock.Value.ToString();
                                             PuzzleBank.SharedInstance.UpdateUserRole(newUserRole);
 
                                             MessageBoxManager.ShowMessageBox("Role Updated",
@@ -354,7 +353,6 @@ public class SettingsScene : MonoBehaviour
                                     switch (virtualGood.Name)
                                     {
                                         case "Coins":
-                                            object valueObj = virtualGood.Value;
                                             int intValue = 0;
                                             // A value that does not parse, or is zero or negative,
                                             // credits nothing, and the code then counts as not
@@ -511,7 +509,7 @@ public class SettingsScene : MonoBehaviour
         }
         else
         {
-            BradaVik.LiveTileManager.RemoveLiveTile("commonlivetile");
+            BradaVik.LiveTileManager.RemoveLiveTile(PuzzleBank.CommonLiveTileId);
         }
     }
 

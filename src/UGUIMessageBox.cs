@@ -165,9 +165,9 @@ public class UGUIMessageBox : MonoBehaviour {
 			case ZALRADEXMessageBoxButtons.Custom:
             {
                 var buttonIndex = allButtons.IndexOf(button);
-                // Custom results are offset by button position, so button2 maps to Custom0 + 2;
+                // Custom results are offset by button position, so button2 maps to CustomButton1 + 2;
                 // this relies on the Custom results being consecutive enum values.
-                result = (ZALRADEXMessageBoxResult)(ZALRADEXMessageBoxResult.Custom0 + buttonIndex);
+                result = ZALRADEXMessageBoxResult.CustomButton1 + buttonIndex;
 				break;
             }
         }

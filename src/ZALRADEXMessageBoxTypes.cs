@@ -11,7 +11,7 @@ public enum ZALRADEXMessageBoxButtons
 }
 
 /// <summary>
-/// What closed a message box. A custom button gives Custom0 plus its index, so CustomButtonN is the N-th button.
+/// What closed a message box. A custom button gives CustomButton1 plus its index, so CustomButtonN is the N-th button.
 /// </summary>
 public enum ZALRADEXMessageBoxResult
 {
@@ -20,8 +20,7 @@ public enum ZALRADEXMessageBoxResult
     Cancel,
     Yes,
     No,
-    Custom0 = 5,
-    CustomButton1 = Custom0,
+    CustomButton1 = 5,
     CustomButton2,
     CustomButton3,
     CustomButton4
