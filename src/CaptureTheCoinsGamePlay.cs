@@ -80,14 +80,14 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 		InputManager.OnBackButtonPressedEvent += OnBackButtonPressed;
 
 		// A missing key reads as 1, so the help screen only shows on the first enable.
-		int LaunchCount = PlayerPrefs.GetInt ("LaunchCount", 1);
+		int launchCount = PlayerPrefs.GetInt ("LaunchCount", 1);
 
-		if (LaunchCount == 1) {
+		if (launchCount == 1) {
 			HelpScreen.SetActive (true);
 			CaptureTheCoinsGameController.instance.FadeInUIScreen (HelpScreen);
 		}
-		LaunchCount++;
-		PlayerPrefs.SetInt ("LaunchCount", LaunchCount);
+		launchCount++;
+		PlayerPrefs.SetInt ("LaunchCount", launchCount);
 
 		// Missing setting defaults to hard (2); any value outside 0..2 keeps the default of 8
 		// pre-blocked dots.
@@ -206,16 +206,16 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 		float dotCenterY = startPointY;
 		for(int i = 0; i < TotalRows; i++)
 		{
-			List<Dot> _testRow = new List<Dot>();
+			List<Dot> dotRow = new List<Dot>();
 			for(int j = 0; j < TotalColumns; j++)
 			{
-				SpriteRenderer _sr = GenerateSprite();
-				_sr.name = "Circle-" + i.ToString () + "-" + j.ToString ();
-				_sr.transform.parent = GamePlayBoard;
-				_sr.transform.localScale = new Vector3(1,1,1);
-				_sr.transform.localPosition = new Vector3(dotCenterX,dotCenterY,1);
+				SpriteRenderer dotSprite = GenerateSprite();
+				dotSprite.name = "Circle-" + i.ToString () + "-" + j.ToString ();
+				dotSprite.transform.parent = GamePlayBoard;
+				dotSprite.transform.localScale = new Vector3(1,1,1);
+				dotSprite.transform.localPosition = new Vector3(dotCenterX,dotCenterY,1);
 				dotCenterX += DotRadius;
-				_testRow.Add(new Dot(_sr,i,j,false));
+				dotRow.Add(new Dot(dotSprite,i,j,false));
 			}
 			// Stagger rows: after an even row the next row starts half a dot right, after an odd
 			// row it returns to startPointX, so even rows sit left of odd rows.
@@ -223,19 +223,18 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 			// Rows step down by DotRadius plus a negative offset, so they overlap slightly; with
 			// the default 0.7 radius each row is 0.62 lower.
 			dotCenterY -= DotRadius + RowSpaceOffset;
-			GameBoard.Add (_testRow);
+			GameBoard.Add (dotRow);
 		}
 
 		// The target must be placed before pre-blocking so the isTargetDot check below can leave
 		// its cell open.
 		GenerateCircle ();
 
-		List<int> _tempDotID = new List<int> ();
 		// Picks distinct cell indices, so no cell is chosen twice; a pick that lands on the target
 		// is skipped, leaving one fewer blocked dot.
-		_tempDotID = GenerateRandomNumbers (PreBlockedDot, 0, TotalRows * TotalColumns);
+		List<int> blockedDotIds = GenerateRandomNumbers (PreBlockedDot, 0, TotalRows * TotalColumns);
 
-		foreach (int id in _tempDotID) {
+		foreach (int id in blockedDotIds) {
 			int row = id / TotalColumns;
 			int col = id % TotalColumns;
 			if (! GameBoard[row][col].isTargetDot) {
@@ -262,10 +261,10 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 		if(TargetDot != null)
 			TargetDot.isTargetDot = false;
 
-		SpriteRenderer _sr = GenerateSprite ();
-		_sr.sprite = ImgTarget;
-		_sr.name = "TargetCircle";
-		_sr.color = TargetDotColor;
+		SpriteRenderer targetSprite = GenerateSprite ();
+		targetSprite.sprite = ImgTarget;
+		targetSprite.name = "TargetCircle";
+		targetSprite.color = TargetDotColor;
 
 		// For odd counts this is the middle index, for even counts the upper of the two middle
 		// indices.
@@ -277,9 +276,9 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 		// not negative.
 		TargetDot = GameBoard [UnityEngine.Random.Range(rowCenter - 1, rowCenter + 2)] 
 					[UnityEngine.Random.Range(colCenter - 1, colCenter + 2)];
-		ObjectiveTarget = _sr.gameObject;
+		ObjectiveTarget = targetSprite.gameObject;
 		ObjectiveTarget.transform.parent = TargetDot.dotSprite.transform;
-		_sr.transform.localScale = new Vector3(1,1,1);
+		targetSprite.transform.localScale = new Vector3(1,1,1);
 		TargetDot.isTargetDot = true;
 		ObjectiveTarget.transform.localPosition = new Vector3 (0, 0,-0.001f);
 	}
@@ -565,23 +564,23 @@ public class CaptureTheCoinsGamePlay : MonoBehaviour {
 	public List<int> GenerateRandomNumbers(int totalNumbers, int minRange, int maxRange)
 	{
 		List<int> randomList = new List<int> ();
-		List<int> unusedNumberList = new List<int> ();
+		List<int> pickedNumbers = new List<int> ();
 		
 		for(int i = minRange; i < maxRange; i++)
 		{
 			randomList.Add(i);
 		}
 		
-		(randomList).Shuffle<int>();
-		(randomList).Shuffle<int>();
+		randomList.Shuffle();
+		randomList.Shuffle();
 		
 		// Throws if totalNumbers exceeds the range size; the board must have at least
 		// PreBlockedDot cells.
 		for(int i = 0; i < totalNumbers; i++)
 		{
-			unusedNumberList.Add(randomList[i]);
+			pickedNumbers.Add(randomList[i]);
 		}	
-		return unusedNumberList;
+		return pickedNumbers;
 	}
 
 

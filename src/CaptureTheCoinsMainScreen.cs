@@ -172,9 +172,9 @@ public class CaptureTheCoinsMainScreen : SceneBase
 		}
 	}
 
-	void SetGameDifficulty(int _difficultyLevel)
+	void SetGameDifficulty(int difficultyLevel)
 	{
-		switch (_difficultyLevel) {
+		switch (difficultyLevel) {
 		case 0:
 			txtDifficulty.text = "DIFFICULTY : EASY";
 			break;
