@@ -23,7 +23,7 @@ using UnityEngine;
 	/// <summary>
 	/// Not serialized, so settings are applied again after every load.
 	/// </summary>
-	private bool _intialized;
+	private bool _initialized;
 
 	public void Reset()
 	{
@@ -43,7 +43,7 @@ using UnityEngine;
 	{
 	    // The first Update always applies settings. Later Updates apply them only when a value
 	    // differs from the snapshot.
-	    if (!_intialized || SettingsHaveChanged())
+	    if (!_initialized || SettingsHaveChanged())
         {
             ApplySettings();
         }
@@ -102,7 +102,7 @@ using UnityEngine;
             particles.GetComponent<ParticleSystem>().startColor = InstanceColor;
         }
 
-        _intialized = true;
+        _initialized = true;
         // The snapshot is taken after applying, so the next comparison reports no change.
         SaveOriginalSettings();
     }
