@@ -257,7 +257,7 @@ public class SettingsManager : MonoBehaviour
     /// </summary>
     public static void DeleteAllData()
     {
-        ZALRADEXPlayer _player = ZALRADEXPlayer.SharedInstance;
+        ZALRADEXPlayer player = ZALRADEXPlayer.SharedInstance;
 
         // This wipes every PlayerPrefs key, including the ad, frame-rate and game-center settings
         // above. The nullable caches keep their old values until restart.
@@ -266,7 +266,7 @@ public class SettingsManager : MonoBehaviour
 
         // The player is captured before the wipe, and then its data is saved back. This keeps the
         // player record while clearing every other preference.
-        if (_player != null)
+        if (player != null)
         {
             ZALRADEXPlayer.SharedInstance.Save();
         }
