@@ -109,8 +109,6 @@ namespace ValviTix
 
 		public static bool ReviewApp(Action callback = null) 
 		{
-			bool result = true;
-
 			Action launchReviewCore = ()=>{
 
 				// Only the first review of a bundle resets the counts. Later reviews only add to
@@ -130,9 +128,7 @@ namespace ValviTix
 			};
 
 
-			string url = string.Empty;
-
-			url = "market://details?id="+ValviTixApplicationSettings.SharedInstance.GooglePlayAppId;
+			string url = "market://details?id="+ValviTixApplicationSettings.SharedInstance.GooglePlayAppId;
 
 			// The review is counted as soon as the store opens.
 			Application.OpenURL(url);
@@ -140,8 +136,7 @@ namespace ValviTix
 			launchReviewCore();
 
 
-			// This is always true in this code.
-			return result;
+			return true;
 		}
 
 		public static bool ReviewAppAndReward(string reviewRewardCurrency, int reviewRewardAmount, int maxReviews)
