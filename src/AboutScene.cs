@@ -27,8 +27,7 @@ public class AboutScene : SceneBase
 
     public void OpenFacebookPage(object param)
     {
-        string url = ValviTixApplicationSettings.SharedInstance.FacebookPageUrl;
-        Application.OpenURL(url);
+        Application.OpenURL(ValviTixApplicationSettings.SharedInstance.FacebookPageUrl);
     }
 
     public void OnFacebookButtonClicked()

@@ -68,7 +68,6 @@ public class DailyRewardInfo {
         PlayerPrefs.SetString(LastRewardTimeKey, utcTime.Ticks.ToString());
         PlayerPrefs.Save();
 
-        var nextTime = utcTime.AddDays(Interval);
         Debug.LogWarning("Need to write platform specified daily reward settings for this platform.");
     }
 
@@ -80,8 +79,8 @@ public class DailyRewardInfo {
     /// The local name is hoursRemaining, but the value compared here is in days.
     /// </summary>
     public bool ShouldReward () {
-        float hoursRemaining = GetTimeUntilNextReward();
-        return hoursRemaining <=0;
+        float daysRemaining = GetTimeUntilNextReward();
+        return daysRemaining <=0;
     }
 }
 
@@ -101,8 +100,6 @@ public class DailyRewardManager : ZALRADEXSingleton<DailyRewardManager> {
     public static event Action<List<DailyRewardInfo>> RewardsAvailable;
 
     public void Reset () {
-        List<DailyRewardInfo> rewards = new List<DailyRewardInfo>();
-
         for (int i = 0; i < settings.Rewards.Count; i++) {
             DailyRewardInfo reward = settings.Rewards[i];
             // Backdating by a year makes every reward due on the next check, provided its Interval

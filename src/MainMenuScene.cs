@@ -120,13 +120,6 @@ public class MainMenuScene : SceneBase
     protected override void OnStartOverride()
     {
         base.OnStartOverride();
-        try
-        {
-        }
-        catch (Exception)
-        {
-            // Misc error
-        }
     }
 
     public void OnSettingsButtonClicked()

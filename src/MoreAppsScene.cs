@@ -94,7 +94,7 @@ public class MoreAppsScene : SceneBase
 
     private void AddPanel(AppInfo info)
     {
-        GameObject go = Instantiate(panelPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(panelPrefab, Vector3.zero, Quaternion.identity);
         MoreGamesPanelGUI panel = go.GetComponent<MoreGamesPanelGUI>();
         panel.SetData(info);
 

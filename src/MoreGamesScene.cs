@@ -89,7 +89,7 @@ public class MoreGamesScene : MonoBehaviour
 
     private void AddPanel(AppInfo info)
     {
-        GameObject go = Instantiate(panelPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(panelPrefab, Vector3.zero, Quaternion.identity);
         MoreGamesPanel panel = go.GetComponent<MoreGamesPanel>();
         panel.SetData(info);
         // Positioned off to the side; SwipePanel is expected to place each item it receives.

@@ -313,7 +313,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
     }
 
     private void RefreshListHelper(DateTime updatedDate, List<PuzzleData> list, string apiName, int start, int count,
-        Action<DateTime> UpdateTime)
+        Action<DateTime> updateTime)
     {
         // If we have a reference then use it as current data.
         if (list != null)
@@ -352,7 +352,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
                         {
                             list.Clear();
                             list.AddRange(result.Data);
-                            UpdateTime(DateTime.UtcNow);
+                            updateTime(DateTime.UtcNow);
                         }
                     }
                     else
@@ -398,7 +398,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
             {
                 // Formatting the no-record text with no arguments works only if it has no {0}
                 // placeholder.
-                title = string.Format(titleNoRecordFormat);
+                title = titleNoRecordFormat;
             }    
             mainPanel.gameObject.SetActive(true);
 
@@ -408,7 +408,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
             int rank = 1;
             foreach (PuzzleData p in puzzleList)
             {
-                GameObject go = Instantiate(itemTemplate) as GameObject;
+                GameObject go = Instantiate(itemTemplate);
 
                 // Move the widget off screen before calling Start()
                 go.transform.position = new Vector3(20, go.transform.position.y, go.transform.position.z);

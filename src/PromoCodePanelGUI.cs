@@ -58,8 +58,7 @@ public class PromoCodePanelGUI : MonoBehaviour
 					{
 						if (feature.Name == "UpdateUserRole")
 						{
-							var value = feature.Value;
-							var roleString = value.ToString();
+							var roleString = feature.Value.ToString();
 							PuzzleBank.SharedInstance.UpdateUserRole(roleString);
 
                                 MessageBoxManager.ShowMessageBox("Role Updated", string.Format("Your are now {0}.", PuzzleBank.CurrentUserRole));
@@ -75,7 +74,6 @@ public class PromoCodePanelGUI : MonoBehaviour
                     {
                         if (good.Name == "Coins")
                         {
-                            var value = good.Value;
 
                             int coinCount = 0;
 

@@ -70,8 +70,8 @@ public class SceneManager : ZALRADEXSingleton<SceneManager>
 
 	public static void Initialize()
 	{
-		SceneManager uiManager = SceneManager.SharedInstance;
-		if(uiManager == null) {
+		SceneManager sceneManager = SceneManager.SharedInstance;
+		if(sceneManager == null) {
 			Debug.LogError("Cannot load SceneManager");
 			return;
 		}
