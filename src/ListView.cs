@@ -105,11 +105,11 @@ public class ListView : GUIControl
 			else {
 				// Rows stack downward from 0. With FixedItemSize.y = 1, three rows sit at 0, -1
 				// and -2, and contentRect.yMin ends at -3, where the bottom marker is placed.
-				var pp = contentRect.yMin;
+				var itemY = contentRect.yMin;
 				listItem.SetSize(FixedItemSize);
-				listItem.SetPosition(0, pp);
+				listItem.SetPosition(0, itemY);
 				contentRect.yMin -= FixedItemSize.y;
-				itemsPosition[pos] = pp;
+				itemsPosition[pos] = itemY;
 				pos++;
 			}
 		}
