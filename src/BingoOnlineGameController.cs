@@ -894,17 +894,17 @@ public class BingoOnlineGameController : Photon.MonoBehaviour, IBingoGameControl
                 if (winner.PlayerId == myPlayerData.Id) {
                     var payouts = RoundData.Settings.Payouts[i];
 
-                    foreach (var p in payouts) {
-                        if (!earnings.ContainsKey(p.Unit)) {
-                            earnings.Add(p.Unit, p.Amount);
+                    foreach (var payout in payouts) {
+                        if (!earnings.ContainsKey(payout.Unit)) {
+                            earnings.Add(payout.Unit, payout.Amount);
                         } else {
-                            earnings[p.Unit] += p.Amount;
+                            earnings[payout.Unit] += payout.Amount;
                         }
 
-                        BingoPlayerWallet.SharedInstance.Add(p.Unit, p.Amount);
-                        myPlayerData.RecordEarning(p.Unit, p.Amount);
+                        BingoPlayerWallet.SharedInstance.Add(payout.Unit, payout.Amount);
+                        myPlayerData.RecordEarning(payout.Unit, payout.Amount);
 
-                        Debug.Log("## Player earned " + p.Amount + " " + p.Unit);
+                        Debug.Log("## Player earned " + payout.Amount + " " + payout.Unit);
                     }
                 }
             }
